@@ -4,7 +4,6 @@ using System.Text;
 using System.Threading.Tasks;
 using RalsaRex;
 using RalsaRex.Models;
-using RalsaRex.Models.Exceptions;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 

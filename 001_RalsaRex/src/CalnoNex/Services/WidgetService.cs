@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RalsaRex;
 using Newtonsoft.Json;
 using RalsaRex.Models;
-using RalsaRex.Models.Exceptions;
 using System.Collections.ObjectModel;
 
 

@@ -58,7 +58,9 @@ namespace RalsaRex.Enums
 
         Quiniela,
 
-        Desconocido
+        Desconocido,
+
+        BonolotoPrimitiva
 
     }
 
