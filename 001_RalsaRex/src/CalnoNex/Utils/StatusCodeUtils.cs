@@ -11,6 +11,7 @@ namespace CalnoNex.Utils
                     case "200":
                         return new string[] { "Éxito", "Los datos se han actualizado correctamente", "Aceptar" };
                     case "204":
+                    case "NoContent":
                         return new string[] { "Éxito", "Los datos se han actualizado correctamente", "Aceptar" };
                     case "OK":
                         return new string[] { "Éxito", "Los datos se han actualizado correctamente", "Aceptar" };

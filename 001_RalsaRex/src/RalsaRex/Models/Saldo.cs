@@ -29,7 +29,7 @@ namespace RalsaRex.Models
 			saldo_total = saldo_no_disponible + saldo_premios + saldo_tarjeta;
 			// Splits on '.' only. For example, 10.5 gives "10," and "50", and 12 gives "12," and
 			// "00".
-			string[] saldoString = (saldo_no_disponible + saldo_premios + saldo_tarjeta).ToString().Split('.');
+			string[] saldoString = (saldo_no_disponible + saldo_premios + saldo_tarjeta).ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 			SaldoEntero = saldoString[0] + ",";
 			if (saldoString.Length > 1)
 			{

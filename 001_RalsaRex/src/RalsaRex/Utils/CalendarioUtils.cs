@@ -147,7 +147,7 @@ namespace RalsaRex.Utils
         public static String ObtenerFechaDatetimeHora(String fecha)
         {
             DateTime fechatemp = DateTime.ParseExact(fecha, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-            return "Hasta " + fechatemp.Day + " de " + ObtenerMes(fechatemp.Month) + " a las " + fechatemp.Hour + ":" + fechatemp.Minute + "h";
+            return "Hasta " + fechatemp.Day + " de " + ObtenerMes(fechatemp.Month) + " a las " + fechatemp.Hour + ":" + fechatemp.Minute.ToString("00") + "h";
         }
 
         public static String ObtenerFechaStringConGuiones(DateTime date)
