@@ -168,10 +168,9 @@ namespace CalnoNex.Models.ScannerModels
             JugadaEscaneada jugada = new JugadaEscaneada();
             jugada.mensaje = this.mensaje;
             jugada.estado = this.estado;
-            // The dot is swapped for a comma before converting, so the result depends on the
-            // device culture. Under a comma-decimal culture, "2.50" gives 2.5. A null prize
-            // throws.
-            jugada.premio = Convert.ToDouble(this.premio.Replace(".", ","));
+            // The prize is read with "." as the decimal separator in any device culture, so "2.50"
+            // gives 2.5. A null prize throws.
+            jugada.premio = double.Parse(this.premio, System.Globalization.CultureInfo.InvariantCulture);
             // A ticket counts as won whenever the parsed prize is non-zero.
             boleto.Premiado = jugada.premio != 0;
             boleto.PremioTotal = jugada.premio;

@@ -184,9 +184,9 @@ namespace CalnoNex.Models.ScannerModels.JugadasEscaneadas
             JugadaEscaneada esteBoleto = new JugadaEscaneada();
             esteBoleto.mensaje = mensaje;
             esteBoleto.estado = estado;
-            // Swapping "." for "," and parsing with the current culture means "1.50" reads as 1.5
-            // only where "," is the decimal separator; a null premio throws here.
-            esteBoleto.premio = Convert.ToDouble(premio.Replace(".", ","));
+            // Parsed with "." as the decimal separator in any culture, so "1.50" reads as 1.5; a
+            // null premio throws here.
+            esteBoleto.premio = double.Parse(premio, System.Globalization.CultureInfo.InvariantCulture);
             // The ticket counts as a winner whenever the parsed prize is not zero.
             nuevoBoleto.Premiado = esteBoleto.premio == 0 ? false : true;
             nuevoBoleto.PremioTotal = esteBoleto.premio;

@@ -29,7 +29,7 @@ namespace CalnoNex.Models.ScannerModels.JugadasEscaneadas
             nuevoBoleto.Precio = (double.Parse(jugadaDetalles.juego.precio) * (double)nuevoBoleto.NumApuestas) / 100.0;
             nuevoBoleto.Creado_el = null;
             // Overwritten further down by the prize check; a null premio throws in String.Compare
-            // only further on, at Replace.
+            // only further on, where it is parsed.
             nuevoBoleto.Premiado = String.Compare(premio, "0", StringComparison.Ordinal) == 0;
             nuevoBoleto.jugada_relacionada_id = null;
             nuevoBoleto.jugada_maestra_id = null;
@@ -54,9 +54,9 @@ namespace CalnoNex.Models.ScannerModels.JugadasEscaneadas
             JugadaEscaneada esteBoleto = new JugadaEscaneada();
             esteBoleto.mensaje = mensaje;
             esteBoleto.estado = estado;
-            // Parsed by swapping "." for ","; the ticket counts as a winner when this value is not
-            // zero.
-            esteBoleto.premio = Convert.ToDouble(premio.Replace(".", ","));
+            // Parsed with "." as the decimal separator; the ticket counts as a winner when this value
+            // is not zero.
+            esteBoleto.premio = double.Parse(premio, System.Globalization.CultureInfo.InvariantCulture);
             nuevoBoleto.Premiado = esteBoleto.premio == 0 ? false : true;
             nuevoBoleto.PremioTotal = esteBoleto.premio;
             esteBoleto.boleto = nuevoBoleto;
