@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using CalnoNex.BDLocal;
+using CalnoNex.Models;
+using RalsaRex.Models;
 using Xunit;
 
 namespace SelviRel.Tests
@@ -15,6 +18,19 @@ namespace SelviRel.Tests
             Assert.Single(dao.ObtenerCesta());
             Assert.True(dao.BorrarCesta());
             Assert.Empty(dao.ObtenerCesta());
+        }
+
+        [Fact]
+        public void ScannedTicketsAreKeptOncePerBarcode()
+        {
+            var dao = new DAO(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".db3"));
+            var jugada = new JugadaEscaneada { premio = 2.5, estado = 1, barcode = "A1", boleto = new Boletos { FechaSorteo = "2024-01-05" } };
+            Assert.True(dao.AgregarJugada(new List<IJugada> { jugada, jugada }));
+            var guardada = (JugadaEscaneada)Assert.Single(dao.ObtenerJugadas());
+            Assert.Equal(2.5, guardada.premio);
+            Assert.Equal("2024-01-05", guardada.boleto.FechaSorteo);
+            Assert.True(dao.BorrarJugada(guardada));
+            Assert.Empty(dao.ObtenerJugadas());
         }
     }
 }

@@ -151,7 +151,7 @@ namespace CalnoNex.BDLocal
         {
             try
             {
-                _bd.Delete(tmp);
+                _bd.Execute("DELETE FROM JugadaEscaneadaBD WHERE json_extract(jugada, '$.barcode') = ?", tmp.barcode);
                 return true;
             }
             catch (Exception)
