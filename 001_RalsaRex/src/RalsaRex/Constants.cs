@@ -62,6 +62,8 @@ namespace RalsaRex
         
         public static string HOST_URL_LOCAL = "http://192.168.1.136/uploads/android/";
 
+        public static string WIDGET_API_URL = "https://api.lottery.example/v1/";
+
         public static bool TienePush = false;
 
         public static string UsernameIntercomProduccion = "YOUR_INTERCOM_PROD_APP_ID";

@@ -25,7 +25,7 @@ namespace CalnoNex.Services
         {
            try
             {
-                var URL = "https://api.lottery.example/v1/sorteos/botes";
+                var URL = Constants.WIDGET_API_URL + "sorteos/botes";
                 var responseMessage = await API.GetAsync(URL);
                 responseMessage.EnsureSuccessStatusCode();
 
