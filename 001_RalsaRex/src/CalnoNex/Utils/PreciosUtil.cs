@@ -6,7 +6,7 @@ namespace CalnoNex.Utils
 {
     public class PreciosUtil
     {
-        public static double ObtenerPrecioBonoloto(int casillas, Boolean multiple)
+        public static double ObtenerPrecioBonoloto(int casillas, Boolean multiple = false)
         {
             double precioUnidad = Constants.PrecioBonoloto;
             int numerosJugados = 6;
@@ -26,7 +26,7 @@ namespace CalnoNex.Utils
             return ((FactorialDivision(casillas, casillas - numerosJugados) / Factorial(numerosJugados))) * precioUnidad;
         }
 
-        public static double ObtenerPrecioPrimitiva(int casillas, Boolean multiple)
+        public static double ObtenerPrecioPrimitiva(int casillas, Boolean multiple = false)
         {
             double precioUnidad = Constants.PrecioPrimitiva;
             int numerosJugados = 6;

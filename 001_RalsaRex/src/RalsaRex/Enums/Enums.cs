@@ -10,7 +10,9 @@ namespace RalsaRex.Enums
 
         Lite,
 
-        Pro
+        Pro,
+
+        Venezuela
 
     };
 
@@ -60,7 +62,39 @@ namespace RalsaRex.Enums
 
         Desconocido,
 
-        BonolotoPrimitiva
+        BonolotoPrimitiva,
+
+        Ruleta,
+
+        Eurodreams
+
+    }
+
+
+
+    /// <summary>
+    /// Venezuelan draws shown in the tickets list; they have no server id here, so their values
+    /// stay clear of the Spanish game ids (JuegoUtils.Juegos).
+    /// </summary>
+    public enum TipoSorteo
+
+    {
+
+        Triple = 201,
+
+        Animalito,
+
+        Granjita,
+
+        Loto3,
+
+        LottoActivo,
+
+        LottoActivoInternacional,
+
+        GuacharoActivo,
+
+        PuntoRojo
 
     }
 

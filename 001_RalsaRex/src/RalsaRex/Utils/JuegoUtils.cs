@@ -12,9 +12,33 @@ namespace RalsaRex.Utils
     public class JuegoUtils
     {
         /// <summary>
+        /// Server game ids (juego_id), as in ObtenerNombreSorteo. The games after Quiniela have no
+        /// server id here, so their values stay clear of it; 999 is the id the app gives group plays.
+        /// Inside this class the name hides the model, which is therefore written Models.Juegos.
+        /// </summary>
+        public enum Juegos
+        {
+            Bonoloto = 1,
+            Euromillones = 3,
+            Primitiva = 4,
+            Gordo = 5,
+            Navidad = 6,
+            Nacional = 7,
+            Ninyo = 8,
+            ElMillon = 9,
+            LluviaDeMillones = 10,
+            Quiniela = 11,
+            Quintuple = 101,
+            ONCE_Lotería,
+            EurojackPot,
+            EuroDreams,
+            Penya = 999
+        }
+
+        /// <summary>
         /// Unknown ids return an empty string. The acortado flag only affects ids 5 to 8.
         /// </summary>
-        public static string ObtenerNombreSorteo(int id, bool acortado)
+        public static string ObtenerNombreSorteo(int id, bool acortado = false)
         {
             switch (id)
             {
@@ -515,14 +539,14 @@ namespace RalsaRex.Utils
 
         public static async Task<string> CrearApuestaTodosLosBotesAsync(int numeroJugadas)
         {
-            List<Juegos> listJuegos = await ((IJuegosService)new JuegosService()).ObtenerJuegos(-1);
-            ObservableCollection<Juegos> listBonoloto = new ObservableCollection<Juegos>();
-            ObservableCollection<Juegos> listPrimitiva = new ObservableCollection<Juegos>();
-            ObservableCollection<Juegos> listEuromillones = new ObservableCollection<Juegos>();
-            ObservableCollection<Juegos> listGordo = new ObservableCollection<Juegos>();
+            List<Models.Juegos> listJuegos = await ((IJuegosService)new JuegosService()).ObtenerJuegos(-1);
+            ObservableCollection<Models.Juegos> listBonoloto = new ObservableCollection<Models.Juegos>();
+            ObservableCollection<Models.Juegos> listPrimitiva = new ObservableCollection<Models.Juegos>();
+            ObservableCollection<Models.Juegos> listEuromillones = new ObservableCollection<Models.Juegos>();
+            ObservableCollection<Models.Juegos> listGordo = new ObservableCollection<Models.Juegos>();
             
             //Primero ordenamos por tipo de Juego
-            foreach (Juegos juego in listJuegos)
+            foreach (Models.Juegos juego in listJuegos)
             {
                 if (juego.juego_id == 1)
                 {
@@ -543,10 +567,10 @@ namespace RalsaRex.Utils
             }
             // Each game's date comes from its highest-jackpot draw. ObtenerBoteMasAlto calls First
             // on an empty list, so every one of the four games must appear in listJuegos.
-            Juegos boteBonoloto = ObtenerBoteMasAlto(listBonoloto);
-            Juegos botePrimitiva = ObtenerBoteMasAlto(listPrimitiva);
-            Juegos boteEuromillon = ObtenerBoteMasAlto(listEuromillones);
-            Juegos boteGordo = ObtenerBoteMasAlto(listGordo);
+            Models.Juegos boteBonoloto = ObtenerBoteMasAlto(listBonoloto);
+            Models.Juegos botePrimitiva = ObtenerBoteMasAlto(listPrimitiva);
+            Models.Juegos boteEuromillon = ObtenerBoteMasAlto(listEuromillones);
+            Models.Juegos boteGordo = ObtenerBoteMasAlto(listGordo);
             
             string combinacion = "";
             string fecha = "";
@@ -690,10 +714,10 @@ namespace RalsaRex.Utils
             return url;
         }
 
-        public static List<Juegos> OrdenarListadoJuegosPorBote(List<Juegos> list)
+        public static List<Models.Juegos> OrdenarListadoJuegosPorBote(List<Models.Juegos> list)
         {
-            ObservableCollection<Juegos> listado = new ObservableCollection<Juegos>();
-            foreach (Juegos juego in list)
+            ObservableCollection<Models.Juegos> listado = new ObservableCollection<Models.Juegos>();
+            foreach (Models.Juegos juego in list)
             {
                 listado.Add(juego);
             }
@@ -703,14 +727,14 @@ namespace RalsaRex.Utils
                 // relative order, so a list of draws A, B, C with C highest becomes C, A, B.
                 listado.Move(listado.IndexOf(ObtenerBoteMasAlto(listado)), 0);
             }
-            return listado.ToList<Juegos>();
+            return listado.ToList<Models.Juegos>();
         }
 
-        public static Juegos ObtenerBoteMasAlto(ObservableCollection<Juegos> list)
+        public static Models.Juegos ObtenerBoteMasAlto(ObservableCollection<Models.Juegos> list)
         {
             double bote = 0;
-            Juegos actual = new Juegos();
-            foreach (Juegos juego in list)
+            Models.Juegos actual = new Models.Juegos();
+            foreach (Models.Juegos juego in list)
             {
                 if (juego.TieneBote)
                 {

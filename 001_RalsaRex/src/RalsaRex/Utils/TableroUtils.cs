@@ -50,7 +50,7 @@ namespace RalsaRex.Utils
 
 		#region Generadores de numeros aleatorios		
 		private static System.Random rnd = new System.Random();
-		public static List<int> BonolotoPrimitivaAleatorio(int contador)
+		public static List<int> BonolotoPrimitivaAleatorio(int contador = 6)
 		{
 			// The returned task is not awaited, so this line does not pause the method.
 			Task.Delay(10);
@@ -71,7 +71,7 @@ namespace RalsaRex.Utils
 			return numerosElegidos;
 		}
 
-		public static List<int> ElGordoAleatorio(int contador)
+		public static List<int> ElGordoAleatorio(int contador = 5)
 		{
 			List<int> numerosElegidos = new List<int>();
 
@@ -93,7 +93,7 @@ namespace RalsaRex.Utils
 			return numerosElegidos;
 		}
 
-		public static List<int> EuromillonesAleatorio(int contadorN)
+		public static List<int> EuromillonesAleatorio(int contadorN = 5)
 		{
 			List<int> numerosElegidos = new List<int>();
 
@@ -112,7 +112,7 @@ namespace RalsaRex.Utils
 			return numerosElegidos;
 		}
 
-		public static List<int> EuromillonesEstrellasAleatorio(int contadorE)
+		public static List<int> EuromillonesEstrellasAleatorio(int contadorE = 2)
 		{
 			int max = 13;
 			List<int> numerosElegidos = new List<int>();
