@@ -2,7 +2,6 @@ using Android.App;
 using Android.Graphics;
 using AuditApp.Android;
 using AuditApp.Common;
-using RalsaRex.Interfaces;
 using CalnoNex.Services;
 using Plugin.CurrentActivity;
 using System;

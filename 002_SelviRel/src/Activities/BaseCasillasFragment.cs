@@ -106,7 +106,7 @@ namespace SelviRel.Activities
 
             // El Gordo adds numbers 50 to 54 and a 0–9 key row, so botonesNumeros holds 54 buttons
             // there.
-            if (_tipoJuego == TipoJuego.GORDO)
+            if (_tipoJuego == TipoJuego.Gordo)
             {
                 btn50 = _rootView.FindViewById<Button>(Resource.Id.btn50);
                 btn51 = _rootView.FindViewById<Button>(Resource.Id.btn51);
@@ -140,7 +140,7 @@ namespace SelviRel.Activities
                 if (!_primer_tablero)
                     _rootView.FindViewById<LinearLayout>(Resource.Id.numeroClaveLayout).Visibility = ViewStates.Gone;
             }
-            else if (_tipoJuego == TipoJuego.EUROMILLONES)
+            else if (_tipoJuego == TipoJuego.Euromillones)
             {
                 // Euromillones adds number 50 and twelve stars; botonesStar index i is star i+1.
                 btn50 = _rootView.FindViewById<Button>(Resource.Id.btn50);

@@ -225,7 +225,7 @@ namespace SelviRel.Activities
         {
             switch (_tipoJuego)
             {
-                case TipoJuego.ElGordo:
+                case TipoJuego.Gordo:
                     return Resource.Drawable.btnStyleElGordo;
                 case TipoJuego.Euromillones:
                     return Resource.Color.blue_primary;
@@ -240,7 +240,7 @@ namespace SelviRel.Activities
             {
                 case TipoJuego.Euromillones:
                     return Android.Graphics.Color.ParseColor("#0269E2");//azul euromillones
-                case TipoJuego.ElGordo:
+                case TipoJuego.Gordo:
                     return Android.Graphics.Color.ParseColor("#C9172A");
                 default:
                     return Android.Graphics.Color.ParseColor("#00B159");
@@ -301,7 +301,7 @@ namespace SelviRel.Activities
                     case TipoJuego.Bonoloto:
                         _numeroApuestas = (int)(price * 2);
                         break;
-                    case TipoJuego.ElGordo:
+                    case TipoJuego.Gordo:
                         _numeroApuestas = (int)(price / 1.5);
                         break;
                     case TipoJuego.Primitiva:
@@ -331,7 +331,7 @@ namespace SelviRel.Activities
                     return PreciosUtil.ObtenerPrecioEuromillones(tableroList.Count, tableroStars.Count);
                 case TipoJuego.Primitiva:
                     return PreciosUtil.ObtenerPrecioPrimitiva(tableroList.Count, multiple);
-                case TipoJuego.ElGordo:
+                case TipoJuego.Gordo:
                     return PreciosUtil.ObtenerPrecioElGordo(tableroList.Count, _clave);
 
                 default:

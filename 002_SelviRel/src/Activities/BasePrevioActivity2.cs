@@ -175,13 +175,13 @@ namespace SelviRel.Activities
             // by "€" and parseable in the device culture.
             double cantidad_actual = double.Parse(_precio.Text.Replace("€", String.Empty));
             // A total under 1 is rejected for Bonoloto before the weekly check runs.
-            if (cantidad_actual < 1 && _tipoJuego == TipoJuego.BONOLOTO)
+            if (cantidad_actual < 1 && _tipoJuego == TipoJuego.Bonoloto)
             {
                 Toast.MakeText(this, "En Bonoloto sólo puedes realizar jugadas de una apuesta si es semanal", ToastLength.Long).Show();
                 return;
             }
 
-            if (_tipoJuego == TipoJuego.BONOLOTO)
+            if (_tipoJuego == TipoJuego.Bonoloto)
             {
                 // Uses the first draw's date as reference, so _sorteos must not be empty here.
                 if (JuegoUtils.CheckBonolotoSemanal(_sorteos[0].fecha, _numeroApuestas, _calendarAdapter.fechas))
@@ -247,9 +247,9 @@ namespace SelviRel.Activities
         {
             switch (_tipoJuego)
             {
-                case TipoJuego.EUROMILLONES:
+                case TipoJuego.Euromillones:
                     return Resource.Drawable.round_clickbutton_green;
-                case TipoJuego.GORDO:
+                case TipoJuego.Gordo:
                     return Resource.Drawable.round_clickbutton_orange;
                 default:
                     return Resource.Drawable.round_clickbutton_red;
@@ -260,9 +260,9 @@ namespace SelviRel.Activities
         {
             switch (_tipoJuego)
             {
-                case TipoJuego.EUROMILLONES:
+                case TipoJuego.Euromillones:
                     return Color.ParseColor("#0269E2");
-                case TipoJuego.GORDO:
+                case TipoJuego.Gordo:
                     return Color.ParseColor("#C9172A");
                 default:
                     return Color.ParseColor("#00B159");
@@ -312,19 +312,19 @@ namespace SelviRel.Activities
                 precioTableros += chance_precio;
                 switch (_tipoJuego)
                 {
-                    case TipoJuego.BONOLOTO:
+                    case TipoJuego.Bonoloto:
                         // Bet count is the total divided by a per-game bet price: Bonoloto total
                         // 1.5 gives 3 bets; Euromillones 5 gives 2. The cast truncates, so 4 in El
                         // Gordo gives 2.
                         _numeroApuestas = (int)(precioTableros * 2);
                         break;
-                    case TipoJuego.GORDO:
+                    case TipoJuego.Gordo:
                         _numeroApuestas =(int)(precioTableros / 1.5);
                         break;
-                    case TipoJuego.PRIMITIVA:
+                    case TipoJuego.Primitiva:
                         _numeroApuestas = (int)precioTableros;
                         break;
-                    case TipoJuego.EUROMILLONES:
+                    case TipoJuego.Euromillones:
                         _numeroApuestas = (int)(precioTableros / 2.5);
                         break;
                 }
@@ -342,13 +342,13 @@ namespace SelviRel.Activities
         {
             switch (_tipoJuego)
             {
-                case TipoJuego.BONOLOTO:
+                case TipoJuego.Bonoloto:
                     return PreciosUtil.ObtenerPrecioBonoloto(tableroList.Count, multiple);
-                case TipoJuego.EUROMILLONES:
+                case TipoJuego.Euromillones:
                     return PreciosUtil.ObtenerPrecioEuromillones(tableroList.Count, tableroStars.Count);
-                case TipoJuego.PRIMITIVA:
+                case TipoJuego.Primitiva:
                     return PreciosUtil.ObtenerPrecioPrimitiva(tableroList.Count, multiple);
-                case TipoJuego.GORDO:
+                case TipoJuego.Gordo:
                     return PreciosUtil.ObtenerPrecioElGordo(tableroList.Count, _clave);
                 default:
                     return 0;

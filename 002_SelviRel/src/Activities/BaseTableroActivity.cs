@@ -27,7 +27,7 @@ namespace SelviRel.Activities
     {
         /// <summary>
         /// Each list holds the picked numbers of one board as strings. The Stars lists exist only
-        /// for ELGORDO and cover just five boards.
+        /// for Euromillones and cover just five boards.
         /// </summary>
         protected List<string> _tablero1List, _tablero2List, _tablero3List, _tablero4List, _tablero5List, _tablero6List, _tablero7List, _tablero8List,
             _tablero1ListStars, _tablero2ListStars, _tablero3ListStars, _tablero4ListStars, _tablero5ListStars;
@@ -83,7 +83,7 @@ namespace SelviRel.Activities
             string tablero7 = Intent.GetStringExtra("tablero7") ?? "Error";
             string tablero8 = Intent.GetStringExtra("tablero8") ?? "Error";
 
-            if (_tipoJuego == TipoJuego.ELGORDO)
+            if (_tipoJuego == TipoJuego.Euromillones)
             {
                 _tablero1ListStars = new List<string>();
                 _tablero2ListStars = new List<string>();
@@ -188,7 +188,7 @@ namespace SelviRel.Activities
                 }
             }
 
-            if (_tipoJuego == TipoJuego.LOTO6)
+            if (_tipoJuego == TipoJuego.Gordo)
             {
                 // -1 means no key number is picked. Any other value is an index into botonesClave.
                 _clave = -1;
@@ -304,8 +304,8 @@ namespace SelviRel.Activities
                 lista.Clear();
             }
 
-            // The LOTO6 key number lives only on the first page, so it is reset only there.
-            if (_tipoJuego == TipoJuego.LOTO6)
+            // The Gordo key number lives only on the first page, so it is reset only there.
+            if (_tipoJuego == TipoJuego.Gordo)
                 if (_mViewPager.CurrentItem == 0)
                     if (_clave != -1)
                     {
@@ -328,13 +328,13 @@ namespace SelviRel.Activities
 
             int limit = 0;
 
-            if (_tipoJuego == TipoJuego.PRIMITIVA || _tipoJuego == TipoJuego.BONOLOTO)
+            if (_tipoJuego == TipoJuego.Primitiva || _tipoJuego == TipoJuego.Bonoloto)
             {
                 randomNumbers = TableroUtils.BonolotoPrimitivaAleatorio(6);
             }
-            else if (_tipoJuego == TipoJuego.LOTO6)
+            else if (_tipoJuego == TipoJuego.Gordo)
             {
-                // For LOTO6 the list's last entry is treated as the key. The code reads index 5,
+                // For Gordo the list's last entry is treated as the key. The code reads index 5,
                 // so it needs at least six entries.
                 randomNumbers = TableroUtils.ElGordoAleatorio(5);
             }
@@ -343,7 +343,7 @@ namespace SelviRel.Activities
             limit = randomNumbers.Count;
 
             // With six entries, the first five go to the board and randomNumbers[5] is the key.
-            if (_tipoJuego == TipoJuego.LOTO6)
+            if (_tipoJuego == TipoJuego.Gordo)
                 limit--;
 
             for (int i = 0; i < limit; i++)
@@ -351,7 +351,7 @@ namespace SelviRel.Activities
                 ClickCasilla(fragment.botonesNumeros.ElementAt(randomNumbers[i] - 1));
             }
 
-            if (_tipoJuego == TipoJuego.LOTO6)
+            if (_tipoJuego == TipoJuego.Gordo)
             {
                 // Any earlier key goes back through click_casilla_clave before the new one is
                 // applied, so the old and new keys never overlap.

@@ -38,7 +38,7 @@ namespace SelviRel.Activities
                 // Int32.Parse throw, and a value outside the grid makes ElementAt throw.
                 _rootView = inflater.Inflate(Resource.Layout.fragment_casillas_bonoloto, container, false);
 
-                base.InitButtons(TipoJuego.BONOLOTO);
+                base.InitButtons(TipoJuego.Bonoloto);
 
                 for (int i = 0; i < listado_ini.Count; i++)
                 {

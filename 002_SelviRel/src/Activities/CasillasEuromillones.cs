@@ -2,7 +2,6 @@ using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using RalsaRex.AndroidEnums;
 using RalsaRex.Enums;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,7 +52,7 @@ namespace SelviRel.Activities
             if (_rootView == null)
             {
                 _rootView = inflater.Inflate(Resource.Layout.casillas_euromillones, container, false);
-                InitButtons(TipoJuego.euromillones);
+                InitButtons(TipoJuego.Euromillones);
                 for (int i = 0; i < listado_ini.Count; i++)
                 {
 

@@ -55,7 +55,7 @@ namespace SelviRel.Activities
                                              container,
                                              false);
 
-                InitButtons(RalsaRex.Enums.TipoJuego.elgordo);
+                InitButtons(RalsaRex.Enums.TipoJuego.Gordo);
 
                 for (var i = 0; i < listado_ini.Count; i++)
                 {

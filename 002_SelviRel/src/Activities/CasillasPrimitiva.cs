@@ -44,7 +44,7 @@ namespace SelviRel.Activities
             {
                 _rootView = inflater.Inflate(Resource.Layout.fragment_casillas_primitiva, container, false);
 
-                base.InitButtons(TipoJuego.PRIMITIVA);
+                base.InitButtons(TipoJuego.Primitiva);
 
                 for (int i = 0; i < listado_ini.Count; i++)
                 {

@@ -15,7 +15,6 @@ using Android.Graphics;
 using System.Linq;
 using SelviRel.Fragments;
 using Android.Content;
-using SelviRel.Utils;
 using Java.Interop;
 using static Android.Widget.AdapterView;
 using Android.Text;

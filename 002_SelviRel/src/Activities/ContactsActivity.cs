@@ -51,7 +51,7 @@ namespace SelviRel.Activities
 
             book = new AddressBook(this);
 
-            foreach (Contact c in book)
+            foreach (Xamarin.Contacts.Contact c in book)
             {
                 string displayName = c.DisplayName;
                 string phone;

@@ -53,7 +53,7 @@ namespace SelviRel.Activities
         {
             // Reuses the pager adapter nested in MainActivity; tab order matters because index 0
             // is the new company page and index 1 the PIN page.
-            Activities.MainActivity.SectionsPagerAdapter adapter = new Activities.MainActivity.SectionsPagerAdapter(SupportFragmentManager);
+            MainActivity.SectionsPagerAdapter adapter = new MainActivity.SectionsPagerAdapter(SupportFragmentManager);
             adapter.addFragment(FragmentNuevaEmpresa.newInstance(1), "Nueva empresa");
             adapter.addFragment(FragmentPinEmpresa.newInstance(2), "Mi empresa");
 

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
-using SelviRel.ContentEmergente;
 using Com.OneSignal;
 using Android.OS;
 using SelviRel.utils;

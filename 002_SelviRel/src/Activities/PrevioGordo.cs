@@ -12,15 +12,11 @@ using RalsaRex.Utils;
 using RalsaRex.Enums;
 using SelviRel.utils;
 using Xamarin;
-using RalsaRex.Model;
-using RalsaRex.Model.Apuestas;
 using Android.Support.V4.Content.Res;
 using Android.Support.V4.Content;
 using Android.Graphics;
-using SelviRel.Strings;
 using Android.Support.V7.Widget;
 using SelviRel.Adapters;
-using RalsaRex.Model.Ayudas;
 using System.Threading.Tasks;
 
 namespace SelviRel.Activities
@@ -40,7 +36,7 @@ namespace SelviRel.Activities
             SetContentView(Resource.Layout.previo_layout);
             initToolBar();
 
-            SetResources(TipoJuego.ElGordoPrimitiva);
+            SetResources(TipoJuego.Gordo);
 
             GASConnect.GetGASInstance().Track_App_Page("Previo Gordo");
         }
@@ -254,7 +250,7 @@ namespace SelviRel.Activities
                 // decides the amount sent.
                 string precioVal = _precio.Text.Replace("€", string.Empty);
 
-                urlPago = JuegoUtils.CrearUrlCompra(TipoJuego.ElGordoPrimitiva, CombinacionesFechasJoined, precioVal, CombinacionesNumerosJoined, _clave);
+                urlPago = JuegoUtils.CrearUrlCompra(TipoJuego.Gordo, CombinacionesFechasJoined, precioVal, CombinacionesNumerosJoined, _clave);
 
                 Console.WriteLine(urlPago);
 
@@ -327,7 +323,7 @@ namespace SelviRel.Activities
 
                 string precioVal = _precio.Text.Replace("€", string.Empty);
 
-                urlPago = JuegoUtils.CrearUrlCompra(TipoJuego.ElGordoPrimitiva, CombinacionesFechasJoined, precioVal, CombinacionesNumerosJoined, _clave);
+                urlPago = JuegoUtils.CrearUrlCompra(TipoJuego.Gordo, CombinacionesFechasJoined, precioVal, CombinacionesNumerosJoined, _clave);
 
                 Console.WriteLine(urlPago);
 

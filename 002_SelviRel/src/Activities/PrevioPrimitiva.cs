@@ -30,7 +30,7 @@ namespace SelviRel.Activities
 
             initToolBar();
 
-            SetResources(TipoJuego.PRIMITIVA);
+            SetResources(TipoJuego.Primitiva);
 
             joker_btn = FindViewById<RadioButton>(Resource.Id.joker_btn);
         }

@@ -128,7 +128,9 @@ namespace SelviRel.Activities
         [Export("button_terminos")]
         public void button_terminos(View v)
         {
-            Intent repeticion = new Intent(this, typeof(TerminosActivity));
+            Intent repeticion = new Intent(this, typeof(WebViewGenerica));
+            repeticion.PutExtra("url", "https://www.lotteryapp.example/terminos-y-condiciones.html");
+            repeticion.PutExtra("titulo", "Términos y condiciones");
             StartActivity(repeticion);
         }
 

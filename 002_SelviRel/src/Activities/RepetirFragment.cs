@@ -176,7 +176,7 @@ namespace SelviRel.Activities
             // aux is how many upcoming draws remain this week. ProximoSorteo marks that only the
             // next draw is offered, so "whole week" is no different from "next draw". At 20:00 or
             // later, the current day's draw is treated as closed.
-            if (jugada.JuegoId == (int)Enums.EnumTiposJuego.ELGORDO) //Fecha busco por dia y sin hora
+            if (jugada.JuegoId == (int)JuegoUtils.Juegos.Primitiva) //Fecha busco por dia y sin hora
             {
                 switch (thisDay.DayOfWeek)//Lunes = 1 OK
                 {
@@ -232,7 +232,7 @@ namespace SelviRel.Activities
                     await Task.Delay(1);
                 } while (boletos < jugada.NumApuestas);
             }
-            else if (jugada.JuegoId == (int)Enums.EnumTiposJuego.LOTERIANAVIDAD) //Fecha busco por dia y sin hora
+            else if (jugada.JuegoId == (int)JuegoUtils.Juegos.Gordo) //Fecha busco por dia y sin hora
             {
                 aux = 1;
                 ProximoSorteo = true;
@@ -264,7 +264,7 @@ namespace SelviRel.Activities
                     await Task.Delay(1);
                 } while (boletos < jugada.NumApuestas);
             }
-            else if (jugada.JuegoId == (int)Enums.EnumTiposJuego.EUROMILLONES)  //Fecha busco por dia y sin hora
+            else if (jugada.JuegoId == (int)JuegoUtils.Juegos.Euromillones)  //Fecha busco por dia y sin hora
             {
 
                 switch (thisDay.DayOfWeek)//Lunes = 1 OK
@@ -332,7 +332,7 @@ namespace SelviRel.Activities
                     await Task.Delay(1);
                 } while (boletos < jugada.NumApuestas);
             }
-            else if (jugada.JuegoId == (int)Enums.EnumTiposJuego.BONOLOTO) //Fecha busco por dia y sin hora
+            else if (jugada.JuegoId == (int)JuegoUtils.Juegos.Bonoloto) //Fecha busco por dia y sin hora
             {
 
                 // Bonoloto starts from the number of draws from today to Saturday inclusive. For
@@ -424,7 +424,7 @@ namespace SelviRel.Activities
                 }
 
             }
-            else if (jugada.JuegoId == (int)Enums.EnumTiposJuego.SORTEONAVIDAD || jugada.JuegoId == (int)Enums.EnumTiposJuego.NINOSDENAVIDAD) //Fecha busco por dia y sin hora
+            else if (jugada.JuegoId == (int)JuegoUtils.Juegos.Navidad || jugada.JuegoId == (int)JuegoUtils.Juegos.Ninyo) //Fecha busco por dia y sin hora
             {
 
                 // The national lottery games reuse the two number buttons as draw-day choices.
@@ -641,19 +641,19 @@ namespace SelviRel.Activities
             {
                 switch (jugada.JuegoId)
                 {
-                    case (int)Enums.EnumTiposJuego.BONOLOTO:
+                    case (int)JuegoUtils.Juegos.Bonoloto:
                         // The juego_id values in these URLs are literals and are not taken from
                         // jugada.JuegoId. The JSON is placed in the query string as it is, without
                         // URL encoding.
                         _url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":1,\"sorteos\":[" + _sorteos + "],\"precio\":" + _precio + ",\"abono\":false,\"apuestas\":[" + _listaauxApuesta + "]}]";
                         break;
-                    case (int)Enums.EnumTiposJuego.EUROMILLONES:
+                    case (int)JuegoUtils.Juegos.Euromillones:
                         _url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":3,\"sorteos\":[" + _sorteos + "],\"precio\":" + _precio + ",\"abono\":false,\"apuestas\":[" + _listaauxApuesta + "]}]";
                         break;
-                    case (int)Enums.EnumTiposJuego.ELGORDO:
+                    case (int)JuegoUtils.Juegos.Primitiva:
                         _url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":4,\"sorteos\":[" + _sorteos + "],\"precio\":" + _precio + ",\"abono\":false,\"joker\":" + listaAux[7] + ",\"apuestas\":[" + _listaauxApuesta + "]}]";
                         break;
-                    case (int)Enums.EnumTiposJuego.LOTERIANAVIDAD:
+                    case (int)JuegoUtils.Juegos.Gordo:
                         // The clave is inserted without quotes, so it must already be valid JSON.
                         _url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":5,\"sorteos\":[" + _sorteos + "],\"precio\":" + _precio + ",\"abono\":false,\"clave\":" + jugada.valores_jugada.Clave + ",\"apuestas\":[" + _listaauxApuesta + "]}]";
                         break;

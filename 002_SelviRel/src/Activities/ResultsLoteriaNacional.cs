@@ -4,7 +4,6 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 using SelviRel.Adapters;
-using RalsaRex.Bbdd;
 using RalsaRex.Models;
 using RalsaRex.Services;
 using RalsaRex.Utils;

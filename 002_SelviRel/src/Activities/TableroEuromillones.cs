@@ -24,7 +24,7 @@ namespace SelviRel.Activities
 
             SetContentView(Resource.Layout.activity_tablero_euromillones);
             initToolBar();
-            InitBoard(TipoJuego.euromillones);
+            InitBoard(TipoJuego.Euromillones);
 
             // Keeps the "Apuesta N" label and its number image in step with the visible page.
             // CurrentItem runs from 0 to 4, so the label shows 1 to 5.
@@ -369,7 +369,7 @@ string.Join(",",
 
                 // The limit on how many boxes can be added depends on the game, the current count
                 // and the page. Board 1 can take more than five, for a multiple bet.
-                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.euromillones,
+                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.Euromillones,
                                                      lista.Count,
                                                      _mViewPager.CurrentItem))
                 {
@@ -423,8 +423,8 @@ string.Join(",",
                     }
                 }
 
-                // Stars use the estrella limits, not the euromillones ones.
-                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.estrella,
+                // Stars use the EuromillonesStars limits, not the Euromillones ones.
+                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.EuromillonesStars,
                                                      lista.Count,
                                                      _mViewPager.CurrentItem))
                 {

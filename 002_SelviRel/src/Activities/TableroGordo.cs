@@ -26,7 +26,7 @@ namespace SelviRel.Activities
 
             SetContentView(Resource.Layout.activity_tablero_gordo);
             initToolBar();
-            InitBoard(TipoJuego.elgordo);
+            InitBoard(TipoJuego.Gordo);
             GASConnect.GetGASInstance().Track_App_Page("Tablero Gordo");
 
             _mViewPager.PageSelected += (a,
@@ -252,7 +252,7 @@ namespace SelviRel.Activities
                     }
                 }
 
-                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.elgordo, lista.Count, _mViewPager.CurrentItem))
+                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.Gordo, lista.Count, _mViewPager.CurrentItem))
                 {
                     lista.Add(btn.Text);
                     btn.SetBackgroundResource(Resource.Drawable.stroke_bg_selected);

@@ -16,7 +16,6 @@ using Android.Widget;
 using CalnoNex.BDLocal;
 using CalnoNex.Utils;
 using SelviRel.utils;
-using SelviRel.Views;
 using RalsaRex;
 using RalsaRex.Models;
 using RalsaRex.Services;

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Views;
-using CalnoNex.Models.Common;
 using CalnoNex.Utils;
 using RalsaRex.Enums;
 using RalsaRex.Services;
@@ -26,7 +25,7 @@ namespace SelviRel.Activities
 
             initToolBar();
 
-            InitBoard(TipoJuego.PRIMITIVA);
+            InitBoard(TipoJuego.Primitiva);
 
             this._mViewPager.PageSelected += (a, b) =>
             {
@@ -222,7 +221,7 @@ namespace SelviRel.Activities
                         return;
                     }
                 }
-                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.PRIMITIVA, lista.Count, _mViewPager.CurrentItem))
+                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.Primitiva, lista.Count, _mViewPager.CurrentItem))
                 {
                     lista.Add(btn.Text);
                     btn.SetBackgroundResource(Resource.Drawable.boton_casilla_pulsada);
@@ -295,7 +294,7 @@ namespace SelviRel.Activities
 
             initToolBar();
 
-            InitBoard(TipoJuego.BONOLOTO);
+            InitBoard(TipoJuego.Bonoloto);
 
             GASConnect.GetGASInstance().Track_App_Page("Tablero Bonoloto");
 
@@ -493,7 +492,7 @@ namespace SelviRel.Activities
                         return;
                     }
                 }
-                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.BONOLOTO, lista.Count, _mViewPager.CurrentItem))
+                if (TableroUtils.PuedeAnyadirCasilla(TipoJuego.Bonoloto, lista.Count, _mViewPager.CurrentItem))
                 {
                     lista.Add(btn.Text);
                     btn.SetBackgroundResource(Resource.Drawable.boton_casilla_pulsada);

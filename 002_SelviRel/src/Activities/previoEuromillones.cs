@@ -3,7 +3,6 @@ using Android.Content;
 using Android.OS;
 using SelviRel.utils;
 using RalsaRex;
-using RalsaRex.AndroidEnums;
 using RalsaRex.Enums;
 using RalsaRex.Utils;
 using System;
@@ -20,7 +19,7 @@ namespace SelviRel.Activities
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.previo_euromillones_activity);
             initToolBar();
-            SetResources(TipoJuego.euromillones);
+            SetResources(TipoJuego.Euromillones);
 
         }
 

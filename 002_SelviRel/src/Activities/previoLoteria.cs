@@ -94,7 +94,7 @@ namespace SelviRel.Activities
             // it because calendarAdapter.fechas is read just below.
             await Task.Run(() =>
             {
-                calendarAdapter = new CalendarAdapter(this, sorteos, fecha_elegidaJSON, false, TipoJuego.notnecesario);
+                calendarAdapter = new CalendarAdapter(this, sorteos, fecha_elegidaJSON, false, TipoJuego.Desconocido);
                 recyclerView.SetAdapter(calendarAdapter);
             });
 

@@ -11,7 +11,6 @@ using Com.Bumptech.Glide.Signature;
 using CalnoNex.Models;
 using SelviRel.Activities;
 using SelviRel.Activities.Games;
-using SelviRel.Activities.Penyas;
 using SelviRel.utils;
 using RalsaRex.Utils;
 

@@ -12,7 +12,6 @@ using Android.Support.V7.Widget.Helper;
 using Android.App;
 using Android.Graphics;
 using Com.Syncfusion.Buttons;
-using SQLite.Net.Interop;
 using RalsaRex.Enums;
 
 namespace SelviRel.Adapters
@@ -117,7 +116,7 @@ namespace SelviRel.Adapters
                     holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                     holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                 }
-                else if(_tipoJuego==TipoJuego.Bono_Loto)
+                else if(_tipoJuego==TipoJuego.Bonoloto)
                 {
                     holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
                     holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
@@ -251,7 +250,7 @@ namespace SelviRel.Adapters
                     holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                     holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                 }
-                else if (_tipoJuego == TipoJuego.Bono_Loto)
+                else if (_tipoJuego == TipoJuego.Bonoloto)
                 {
                     holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
                     holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
@@ -280,7 +279,7 @@ namespace SelviRel.Adapters
                         holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                         holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                     }
-                    else if (_tipoJuego == TipoJuego.Bono_Loto)
+                    else if (_tipoJuego == TipoJuego.Bonoloto)
                     {
                         holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
                         holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
@@ -341,7 +340,7 @@ namespace SelviRel.Adapters
                         holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                         holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
                     }
-                    else if (_tipoJuego == TipoJuego.Bono_Loto)
+                    else if (_tipoJuego == TipoJuego.Bonoloto)
                     {
                         holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());
                         holder.Dia.SetTextColor(utils.ColorUtilsAndroid.GetColorRedDark());

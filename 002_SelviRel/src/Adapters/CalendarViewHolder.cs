@@ -10,7 +10,6 @@ using Android.Support.V7.Widget.Helper;
 using Android.App;
 using Android.Graphics;
 using Com.Syncfusion.Buttons;
-using SQLite.Net.Interop;
 
 namespace SelviRel.Adapters
 {

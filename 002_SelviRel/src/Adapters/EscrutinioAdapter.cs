@@ -77,10 +77,10 @@ namespace SelviRel.Adapters
             }
             else if (juegoID == 4)
             {
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.EuroMillones, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position);
                 // Here the ordinal is position itself, not position+1. Especial and Reintegro rows
                 // get no ordinal.
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Especial") || prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.EuroMillones, position) : position.ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.EuroMillones, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Especial") || prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position) : position.ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position);
 
                 if (item.Reintegro != 0)
                 {
@@ -89,8 +89,8 @@ namespace SelviRel.Adapters
             }
             else if (juegoID == 5)
             {
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.LaPrimitiva, position);
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.LaPrimitiva, position) : (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.LaPrimitiva, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position) : (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position);
 
                 if (item.Reintegro != 0)
                 {
@@ -99,9 +99,9 @@ namespace SelviRel.Adapters
             }
             else if (juegoID == 11)
             {
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.LoteriaNacional, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Nacional, position);
                 // Game 11 shows the category name only, with no ordinal.
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.LoteriaNacional, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Nacional, position);
 
                 if (item.Reintegro != 0)
                 {

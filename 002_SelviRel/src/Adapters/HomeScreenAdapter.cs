@@ -243,7 +243,7 @@ namespace SelviRel.Adapters {
 
                     view.FindViewById<ImageView>(Resource.Id.imgIconJuego).SetImageResource(Resource.Mipmap.ic_gordo_color_round);
                     break;
-                case (int)JuegoUtils.Juegos.LoteriaNacional:
+                case (int)JuegoUtils.Juegos.Nacional:
                     view.FindViewById<TextView>(Resource.Id.btnObtenerDecimos).Click += (s, e) => {
                         // Number-based draws pick a real available ticket from the server through
                         // ObtenerDecimos instead of generating numbers locally.
@@ -255,7 +255,7 @@ namespace SelviRel.Adapters {
                     };
                     view.FindViewById<ImageView>(Resource.Id.imgIconJuego).SetImageResource(Resource.Mipmap.ic_cruzroja_color_round);
                     break;
-                case (int)JuegoUtils.Juegos.Lotería_de_Navidad:
+                case (int)JuegoUtils.Juegos.Navidad:
                     view.FindViewById<TextView>(Resource.Id.btnObtenerDecimos).Click += (s, e) => {
                         ObtenerDecimos(item);
                     };

@@ -4,8 +4,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using RalsaRex.Models;
-using RalsaRex.Principal;
-using RalsaRex.ViewModel.Interface;
 using System;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using SelviRel.Adapters;
-using RalsaRex.Flurry;
 using RalsaRex.Models;
 using Java.Interop;
 using Java.Util;

@@ -33,8 +33,6 @@ using Newtonsoft.Json;
 using RalsaRex.Models;
 using RalsaRex.Utils;
 using RalsaRex.Enums;
-using RalsaRex.Models.TableroQuiniela;
-using RalsaRex.Models.TableroEuromillones;
 using System.Linq;
 using Android.Views.InputMethods;
 using Newtonsoft.Json;

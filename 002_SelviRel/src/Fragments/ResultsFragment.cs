@@ -70,25 +70,25 @@ namespace SelviRel.Fragments
 
                     switch (resultsScreenAdapter[e.Position].juego_id)
                     {
-                        case (int)Juego.Bonoloto:
+                        case (int)JuegoUtils.Juegos.Bonoloto:
                             intent = new Intent(Activity, typeof(ResultsBonoloto));
                             break;
-                        case (int)Juego.EuroMillones:
+                        case (int)JuegoUtils.Juegos.Euromillones:
                             intent = new Intent(Activity, typeof(ResultsEuromillones));
                             break;
-                        case (int)Juego.Primitiva:
+                        case (int)JuegoUtils.Juegos.Primitiva:
                             intent = new Intent(Activity, typeof(ResultsPrimitiva));
                             break;
-                        case (int)Juego.Gordo:
+                        case (int)JuegoUtils.Juegos.Gordo:
                             intent = new Intent(Activity, typeof(ResultsElGordo));
                             break;
-                        case (int)Juego.LoteriaNacional:
+                        case (int)JuegoUtils.Juegos.Nacional:
                             intent = new Intent(Activity, typeof(ResultsLoteriaNacional));
                             break;
-                        case (int)Juego.SorteoExtraordinarioNavidad:
+                        case (int)JuegoUtils.Juegos.Navidad:
                             intent = new Intent(Activity, typeof(ResultsLoteriaNacional));
                             break;
-                        case (int)Juego.Quiniela:
+                        case (int)JuegoUtils.Juegos.Quiniela:
                             intent = new Intent(Activity, typeof(ResultsQuiniela));
                             break;
                         default:

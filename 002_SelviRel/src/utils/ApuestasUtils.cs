@@ -1,6 +1,5 @@
 using Android.App;
 using RalsaRex.Models;
-using RalsaRex.Models.Request;
 using RalsaRex.Services;
 using RalsaRex.Utils;
 using Android.Content;

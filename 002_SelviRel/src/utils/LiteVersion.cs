@@ -17,7 +17,7 @@ namespace SelviRel.utils
 
        
         //Aviso a la version lite
-        public static void MostrarDescargaLite(Activity _activity, string mensaje)
+        public static void MostrarDescargaLite(Activity _activity, string mensaje = "Para poder jugar")
         {
 
             LayoutInflater _in = LayoutInflater.From(_activity);

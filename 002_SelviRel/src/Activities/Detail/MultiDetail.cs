@@ -281,45 +281,45 @@ namespace SelviRel.Activities.Detail
             // fails.
             switch (juegoID)
             {
-                case (int)Juegos.Bonoloto:
+                case (int)JuegoUtils.Juegos.Bonoloto:
                     frag = DetailBonolotoFrg.newInstance();
                     break;
 
-                case (int)Juegos.Euromillones:
+                case (int)JuegoUtils.Juegos.Euromillones:
                     frag = DetailEuromillonesFrg.newInstance();
                     break;
 
-                case (int)Juegos.La_Primitiva:
+                case (int)JuegoUtils.Juegos.Primitiva:
                     // same view as Bonoloto
                     frag = DetailBonolotoFrg.newInstance();
                     break;
 
-                case (int)Juegos.EuroDreams:
+                case (int)JuegoUtils.Juegos.EuroDreams:
                     // same view as Bonoloto
                     frag = DetailBonolotoFrg.newInstance();
                     break;
 
-                case (int)Juegos.Loteria_Nacional:
+                case (int)JuegoUtils.Juegos.Nacional:
                     // same view as Juego Mixto
                     frag = DetailLoteriaFrg.newInstance();
                     break;
 
-                case (int)Juegos.Loteria_Nino:
+                case (int)JuegoUtils.Juegos.Ninyo:
                     // same view as Juego Mixto
                     frag = DetailLoteriaFrg.newInstance();
                     break;
 
-                case (int)Juegos.Loteria_Nino_Extraordinario:
+                case (int)JuegoUtils.Juegos.Navidad:
                     // same view as Juego Mixto
                     frag = DetailLoteriaFrg.newInstance();
                     break;
 
-                case (int)Juegos.QuinielaScrap:
+                case (int)JuegoUtils.Juegos.Quiniela:
                     // same view as Quiniela
                     frag = DetailQuinielaFrg.newInstance();
                     break;
 
-                case (int)Juegos.Penya:
+                case (int)JuegoUtils.Juegos.Penya:
                     frag = DetailPenyaJugadaFrg.newInstance();
                     break;
             }

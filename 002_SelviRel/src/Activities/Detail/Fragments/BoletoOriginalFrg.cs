@@ -10,7 +10,6 @@ using Android.Widget;
 using Com.Bumptech.Glide;
 using Java.Util;
 using static Android.App.ProgressDialog;
-using CalnoNex_.Droid;
 
 namespace SelviRel.Activities.Detail.Fragments
 {

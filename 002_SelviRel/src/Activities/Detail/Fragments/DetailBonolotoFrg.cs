@@ -10,7 +10,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using SelviRel.Activities;
-using SelviRel.Activities.Profile;
 using Android.Support.V4.App;
 using RalsaRex.Services;
 using RalsaRex.Utils;
@@ -751,10 +750,10 @@ namespace SelviRel.Activities.Detail.Fragments
         /// </summary>
         private void RepetirJuego()
         {
-            if (jugada.JuegoId == (int)JuegoUtils.Juegos.EuroMillon
-                || jugada.JuegoId == (int)JuegoUtils.Juegos.Loteria
+            if (jugada.JuegoId == (int)JuegoUtils.Juegos.ElMillon
+                || jugada.JuegoId == (int)JuegoUtils.Juegos.Navidad
                 || jugada.JuegoId == (int)JuegoUtils.Juegos.Nacional
-                || jugada.JuegoId == (int)JuegoUtils.Juegos.Ons)
+                || jugada.JuegoId == (int)JuegoUtils.Juegos.ONCE_Lotería)
             {
                 fragmentView.FindViewById<TextView>(Resource.Id.textRepetir).SetTextColor(Color.Rgb(155, 155, 155));
                 fragmentView.FindViewById<ImageView>(Resource.Id.imageRepetir).SetImageResource(Resource.Drawable.icono_repetir_off);

@@ -19,6 +19,7 @@ using Android.Widget;
 using SelviRel.Adapters;
 using Fragment = Android.Support.V4.App.Fragment;
 using AlertDialog = Android.App.AlertDialog;
+using Environment = System.Environment;
 
 namespace SelviRel.Activities.Detail.Fragments
 {

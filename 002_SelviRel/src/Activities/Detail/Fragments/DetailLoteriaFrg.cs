@@ -8,17 +8,13 @@ using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using RalsaRex.Services;
 using RalsaRex.Models;
-using RalsaRex.Models.Response;
 using Android.Support.V7.Widget.Helper;
 using Com.Bumptech.Glide;
 using System.Collections.Generic;
 using RalsaRex.Utils;
 using System;
 using Android.Graphics;
-using SelviRel.Activities.Main.Fragments;
 using Com.OneSignal;
-using SelviRel.Activities.Result;
-using SelviRel.Resources.Adapters;
 using Newtonsoft.Json;
 using Android.Support.V4.App;
 
@@ -104,7 +100,7 @@ namespace SelviRel.Activities.Detail.Fragments
             fragmentView = inflater.Inflate(Resource.Layout.detail_loteria, container, false);
 
             // Records the page view under the name "Detalle Loteria".
-            GAS.GASConnect.GetGASInstance().Track_App_Page("Detalle Loteria");
+            GASConnect.GetGASInstance().Track_App_Page("Detalle Loteria");
 
             var args = Arguments;
 
@@ -461,7 +457,7 @@ namespace SelviRel.Activities.Detail.Fragments
         public void OpenResults(object sender, EventArgs e)
         {
            
-            Android.Content.Intent myIntent = new Intent(Activity, typeof(SelviRel.Activities.Result.ResultsLoteriaNacional));
+            Android.Content.Intent myIntent = new Intent(Activity, typeof(SelviRel.Activities.ResultsLoteriaNacional));
             // The draw id is passed as a string under "sorteoID", the same key this fragment reads
             // from its own arguments.
             myIntent.PutExtra("sorteoID", jugada.simulaciones.SorteoId.ToString());

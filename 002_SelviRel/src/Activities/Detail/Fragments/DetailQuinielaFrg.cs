@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SelviRel.Activities.Quiniela;
 using SelviRel.Adapters;
 using RalsaRex.Models;
 using RalsaRex.Services;
