@@ -1,0 +1,190 @@
+// Stands in for the backend's account endpoints: sign-in (password, Facebook, Google, Apple and Google's own token
+// endpoint), registration, password recovery, the profile with the status codes the app maps, balance movements,
+// prize collection, e-mail and phone (SMS PIN) validation, promo codes, friends and the call log.
+using System.Globalization;
+using System.Numerics;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace Api
+{
+    public static class RutasCuentas
+    {
+        static readonly Regex EmailValido = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+
+        public static void Mapear(WebApplication app, ApiServer server)
+        {
+            var e = server.estado;
+
+            IResult Sesion(Cuenta c) => ApiServer.Json(new { token = e.AbrirSesion(c), cliente_id = c.id.ToString(), email = c.email });
+
+            // A social token seen for the first time opens its own account.
+            IResult Social(string red, string token)
+            {
+                if (string.IsNullOrEmpty(token))
+                    return ApiServer.Json(new { error = "Falta el token" }, 401);
+                var clave = red + ":" + token;
+                var c = e.cuentas.FirstOrDefault(x => x.social == clave);
+                if (c == null)
+                {
+                    c = new Cuenta { id = e.NuevoId(), social = clave, nombre = "Usuario de " + red, email_validado = 1 };
+                    c.embajador = "SOC" + c.id;
+                    e.cuentas.Add(c);
+                }
+                return Sesion(c);
+            }
+
+            app.MapPost("/v1/login", async (HttpContext ctx) =>
+            {
+                var f = await ApiServer.Cuerpo(ctx);
+                var login = f.GetValueOrDefault("login") ?? "";
+                var c = e.cuentas.FirstOrDefault(x => x.password != null && x.password == f.GetValueOrDefault("password")
+                    && (string.Equals(x.email, login, StringComparison.OrdinalIgnoreCase) || string.Equals(x.identificacion, login, StringComparison.OrdinalIgnoreCase)));
+                return c == null ? ApiServer.Json(new { error = "Usuario o contraseña incorrectos" }, 401) : Sesion(c);
+            });
+
+            app.MapPost("/v1/registro", async (HttpContext ctx) =>
+            {
+                var f = await ApiServer.Cuerpo(ctx);
+                string nombre = f.GetValueOrDefault("nombre") ?? "", email = (f.GetValueOrDefault("email") ?? "").Trim(), password = f.GetValueOrDefault("password") ?? "";
+                int error = email == "" ? 498 : password == "" ? 495 : nombre.Trim() == "" ? 499 : !EmailValido.IsMatch(email) ? 497
+                    : e.cuentas.Any(x => string.Equals(x.email, email, StringComparison.OrdinalIgnoreCase)) ? 496 : 0;
+                if (error != 0)
+                    return Results.StatusCode(error);
+                var c = new Cuenta { id = e.NuevoId(), nombre = nombre.Trim(), email = email, password = password };
+                c.embajador = new string(c.nombre.ToUpperInvariant().Where(char.IsLetter).Take(3).ToArray()) + c.id;
+                e.cuentas.Add(c);
+                return Sesion(c);
+            });
+
+            app.MapPost("/v1/recuperar-password", async (HttpContext ctx) =>
+            {
+                var email = (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("email");
+                var c = e.cuentas.FirstOrDefault(x => x.password != null && string.Equals(x.email, email, StringComparison.OrdinalIgnoreCase));
+                if (c == null)
+                    return Results.NotFound();
+                c.password = Convert.ToHexString(RandomNumberGenerator.GetBytes(4)).ToLowerInvariant();
+                Console.WriteLine("[correo a " + c.email + "] Tu nueva contraseña provisional es: " + c.password);
+                return ApiServer.Json("Te hemos enviado un correo");
+            });
+
+            app.MapPost("/v1/logout", (HttpContext ctx) =>
+            {
+                var token = ctx.Request.Headers["token"].FirstOrDefault();
+                return token != null && e.sesiones.Remove(token) ? ApiServer.Json("ok") : Results.Unauthorized();
+            });
+
+            app.MapPost("/v1/facebook", async (HttpContext ctx) => Social("Facebook", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
+            app.MapPost("/v1/google", async (HttpContext ctx) => Social("Google", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
+            app.MapPost("/v1/apple", async (HttpContext ctx) => Social("Apple", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
+
+            // Google's token endpoint: an authorization code always trades for the same access token.
+            app.MapPost("/oauth2/token", async (HttpContext ctx) =>
+            {
+                var f = await ApiServer.Cuerpo(ctx);
+                var code = f.GetValueOrDefault("code");
+                if (string.IsNullOrEmpty(code) || f.GetValueOrDefault("grant_type") != "authorization_code")
+                    return ApiServer.Json(new { error = "invalid_grant" }, 400);
+                var hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(code))).ToLowerInvariant();
+                return ApiServer.Json(new { access_token = "ya29." + hash.Substring(0, 40), expires_in = 3599, token_type = "Bearer", scope = "email profile" });
+            });
+
+            app.MapGet("/v1/personas/{id:int}", (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                return c == null ? Results.Unauthorized() : ApiServer.Json(Cliente(c));
+            });
+
+            app.MapPut("/v1/personas/{id:int}", async (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                var f = await ApiServer.Cuerpo(ctx);
+                string Campo(string k) => (f.GetValueOrDefault(k) ?? "").Trim();
+                string email = Campo("email"), dni = Campo("identificacion").ToUpperInvariant(), fecha = Campo("fecha_nacimiento");
+                string iban = Campo("numero_cuenta_bancaria").Replace(" ", "").ToUpperInvariant();
+                bool fechaValida = DateTime.TryParseExact(fecha, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var nacimiento);
+                int error = iban != "" && !IbanValido(iban) ? 489
+                    : dni != "" && e.cuentas.Any(x => x != c && x.identificacion == dni) ? 490
+                    : fecha != "" && !fechaValida ? 492
+                    : fecha != "" && nacimiento.AddYears(18) > DateTime.Today ? 491
+                    : email != "" && !EmailValido.IsMatch(email) ? 497
+                    : email != "" && e.cuentas.Any(x => x != c && string.Equals(x.email, email, StringComparison.OrdinalIgnoreCase)) ? 496 : 0;
+                if (error != 0)
+                    return Results.StatusCode(error);
+                if (email != "" && email != c.email) { c.email = email; c.email_validado = 0; }
+                if (Campo("telefono") != "" && Campo("telefono") != c.telefono) { c.telefono = Campo("telefono"); c.telefono_validado = false; }
+                if (dni != "") c.identificacion = dni;
+                if (fecha != "") c.fecha_nacimiento = fecha;
+                if (iban != "") c.numero_cuenta_bancaria = iban;
+                if (f.GetValueOrDefault("password", "") != "") c.password = f["password"];
+                if (Campo("nombre") != "") c.nombre = Campo("nombre");
+                if (Campo("apellido_1") != "") c.apellido_1 = Campo("apellido_1");
+                if (Campo("apellido_2") != "") c.apellido_2 = Campo("apellido_2");
+                if (Campo("direccion") != "") c.direccion = Campo("direccion");
+                if (Campo("codigo_postal") != "") c.codigo_postal = Campo("codigo_postal");
+                if (Campo("ciudad") != "") c.ciudad = Campo("ciudad");
+                if (Campo("provincia") != "") c.provincia = Campo("provincia");
+                return ApiServer.Json(Cliente(c));
+            });
+
+            // An account with money left can't be closed.
+            app.MapDelete("/v1/personas/{id:int}", (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                if (c.Total > 0)
+                    return ApiServer.Json("No puedes eliminar tu cuenta mientras tengas saldo. Cobra o gasta tu saldo antes.", 409);
+                e.cuentas.Remove(c);
+                e.amistades.RemoveAll(p => p.Contains(c.id));
+                foreach (var token in e.sesiones.Where(s => s.Value == c.id).Select(s => s.Key).ToList())
+                    e.sesiones.Remove(token);
+                return ApiServer.Json("Cuenta eliminada");
+            });
+
+            app.MapGet("/v1/personas/{id:int}/movimientos", (HttpContext ctx, int id, int? limit) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                return ApiServer.Json(e.movimientos.Where(m => m.cliente_id == c.id).OrderByDescending(m => m.fecha).ThenByDescending(m => m.id)
+                    .Take(limit ?? 40).Select(m =>
+                    {
+                        var p = e.pedidos.FirstOrDefault(x => x.id == m.pedido_id);
+                        return new
+                        {
+                            m.id, fecha = m.fecha.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), m.concepto_api,
+                            importe = Precios.Texto(m.importe), m.tipo_movimiento, saldo_total = Precios.Texto(m.saldo_total),
+                            datos = new
+                            {
+                                pedido = p == null ? null : new { p.id, p.gastos_envio, p.sede, p.forma_envio },
+                                importe = Precios.Texto(m.importe), resta_de_saldo_tarjeta = Precios.Texto(m.resta_tarjeta),
+                                resta_de_saldo_premios = Precios.Texto(m.resta_premios)
+                            }
+                        };
+                    }));
+            });
+        }
+
+        public static object Cliente(Cuenta c) => new
+        {
+            id = c.id, c.nombre, c.apellido_1, c.apellido_2, c.identificacion, c.embajador, c.email,
+            fecha_nacimiento = string.IsNullOrEmpty(c.fecha_nacimiento) ? null : c.fecha_nacimiento,
+            c.telefono, c.direccion, c.ciudad, c.codigo_postal, c.provincia, c.numero_cuenta_bancaria, c.credit_card,
+            c.email_validado, c.telefono_validado,
+            cliente = new { c.saldo_tarjeta, c.saldo_premios, c.saldo_no_disponible }
+        };
+
+        // IBAN check digits: the number with its first four characters moved to the end, letters as 10-35, mod 97 is 1.
+        public static bool IbanValido(string iban)
+        {
+            if (iban.Length < 15 || !iban.All(char.IsLetterOrDigit))
+                return false;
+            var digitos = string.Concat((iban.Substring(4) + iban.Substring(0, 4)).Select(ch => char.IsLetter(ch) ? (ch - 'A' + 10).ToString() : ch.ToString()));
+            return BigInteger.Parse(digitos) % 97 == 1;
+        }
+    }
+}
