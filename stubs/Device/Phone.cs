@@ -29,8 +29,9 @@ namespace Device
             if (!ApiUrl.EndsWith("/")) ApiUrl += "/";
             DataDir = Path.GetFullPath(dataDir ?? Path.Combine(Path.GetTempPath(), "selvirel-phone-" + Guid.NewGuid().ToString("N")));
             Directory.CreateDirectory(DataDir);
-            // The app keeps its database in the personal folder, which is HOME here.
+            // The app keeps its database in the personal folder: .NET gives HOME/Documents when it exists.
             Environment.SetEnvironmentVariable("HOME", DataDir);
+            Directory.CreateDirectory(Path.Combine(DataDir, "Documents"));
             var spanish = CultureInfo.GetCultureInfo("es-ES");
             CultureInfo.DefaultThreadCurrentCulture = spanish;
             CultureInfo.DefaultThreadCurrentUICulture = spanish;
