@@ -126,11 +126,13 @@ namespace Android.Webkit
                 string body, location = null;
                 try
                 {
+                    // The phone reaches this machine only.
+                    if (!request.RequestUri.IsLoopback) throw new HttpRequestException("no network but this machine: " + request.RequestUri.Host);
                     using (var response = await http.SendAsync(request))
                     {
                         int code = (int)response.StatusCode;
-                        if (code >= 300 && code < 400 && response.Headers.Location != null)
-                            location = new Uri(request.RequestUri, response.Headers.Location).ToString();
+                        if (code >= 300 && code < 400 && response.Headers.NonValidated.TryGetValues("Location", out var values))
+                            location = Resolve(values.First(), request.RequestUri.ToString());
                         body = await response.Content.ReadAsStringAsync();
                         if (code >= 400 && body.Length == 0) body = "HTTP " + code;
                     }
@@ -152,10 +154,13 @@ namespace Android.Webkit
             });
         }
 
-        string Resolve(string href)
+        string Resolve(string href) { return Resolve(href, Url); }
+
+        /// <summary>An absolute URL is kept as written (as Android passes it on); a relative one is resolved.</summary>
+        static string Resolve(string href, string baseUrl)
         {
-            if (Url == null || Uri.TryCreate(href, UriKind.Absolute, out _)) return href;
-            return new Uri(new Uri(Url), href).ToString();
+            if (baseUrl == null || Regex.IsMatch(href, "^[a-zA-Z][a-zA-Z0-9+.-]*:")) return href;
+            return new Uri(new Uri(baseUrl), href).ToString();
         }
 
         void ShowPage(string url, string html)

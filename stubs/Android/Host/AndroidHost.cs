@@ -277,6 +277,9 @@ namespace Android.Host
             if (target.StartsWith("#"))
             {
                 string idName = target.Substring(1);
+                var expanded = Activities.TopDialog == null ? Top.OptionsMenu?.Items.FirstOrDefault(i => i.Expanded
+                    && string.Equals(ResourceTable.NameOf(i.ItemId), idName, StringComparison.OrdinalIgnoreCase)) : null;
+                if (expanded != null) return expanded.ActionView;
                 found = views.Where(v => v.Id != 0 && string.Equals(ResourceTable.NameOf(v.Id), idName, StringComparison.OrdinalIgnoreCase)).ToList();
             }
             else

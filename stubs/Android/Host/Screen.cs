@@ -78,6 +78,7 @@ namespace Android.Host
                     break;
                 case Android.Support.V7.Widget.SearchView s:
                     parts.Add(Quote(s.Query));
+                    says = true;
                     break;
                 case EditText edit:
                     parts.Add(Quote(edit.Text));
