@@ -110,7 +110,7 @@ namespace SelviRel.Tests
             Assert.All(estrellas, n => Assert.InRange(n, 1, 12));
         }
 
-        [Fact(Skip = "core.md 5.2 #13: TableroUtils.ElGordoAleatorio draws the clave with rnd.Next(1, 10), never 0")]
+        [Fact]
         public void GordoRandomClaveCanBeZero()
         {
             var claves = Enumerable.Range(0, 300).Select(i => TableroUtils.ElGordoAleatorio(5)[5]).Distinct();
@@ -145,7 +145,7 @@ namespace SelviRel.Tests
             Assert.Equal(TipoJuego.Desconocido, JuegoUtils.obtenerTipoJuego(9));
         }
 
-        [Fact(Skip = "core.md 5.2 #12: JuegoUtils.CheckBonolotoSemanal tests the same fecha on every pass of its loop")]
+        [Fact]
         public void BonolotoSingleBetNeedsEveryDrawOfTheWeek()
         {
             var semana = new List<string> { "2024-01-01", "2024-01-02", "2024-01-03", "2024-01-04", "2024-01-05", "2024-01-06" };

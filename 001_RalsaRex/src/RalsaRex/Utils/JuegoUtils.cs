@@ -817,7 +817,7 @@ namespace RalsaRex.Utils
                 {
                     for (int i = 0; i < numSorteos && todos; i++)
                     {
-                        if (!fechasList.Contains(fecha))
+                        if (!fechasList.Contains(CalendarioUtils.ObtenerFechaDatetime(fecha).AddDays(i).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture)))
                         {
                             todos = false;
                         }

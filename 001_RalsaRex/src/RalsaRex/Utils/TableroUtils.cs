@@ -86,9 +86,9 @@ namespace RalsaRex.Utils
 				while (numerosElegidos.Contains(numeroAleatorio));
 				numerosElegidos.Add(numeroAleatorio);
 			}
-			// One extra value from 1 to 9 is always appended after the main numbers, so the list
+			// One extra value from 0 to 9 (the clave) is always appended after the main numbers, so the list
 			// has contador + 1 items and this last one may repeat a main number.
-			numeroAleatorio = rnd.Next(1, 10);
+			numeroAleatorio = rnd.Next(0, 10);
 			numerosElegidos.Add(numeroAleatorio);
 			return numerosElegidos;
 		}
