@@ -242,7 +242,7 @@ namespace Android.Content.PM
         public Intent GetLaunchIntentForPackage(string packageName)
         {
             if (packageName != AndroidHost.PackageName) return null;
-            return new Intent(AndroidHost.Application, AndroidHost.MainLauncher).AddFlags(ActivityFlags.NewTask);
+            return new Intent(AndroidHost.Application, AndroidHost.MainLauncher).SetAction("android.intent.action.MAIN").AddFlags(ActivityFlags.NewTask);
         }
 
         public class NameNotFoundException : Exception { }

@@ -16,10 +16,24 @@ namespace Android.Host
 
         internal static Activity Foreground { get { return Stack.Count > 0 ? Stack[Stack.Count - 1] : null; } }
 
+        /// <summary>Requests for a result that went to another app: (intent, request code, who asked).</summary>
+        static readonly List<Tuple<Intent, int, object>> external = new List<Tuple<Intent, int, object>>();
+
         internal static void Reset()
         {
             Stack.Clear();
             dialogs.Clear();
+            external.Clear();
+        }
+
+        /// <summary>The other app answers the latest request made with this action.</summary>
+        internal static bool ReturnFromOtherApp(string action, Result resultCode, Intent data)
+        {
+            var request = external.LastOrDefault(r => r.Item1.Action == action);
+            if (request == null) return false;
+            external.Remove(request);
+            Deliver(request.Item3, request.Item2, resultCode, data);
+            return true;
         }
 
         static ActivityAttribute Attribute(Type type)
@@ -38,6 +52,7 @@ namespace Android.Host
             if (intent.Component == null)
             {
                 AndroidHost.LeaveApp(intent.ToString());
+                if (requestCode >= 0) external.Add(Tuple.Create(intent, requestCode, resultTarget));
                 return;
             }
             if (!typeof(Activity).IsAssignableFrom(intent.Component) || intent.Component.IsAbstract)
@@ -49,6 +64,8 @@ namespace Android.Host
         {
             var flags = intent.Flags;
             var top = Foreground;
+            // The launcher's intent brings the running app to the front.
+            if (intent.Action == "android.intent.action.MAIN" && flags.HasFlag(ActivityFlags.NewTask) && top != null) return;
             if (flags.HasFlag(ActivityFlags.NewTask) && flags.HasFlag(ActivityFlags.ClearTask))
             {
                 if (top != null && top.Resumed) top.PerformPause();
@@ -140,17 +157,21 @@ namespace Android.Host
         static void DeliverResult(Activity finished)
         {
             if (finished.RequestCode < 0 || finished.ResultTarget == null) return;
-            int code = finished.RequestCode;
-            switch (finished.ResultTarget)
+            Deliver(finished.ResultTarget, finished.RequestCode, finished.ResultCode, finished.ResultData);
+        }
+
+        static void Deliver(object target, int code, Result result, Intent data)
+        {
+            switch (target)
             {
                 case Android.Support.V4.App.Fragment f when Stack.Contains(f.Activity):
-                    f.OnActivityResult(code, (int)finished.ResultCode, finished.ResultData);
+                    f.OnActivityResult(code, (int)result, data);
                     break;
                 case Fragment f when Stack.Contains(f.Activity):
-                    f.OnActivityResult(code, finished.ResultCode, finished.ResultData);
+                    f.OnActivityResult(code, result, data);
                     break;
                 case Activity a when Stack.Contains(a):
-                    a.PerformActivityResult(code, finished.ResultCode, finished.ResultData);
+                    a.PerformActivityResult(code, result, data);
                     break;
             }
         }

@@ -44,6 +44,7 @@ namespace Android.Host
         internal static Application Application { get; private set; }
         internal static Type MainLauncher { get; private set; }
         static Assembly app;
+        internal static Assembly App { get { return app; } }
         internal static Type[] AppTypes { get { return app.GetTypes(); } }
 
         /// <summary>Starts the app: its [Application] class (OnCreate), then its MainLauncher activity; waits
@@ -105,6 +106,13 @@ namespace Android.Host
         public static void Print(string line)
         {
             lock (outputLock) output.Append(line).Append('\n');
+        }
+
+        /// <summary>Another app that the app started for a result (its intent had this action) answers; call it
+        /// on the UI thread (from a command handler). False when no such request is pending.</summary>
+        public static bool ReturnFromOtherApp(string action, Result resultCode, Intent data)
+        {
+            return Activities.ReturnFromOtherApp(action, resultCode, data);
         }
 
         internal static void LeaveApp(string what) { Print("leaving the app: " + what); }

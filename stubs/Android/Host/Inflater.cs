@@ -96,6 +96,9 @@ namespace Android.Host
             {
                 byFullName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
                 bySimpleName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+                // The app's own references load first (an SDK's views may not be loaded yet).
+                foreach (var r in AndroidHost.App.GetReferencedAssemblies())
+                    try { System.Reflection.Assembly.Load(r); } catch (System.IO.IOException) { }
                 var assemblies = AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => a == typeof(View).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == typeof(View).Assembly.GetName().Name))
                     .OrderBy(a => a == typeof(View).Assembly ? 0 : 1).ThenBy(a => a.GetName().Name);
