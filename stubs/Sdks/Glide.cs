@@ -98,7 +98,7 @@ namespace Com.Bumptech.Glide.Load.Resource.Gif
     public class GifDrawable : Drawable
     {
         /// <summary>How many times the animation plays; 0 loops for ever.</summary>
-        public int LoopCount { get; private set; }
+        internal int LoopCount { get; private set; }
 
         public void SetLoopCount(int loopCount) { LoopCount = loopCount; }
     }
@@ -131,15 +131,15 @@ namespace Com.Bumptech.Glide.Request.Target
     public class ViewTarget : Java.Lang.Object, ITarget
     {
         internal ViewTarget(ImageView view) { View = view; }
-        public ImageView View { get; }
+        internal ImageView View { get; }
     }
 }
 
 namespace Com.Bumptech.Glide.Signature
 {
+    /// <summary>A cache key; nothing is cached here, so the key is not kept.</summary>
     public class ObjectKey : Java.Lang.Object, Com.Bumptech.Glide.Load.IKey
     {
-        public ObjectKey(Java.Lang.Object @object) { Object = @object; }
-        public Java.Lang.Object Object { get; }
+        public ObjectKey(Java.Lang.Object @object) { }
     }
 }
