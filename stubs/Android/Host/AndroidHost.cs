@@ -44,6 +44,7 @@ namespace Android.Host
         internal static Application Application { get; private set; }
         internal static Type MainLauncher { get; private set; }
         static Assembly app;
+        static bool running;
         internal static Assembly App { get { return app; } }
         internal static Type[] AppTypes { get { return app.GetTypes(); } }
 
@@ -64,6 +65,7 @@ namespace Android.Host
                 && ((ActivityAttribute)t.GetCustomAttribute(typeof(ActivityAttribute)))?.MainLauncher == true)
                 ?? throw new InvalidOperationException("no activity has MainLauncher = true");
             Looper.Main = new Looper();
+            running = true;
             Looper.Main.Post(() =>
             {
                 var application = applicationType == null ? new Application(IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer)
@@ -81,8 +83,9 @@ namespace Android.Host
         /// <summary>Ends the running app, if any: its UI thread stops and the host forgets it.</summary>
         public static void Stop()
         {
+            // The stopped looper stays in place, dropping what late work still posts to it.
             Looper.Main?.Quit();
-            Looper.Main = null;
+            running = false;
             Activities.Reset();
             SharedPreferences.Forget();
             Inflater.Reset();
@@ -99,7 +102,7 @@ namespace Android.Host
         /// <summary>Waits until the UI thread is idle (or IdleTimeout passes); false at the timeout.</summary>
         public static bool WaitIdle()
         {
-            return Looper.Main == null || Looper.Main.WaitIdle(IdleTimeout);
+            return !running || Looper.Main.WaitIdle(IdleTimeout);
         }
 
         /// <summary>Adds a line to what the current command prints.</summary>
@@ -168,7 +171,7 @@ namespace Android.Host
             string name = space < 0 ? line : line.Substring(0, space);
             string args = space < 0 ? "" : line.Substring(space + 1).Trim();
             if (name == "screen") return Screen();
-            if (Looper.Main == null) return "error: the app is not running\n";
+            if (!running) return "error: the app is not running\n";
             string result = null;
             Run(() =>
             {
@@ -188,7 +191,7 @@ namespace Android.Host
 
         static void Run(Action action)
         {
-            if (Looper.Main == null) action();
+            if (!running) action();
             else Looper.Main.Invoke(action);
         }
 
