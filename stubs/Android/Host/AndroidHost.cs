@@ -291,7 +291,9 @@ namespace Android.Host
                 var expanded = Activities.TopDialog == null ? Top.OptionsMenu?.Items.FirstOrDefault(i => i.Expanded
                     && string.Equals(ResourceTable.NameOf(i.ItemId), idName, StringComparison.OrdinalIgnoreCase)) : null;
                 if (expanded != null) return expanded.ActionView;
-                found = views.Where(v => v.Id != 0 && string.Equals(ResourceTable.NameOf(v.Id), idName, StringComparison.OrdinalIgnoreCase)).ToList();
+                found = views.Where(v => v.Id != 0 && ResourceTable.NameOf(v.Id) == idName).ToList();
+                if (found.Count == 0)
+                    found = views.Where(v => v.Id != 0 && string.Equals(ResourceTable.NameOf(v.Id), idName, StringComparison.OrdinalIgnoreCase)).ToList();
             }
             else
             {

@@ -147,6 +147,10 @@ namespace Android.Host
             string image = A("src") ?? A("background");
             if (image != null && (image.StartsWith("@drawable/") || image.StartsWith("@mipmap/")))
                 view.ImageName = image.Substring(image.IndexOf('/') + 1);
+            // A colour background is a ColorDrawable, as on Android.
+            string background = A("background");
+            if (background != null && (background.StartsWith("#") || background.StartsWith("@color/")))
+                view.SetBackgroundColor(ResourceTable.ColorValue(background));
             if (view is TextView text)
             {
                 if (A("text") != null) text.Text = ResourceTable.Text(A("text"));

@@ -14,7 +14,9 @@ namespace Android.Host
     {
         static Assembly app;
         static readonly Dictionary<int, KeyValuePair<string, string>> names = new Dictionary<int, KeyValuePair<string, string>>();
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+        // Names are matched as spelled first (aapt tells "txtX" from "TxtX"), then ignoring case.
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+        static readonly Dictionary<string, int> idsAnyCase = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
         static readonly Dictionary<string, XElement> values = new Dictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Reads the const ids of the app's Resource class and its values/*.xml.</summary>
@@ -23,6 +25,7 @@ namespace Android.Host
             app = assembly;
             names.Clear();
             ids.Clear();
+            idsAnyCase.Clear();
             values.Clear();
             Add("id", "home", Android.Resource.Id.Home);
             Add("layout", "simple_spinner_dropdown_item", Android.Resource.Layout.SimpleSpinnerDropDownItem);
@@ -56,7 +59,10 @@ namespace Android.Host
         {
             if (!names.ContainsKey(id)) names[id] = new KeyValuePair<string, string>(kind, name);
             ids[kind + "/" + name] = id;
+            idsAnyCase[kind + "/" + name] = id;
         }
+
+        static int Lookup(string key) { return ids.TryGetValue(key, out var id) || idsAnyCase.TryGetValue(key, out id) ? id : 0; }
 
         internal static string NameOf(int id) { return names.TryGetValue(id, out var n) ? n.Value : null; }
 
@@ -67,10 +73,8 @@ namespace Android.Host
         {
             if (string.IsNullOrEmpty(reference) || reference[0] != '@') return 0;
             string r = reference.Substring(1).Replace("+", "").Replace("android:", "");
-            return ids.TryGetValue(r, out var id) ? id : 0;
+            return Lookup(r);
         }
-
-        internal static int IdOf(string kind, string name) { return ids.TryGetValue(kind + "/" + name, out var id) ? id : 0; }
 
         internal static XDocument Xml(string logicalName)
         {
@@ -110,7 +114,7 @@ namespace Android.Host
             return ColorValue(e.Value.Trim());
         }
 
-        static Color ColorValue(string value)
+        internal static Color ColorValue(string value)
         {
             if (value.StartsWith("@color/") && values.TryGetValue("color/" + value.Substring(7), out var e)) return ColorValue(e.Value.Trim());
             if (value.Length == 4 || value.Length == 5)
