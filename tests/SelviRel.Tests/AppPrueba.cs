@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using Device;
+using Phone = Device.Phone;
+using RalsaRex;
+using Xunit;
+
+namespace SelviRel.Tests
+{
+    // A phone for one test: the app started on the Android stand-in against an API stand-in of its own, with a
+    // fresh data folder. The host and Constants are static, so app tests run in the "Api" collection, one at a time.
+    [Collection("Api")]
+    public abstract class AppPrueba : IDisposable
+    {
+        protected readonly string Url = global::Api.ApiServer.Start();
+        protected readonly string Datos = Path.Combine(Path.GetTempPath(), "selvirel-test-" + Guid.NewGuid().ToString("N"));
+        readonly string version = Constants.VersionInstalada;
+
+        /// <summary>Starts (or starts again) the app on the same phone and returns what the start printed.</summary>
+        protected string Arrancar()
+        {
+            Constants.user = null;
+            Constants.cliente = null;
+            var salida = Phone.Start(Url, Datos);
+            Assert.Null(Android.Host.AndroidHost.Crash);
+            return salida;
+        }
+
+        /// <summary>Performs device commands in order; returns what the last one printed.</summary>
+        protected string Enviar(params string[] comandos)
+        {
+            string salida = null;
+            foreach (var comando in comandos)
+            {
+                salida = Phone.Send(comando);
+                Assert.Null(Android.Host.AndroidHost.Crash);
+            }
+            return salida;
+        }
+
+        protected string Pantalla() => Enviar("screen");
+
+        /// <summary>From Home, signs in through the login screen as a person does; ends on the main screen.</summary>
+        protected string Entrar(string email = "ana@example.com", string password = "Ana12345")
+        {
+            return Enviar("tap Iniciar sesión", "type #editText_email_login " + email,
+                "type #editText_password_login " + password, "tap Entrar", "screen");
+        }
+
+        public void Dispose()
+        {
+            Phone.Stop();
+            global::Api.ApiServer.Stop(Url);
+            Constants.VersionInstalada = version;
+            try { Directory.Delete(Datos, true); } catch (IOException) { }
+        }
+    }
+}
