@@ -183,10 +183,12 @@ namespace Android.Host
                 catch (CommandException e) { result = "error: " + e.Message; }
             });
             WaitIdle();
-            if (name == "widget") Run(() => result = WidgetText());
             var text = new StringBuilder();
             if (!string.IsNullOrEmpty(result)) text.Append(result.EndsWith("\n") ? result : result + "\n");
-            return text.Append(Drain()).ToString();
+            text.Append(Drain());
+            // The home screen shows the widget once the app has drawn it.
+            if (name == "widget" && running) Run(() => text.Append(WidgetText()));
+            return text.ToString();
         }
 
         static void Run(Action action)
@@ -444,7 +446,7 @@ namespace Android.Host
         static string WidgetText()
         {
             var views = AppWidgetManager.Instance.Views;
-            if (views == null) return "widget: (empty)";
+            if (views == null) return "widget: (empty)\n";
             var sb = new StringBuilder("widget ").Append(ResourceTable.NameOf(views.LayoutId)).Append('\n');
             foreach (var t in views.Texts) sb.Append("  ").Append(Android.Host.Screen.IdName(t.Key)).Append(" \"").Append(t.Value).Append("\"\n");
             foreach (var c in views.Clicks) sb.Append("  ").Append(Android.Host.Screen.IdName(c.Key)).Append(" tap -> ").Append(c.Value.Intent).Append('\n');
