@@ -109,9 +109,10 @@ namespace Android.Content
         public bool HasExtra(string name) { return extras != null && extras.ContainsKey(name); }
         internal object GetExtra(string name) { return extras != null && extras.Map.TryGetValue(name, out var v) ? v : null; }
 
+        /// <summary>The phone has an app for every action the app sends out (browser, installer, dialer, share).</summary>
         public ComponentName ResolveActivity(PackageManager pm)
         {
-            return Component != null ? new ComponentName(null, Component.FullName) : null;
+            return Component != null || Action != null ? new ComponentName(null, Component?.FullName ?? Action) : null;
         }
 
         /// <summary>How the screen names an intent that leaves the app.</summary>

@@ -13,8 +13,7 @@ namespace Java.Lang
         public Object(IntPtr handle, JniHandleOwnership transfer) { }
         internal Object(object value) { Value = value; }
 
-        public void Dispose() { Dispose(true); }
-        protected virtual void Dispose(bool disposing) { }
+        public void Dispose() { }
 
         public static implicit operator Object(int value) { return new Object(value); }
         public static explicit operator string(Object value) { return value == null ? null : value.Value as string ?? value.ToString(); }

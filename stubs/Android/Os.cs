@@ -76,9 +76,16 @@ namespace Android.OS
 
     public static class Environment
     {
+        /// <summary>The shared storage, in the data folder; it has its download folder, as a phone's has
+        /// (whose storage ignores case).</summary>
         public static Java.IO.File ExternalStorageDirectory
         {
-            get { return new Java.IO.File(System.IO.Path.Combine(Android.Host.AndroidHost.DataDir, "sdcard")); }
+            get
+            {
+                string path = System.IO.Path.Combine(Android.Host.AndroidHost.DataDir, "sdcard");
+                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(path, "download"));
+                return new Java.IO.File(path);
+            }
         }
     }
 }

@@ -80,8 +80,9 @@ namespace Android.Support.V4.App
 
         public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
 
-        /// <summary>Runs a committed transaction: the container's fragments leave, the new ones come in.</summary>
-        internal int Commit(List<Tuple<int, Fragment, bool>> ops)
+        /// <summary>Runs a committed transaction after the current message: the container's fragments leave,
+        /// the new ones come in.</summary>
+        internal int Commit(List<Tuple<int, Fragment>> ops)
         {
             int id = commits++;
             Looper.Main.Post(() =>
@@ -92,12 +93,9 @@ namespace Android.Support.V4.App
                     var container = root?.FindViewById(op.Item1) as ViewGroup
                         ?? throw new ArgumentException("No view found for id 0x" + op.Item1.ToString("x") + " for fragment " + op.Item2.GetType().Name);
                     if (!containers.TryGetValue(op.Item1, out var list)) containers[op.Item1] = list = new List<Fragment>();
-                    if (op.Item3)
-                    {
-                        foreach (var old in list) old.RootView = null;
-                        list.Clear();
-                        container.RemoveAllViewsInternal();
-                    }
+                    foreach (var old in list) old.RootView = null;
+                    list.Clear();
+                    container.RemoveAllViewsInternal();
                     list.Add(op.Item2);
                     var view = op.Item2.Attach(Activity, container);
                     if (view != null) container.AddView(view);
@@ -110,19 +108,13 @@ namespace Android.Support.V4.App
     public sealed class FragmentTransaction : Java.Lang.Object
     {
         readonly FragmentManager manager;
-        readonly List<Tuple<int, Fragment, bool>> ops = new List<Tuple<int, Fragment, bool>>();
+        readonly List<Tuple<int, Fragment>> ops = new List<Tuple<int, Fragment>>();
 
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment)
-        {
-            ops.Add(Tuple.Create(containerViewId, fragment, false));
-            return this;
-        }
-
         public FragmentTransaction Replace(int containerViewId, Fragment fragment)
         {
-            ops.Add(Tuple.Create(containerViewId, fragment, true));
+            ops.Add(Tuple.Create(containerViewId, fragment));
             return this;
         }
 

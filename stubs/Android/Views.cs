@@ -32,7 +32,7 @@ namespace Android.Views
         public Context Context { get; }
         public int Id { get; set; }
         public ViewStates Visibility { get; set; }
-        public virtual bool Enabled { get; set; } = true;
+        public bool Enabled { get; set; } = true;
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public Drawable Background { get; private set; }
         internal ViewGroup Parent { get; set; }

@@ -36,9 +36,6 @@ namespace Android.Host
         /// <summary>The first exception the app left unhandled on its UI thread since Start (the app stopped).</summary>
         public static Exception Crash { get; private set; }
 
-        /// <summary>The activity in the foreground, or null.</summary>
-        public static Activity CurrentActivity { get { return Activities.Foreground; } }
-
         internal static string DataDir { get; private set; }
         internal static string PackageName { get; private set; }
         internal static Application Application { get; private set; }
@@ -106,7 +103,7 @@ namespace Android.Host
         }
 
         /// <summary>Adds a line to what the current command prints.</summary>
-        public static void Print(string line)
+        internal static void Print(string line)
         {
             lock (outputLock) output.Append(line).Append('\n');
         }
