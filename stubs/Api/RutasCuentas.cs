@@ -75,9 +75,9 @@ namespace Api
                 return token != null && e.sesiones.Remove(token) ? ApiServer.Json("ok") : Results.Unauthorized();
             });
 
-            app.MapPost("/v1/facebook", async (HttpContext ctx) => Social("Facebook", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
-            app.MapPost("/v1/google", async (HttpContext ctx) => Social("Google", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
-            app.MapPost("/v1/apple", async (HttpContext ctx) => Social("Apple", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
+            app.MapPost("/v1/facebook", async Task<IResult> (HttpContext ctx) => Social("Facebook", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
+            app.MapPost("/v1/google", async Task<IResult> (HttpContext ctx) => Social("Google", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
+            app.MapPost("/v1/apple", async Task<IResult> (HttpContext ctx) => Social("Apple", (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("access_token")));
 
             // Google's token endpoint: an authorization code always trades for the same access token.
             app.MapPost("/oauth2/token", async (HttpContext ctx) =>
