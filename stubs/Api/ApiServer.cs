@@ -67,6 +67,8 @@ namespace Api
             RutasCuentas.Mapear(server.app, server);
             RutasSorteos.Mapear(server.app, server);
             RutasJugadas.Mapear(server.app, server);
+            RutasPagos.Mapear(server.app, server);
+            Pasarela.Mapear(server.app, server);
             server.app.StartAsync().GetAwaiter().GetResult();
             var direccion = server.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             server.Url = direccion.Replace("[::1]", "127.0.0.1").TrimEnd('/') + "/";

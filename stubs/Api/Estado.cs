@@ -110,6 +110,7 @@ namespace Api
         public List<Invitacion> invitaciones = new List<Invitacion>();
         public List<Abono> abonos = new List<Abono>();
         public Dictionary<string, int> sesiones = new Dictionary<string, int>();
+        public Dictionary<string, Pendiente> pendientes = new Dictionary<string, Pendiente>();
         public Dictionary<int, (string telefono, string pin)> pines = new Dictionary<int, (string, string)>();
         public Dictionary<string, int> validaciones = new Dictionary<string, int>();
         public List<(int cliente_id, string telefono, DateTime fecha)> llamadas = new List<(int, string, DateTime)>();
@@ -184,6 +185,9 @@ namespace Api
         // Changes the three balances by the given amounts and writes the movement.
         public Movimiento Mover(Cuenta c, decimal tarjeta, decimal premios, decimal promo, int tipo, string concepto, Pedido pedido, DateTime? fecha = null)
         {
+            // A closed account gets nothing more.
+            if (c == null)
+                return null;
             c.saldo_tarjeta += tarjeta;
             c.saldo_premios += premios;
             c.saldo_no_disponible += promo;
@@ -263,6 +267,19 @@ namespace Api
                     Mover(Cuenta(i.invitado_id), 0, parte, 0, 5, "Reparto de premio de la jugada " + j.id, null);
                 }
                 Mover(Cuenta(j.cliente_id), 0, j.premio - parte * aceptadas.Count, 0, 2, "Abono de premio de la jugada " + j.id, null);
+            }
+            // A group's prize is shared out by participations.
+            foreach (var g in grupos.Where(g => !g.pagado && Sorteo.PorId(g.sorteo_id).Celebrado))
+            {
+                g.pagado = true;
+                g.premio = Comprobacion.De(new Jugada { juego_id = g.juego_id, sorteo_id = g.sorteo_id, apuestas = g.apuestas, estrellas = g.estrellas }).Neto;
+                var suyas = participaciones.Where(p => p.grupo_id == g.id).ToList();
+                int vendidas = suyas.Sum(p => p.num_participaciones);
+                foreach (var p in suyas.Where(p => g.premio > 0))
+                {
+                    p.premio = Math.Floor(g.premio * p.num_participaciones / vendidas * 100) / 100;
+                    Mover(Cuenta(p.cliente_id), 0, p.premio, 0, 6, "Abono de premio de la peña " + g.nombre, null);
+                }
             }
             foreach (var a in abonos.Where(a => a.cancelado_el == null).ToList())
             {

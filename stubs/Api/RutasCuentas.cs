@@ -167,6 +167,118 @@ namespace Api
                         };
                     }));
             });
+            MapearSaldo(app, server);
+        }
+
+        static void MapearSaldo(WebApplication app, ApiServer server)
+        {
+            var e = server.estado;
+
+            // Prize balance goes out in amounts of at least 5 € to a valid IBAN.
+            app.MapPost("/v1/personas/{id:int}/cobro", async (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                var f = await ApiServer.Cuerpo(ctx);
+                var iban = (f.GetValueOrDefault("numero_cuenta_bancaria") ?? "").Replace(" ", "").ToUpperInvariant();
+                if (!decimal.TryParse(f.GetValueOrDefault("importe"), NumberStyles.Number, CultureInfo.InvariantCulture, out var importe) || importe < 5)
+                    return ApiServer.Json("El importe mínimo para cobrar es de 5 €", 400);
+                if (importe > c.saldo_premios)
+                    return ApiServer.Json("No tienes tanto saldo de premios", 400);
+                if (!IbanValido(iban))
+                    return Results.StatusCode(489);
+                c.numero_cuenta_bancaria ??= iban;
+                e.Mover(c, 0, -importe, 0, 50, "Transferencia a la cuenta " + iban.Substring(0, 4) + " **** " + iban.Substring(iban.Length - 4), null);
+                return ApiServer.Json("ok");
+            });
+
+            // Sends the confirmation e-mail: its link validates the address.
+            app.MapPost("/v1/personas/{id:int}/validacion", (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                var codigo = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+                e.validaciones[codigo] = c.id;
+                Console.WriteLine("[correo a " + c.email + "] Confirma tu email: " + ctx.Request.Scheme + "://" + ctx.Request.Host + "/v1/validacion/" + codigo);
+                return ApiServer.Json("Te hemos enviado un correo");
+            });
+
+            app.MapGet("/v1/validacion/{codigo}", (string codigo) =>
+            {
+                if (!e.validaciones.Remove(codigo, out int id) || e.Cuenta(id) == null)
+                    return RutasPagos.Pagina("Enlace no válido", "<p>El enlace ya se ha usado o no es correcto.</p>", "calnonex://volver", 404);
+                e.Cuenta(id).email_validado = 1;
+                return RutasPagos.Pagina("Email confirmado", "<p>Ya puedes usar todas las funciones de la app.</p>", "calnonex://volver", 200);
+            });
+
+            // The SMS stand-in: the PIN it sends is printed on the console.
+            app.MapPost("/v1/personas/{id:int}/pin", async (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                var telefono = ((await ApiServer.Cuerpo(ctx)).GetValueOrDefault("telefono") ?? "").Replace(" ", "").Replace("+34", "");
+                if (!Regex.IsMatch(telefono, "^[67][0-9]{8}$"))
+                    return ApiServer.Json("Teléfono no válido", 400);
+                var pin = RandomNumberGenerator.GetInt32(0, 10000).ToString("0000");
+                e.pines[c.id] = (telefono, pin);
+                Console.WriteLine("[SMS a " + telefono + "] Tu código de verificación es " + pin);
+                return ApiServer.Json("Código enviado");
+            });
+
+            app.MapGet("/v1/personas/{id:int}/pin-valido", (HttpContext ctx, int id, string pin) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                if (!e.pines.TryGetValue(c.id, out var enviado) || enviado.pin != pin)
+                    return ApiServer.Json("Código incorrecto", 400);
+                e.pines.Remove(c.id);
+                c.telefono = enviado.telefono;
+                c.telefono_validado = true;
+                return ApiServer.Json("Teléfono validado");
+            });
+
+            // A promo code credits promotional balance once per account, to validated customers only.
+            app.MapPost("/v1/personas/{id:int}/descuento", async (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                var texto = ((await ApiServer.Cuerpo(ctx)).GetValueOrDefault("codigo") ?? "").Trim().ToUpperInvariant();
+                var codigo = e.codigos.FirstOrDefault(x => x.codigo == texto);
+                if (codigo == null)
+                    return ApiServer.Json("Código no válido", 404);
+                if (DateTime.Parse(codigo.valido_hasta, CultureInfo.InvariantCulture) < DateTime.Today)
+                    return ApiServer.Json("Código caducado", 410);
+                if (c.codigos_usados.Contains(texto))
+                    return ApiServer.Json("Ya has usado este código", 409);
+                if (c.email_validado != 1 || !c.telefono_validado)
+                    return ApiServer.Json("Valida tu email y tu teléfono para usar códigos", 403);
+                c.codigos_usados.Add(texto);
+                e.Mover(c, 0, 0, codigo.importe, 51, "Ingreso promocional del código " + texto, null);
+                return ApiServer.Json("OK");
+            });
+
+            app.MapPost("/v1/personas/{id:int}/registrarLlamada", async (HttpContext ctx, int id) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                e.llamadas.Add((c.id, (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("telefono"), DateTime.Now));
+                return ApiServer.Json("ok");
+            });
+
+            app.MapGet("/v1/personas/{id:int}/amigos", (HttpContext ctx, int id, int? limit) =>
+            {
+                var c = server.Propia(ctx, id);
+                if (c == null)
+                    return Results.Unauthorized();
+                return ApiServer.Json(e.cuentas.Where(x => e.Amigos(c.id, x.id)).Take(limit ?? 50)
+                    .Select(x => new { cliente_id = x.id, x.nombre, x.apellido_1, x.apellido_2, x.email, x.telefono }));
+            });
         }
 
         public static object Cliente(Cuenta c) => new

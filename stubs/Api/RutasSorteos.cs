@@ -55,6 +55,38 @@ namespace Api
                     .Select(x => new { id = (e.stock.IndexOf(x.numero) + 1).ToString(), x.numero.numero, sorteo_numero = numero, cantidad = x.quedan }));
             });
 
+            // Search by number for a draw: the shop's own stock, else the outlets holding it, else a few of the
+            // shop's numbers instead.
+            app.MapPost("/v1/personas/{id:int}/tickets/busqueda", async (HttpContext ctx, int id) =>
+            {
+                if (server.Propia(ctx, id) == null)
+                    return Results.Unauthorized();
+                var f = await ApiServer.Cuerpo(ctx);
+                var buscado = (f.GetValueOrDefault("terminacion") ?? "").Trim();
+                var s = new[] { 6, 7, 8 }.Select(j => Sorteo.Crear(j, Fecha(f.GetValueOrDefault("fechaSorteo") ?? ""))).FirstOrDefault(x => x != null);
+                if (s == null || buscado == "" || !buscado.All(char.IsDigit))
+                    return ApiServer.Json("Búsqueda no válida", 400);
+                var numero = s.Numero();
+                var stock = e.Stock(s).Where(x => x.quedan > 0).ToList();
+                object Numeros(IEnumerable<(StockNumero numero, int quedan)> lista) => lista.Select(x => new
+                {
+                    id = e.stock.IndexOf(x.numero) + 1, x.numero.numero, sorteo_numero = numero, cantidad = x.quedan
+                });
+                var propios = stock.Where(x => x.numero.numero.EndsWith(buscado)).ToList();
+                if (propios.Count > 0)
+                    return ApiServer.Json(new { contenido = "numeros", tipo = "stock_propio", resultado = Numeros(propios) });
+                var completo = buscado.PadLeft(5, '0');
+                var administraciones = e.administraciones.Select(a => (a, series: new Random(int.Parse(completo) * 31 + a.id * 7 + s.id).Next(-6, 5)))
+                    .Where(x => x.series > 0).ToList();
+                if (administraciones.Count > 0)
+                    return ApiServer.Json(new
+                    {
+                        contenido = "administraciones", tipo = "administraciones",
+                        resultado = administraciones.Select(x => new { x.a.id, x.a.address, x.a.city, x.a.province, x.a.phone, countSeries = x.series, numero = completo })
+                    });
+                return ApiServer.Json(new { contenido = "numeros", tipo = "stock_local_aleatorios", resultado = Numeros(stock.Take(3)) });
+            });
+
             app.MapGet("/v1/versiones", (int? limit, string sort) =>
             {
                 var lista = sort == "-id" ? e.versiones.OrderByDescending(v => v.id) : e.versiones.OrderBy(v => v.id);
@@ -116,7 +148,7 @@ namespace Api
             s.Escrutar();
             var r = new Dictionary<string, object>
             {
-                ["id"] = s.id, ["juego_id"] = s.juego_id, ["fecha"] = s.Fecha, ["hora_sorteo"] = s.hora_sorteo,
+                ["id"] = s.id, ["juego_id"] = s.juego_id, ["fecha"] = s.Dia, ["hora_sorteo"] = s.hora_sorteo,
                 ["hora_limite_sorteo"] = s.hora_limite_sorteo,
                 ["fecha_limite"] = s.fecha_limite.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " " + s.hora_limite_sorteo,
                 ["precio"] = s.precio, ["bote"] = s.bote.ToString(CultureInfo.InvariantCulture), ["imagen"] = "juego-" + s.juego_id + ".png",
@@ -124,7 +156,7 @@ namespace Api
                 ["numeros"] = s.numeros, ["valores_auxiliares"] = s.valores,
                 ["premios"] = s.premios.Select((p, i) => new
                 {
-                    premio = new { id = i + 1, nombre = p.reintegro ? "Reintegro" : p.categoria == 0 ? "Especial" : p.categoria + "ª Categoría", p.categoria, p.aciertos },
+                    premio = new { id = s.id * 100 + i + 1, nombre = p.Nombre, p.categoria, p.aciertos },
                     reintegro = p.reintegro ? 1 : 0, p.importe
                 }),
                 ["premios_loteria_nacional"] = s.premiosLoteria
@@ -137,7 +169,6 @@ namespace Api
             }
             if (s.juego_id >= 6 && s.juego_id <= 8)
             {
-                r["numero"] = s.Numero();
                 r["miniaturas"] = new[] { new { id = s.id, titulo = "Décimo", path = "emails/", nombre = "decimo-" + s.id + ".png", mime = "image/png" } };
             }
             if (s.juego_id == 3 && s.Celebrado)
@@ -147,8 +178,8 @@ namespace Api
                 {
                     el_millon = new
                     {
-                        millon.id, millon.juego_id, fecha = millon.Fecha, millon.hora_sorteo, millon.hora_limite_sorteo,
-                        fecha_limite = millon.Fecha + " " + millon.hora_limite_sorteo, millon.numeros,
+                        millon.id, millon.juego_id, fecha = millon.Dia, millon.hora_sorteo, millon.hora_limite_sorteo,
+                        fecha_limite = millon.Dia + " " + millon.hora_limite_sorteo, millon.numeros,
                         premios = new[] { new { premio = new { id = 1, nombre = "El Millón", categoria = 1, aciertos = "1" }, reintegro = 0, importe = "1000000.00" } }
                     }
                 };

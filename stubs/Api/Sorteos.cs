@@ -11,6 +11,7 @@ namespace Api
         public string aciertos;
         public decimal importe;
         public bool reintegro;
+        public string Nombre => reintegro ? "Reintegro" : categoria == 0 ? "Especial" : categoria + "ª Categoría";
     }
 
     public class Sorteo
@@ -35,7 +36,7 @@ namespace Api
         public DateTime Momento => fecha + TimeSpan.Parse(hora_sorteo, CultureInfo.InvariantCulture);
         public DateTime Cierre => fecha_limite + TimeSpan.Parse(hora_limite_sorteo, CultureInfo.InvariantCulture);
         public bool Celebrado => DateTime.Now >= Momento;
-        public string Fecha => fecha.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        public string Dia => fecha.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         public static int Id(int juego, DateTime dia) => (dia.Date - Origen).Days * 100 + juego;
 
@@ -316,7 +317,7 @@ namespace Api
                 decimal billete = (i >= 15 && i <= 21 && !tercero) ? 0 : i == 1 ? bote : Multiplos[i] * precio;
                 premiosLoteria.Add(new Dictionary<string, object>
                 {
-                    ["id"] = i + 1, ["sorteo_id"] = id, ["clave"] = (i + 1).ToString(), ["descripcion"] = Filas[i], ["orden"] = i,
+                    ["id"] = id * 100 + i + 1, ["sorteo_id"] = id, ["clave"] = (i + 1).ToString(), ["descripcion"] = Filas[i], ["orden"] = i,
                     ["premio_billete"] = billete.ToString("0", CultureInfo.InvariantCulture),
                     ["premio_decimo"] = (billete / 10).ToString("0", CultureInfo.InvariantCulture)
                 });
