@@ -149,8 +149,9 @@ namespace Api
                 var s = Sorteo.Relativo(j.juego_id, j.sorteo);
                 var pedido = e.NuevoPedido(e.Cuenta(j.cliente_id), 0, 0, j.juego_id >= 6 && j.juego_id <= 8 ? "consignacion" : null, null);
                 var nueva = e.NuevaJugada(j, s, pedido, DateTime.Now.AddDays(-10));
-                foreach (var r in e.jugadas.Where(x => x == nueva || x.jugada_relacionada_id == nueva.id).ToList())
-                    if (s.Celebrado)
+                pedido.total = nueva.precio;
+                if (s.Celebrado)
+                    foreach (var r in e.jugadas.Where(x => x == nueva || x.jugada_relacionada_id == nueva.id))
                     {
                         r.escrutada = true;
                         r.premio = Comprobacion.De(r).Neto;

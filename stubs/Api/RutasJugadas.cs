@@ -52,8 +52,8 @@ namespace Api
         {
             var e = server.estado;
 
-            // Three body forms: {"publica":"0|1"}, {"ids":"12,40"} and {"ids":"12","publica":"1"}. Only open draws are
-            // shared, and only with friends.
+            // Three body forms: {"publica":"0|1"}, {"ids":"12,40"} and {"ids":"12","publica":"1"}. Friends are invited
+            // only while the draw is open.
             app.MapPost("/v1/personas/{id:int}/jugadas/{jid:int}/compartir", async (HttpContext ctx, int id, int jid) =>
             {
                 var c = server.Propia(ctx, id);
@@ -62,11 +62,11 @@ namespace Api
                 var j = e.jugadas.FirstOrDefault(x => x.id == jid && x.cliente_id == c.id);
                 if (j == null)
                     return Results.NotFound();
-                if (j.SorteoJugado().Celebrado)
-                    return ApiServer.Json("El sorteo ya se ha celebrado", 409);
                 var f = await ApiServer.Cuerpo(ctx);
                 var ids = (f.GetValueOrDefault("ids") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                     .Select(x => int.TryParse(x, out int n) ? n : 0).ToList();
+                if (ids.Count > 0 && j.SorteoJugado().Celebrado)
+                    return ApiServer.Json("El sorteo ya se ha celebrado", 409);
                 if (ids.Any(x => !e.Amigos(c.id, x)))
                     return ApiServer.Json("Solo puedes compartir con tus amigos", 403);
                 if (f.ContainsKey("publica"))

@@ -2,7 +2,6 @@
 // tenths, group participations) whose form pays from the balance, the top-up page whose form goes to the card-payment
 // stand-in, and the catalogue behind them (companies by PIN, shipping options, public groups).
 using System.Globalization;
-using System.Net;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -36,7 +35,7 @@ namespace Api
                 var p = new Pendiente { cliente_id = c.id };
                 string error = q.ContainsKey("participacion") ? Participacion(e, p, q["participacion"]) : Jugadas(e, p, q["jugadas"], q["envio_id"], q["sede_id"], q["empresa_id"]);
                 if (error != null)
-                    return Pagina("No se puede hacer la compra", "<p>" + WebUtility.HtmlEncode(error) + "</p>", "calnonex://pedido-ko", 400);
+                    return Pagina("No se puede hacer la compra", "<p>" + Html(error) + "</p>", "calnonex://pedido-ko", 400);
                 var codigo = Guid.NewGuid().ToString("N");
                 e.pendientes[codigo] = p;
                 var html = new StringBuilder("<ul>");
@@ -61,7 +60,7 @@ namespace Api
             app.MapPost("/v1/preview", async (HttpContext ctx) =>
             {
                 var codigo = (await ApiServer.Cuerpo(ctx)).GetValueOrDefault("pedido") ?? "";
-                if (!e.pendientes.Remove(codigo, out var p) || p.cantidad > 0 || p.jugadas.Any(x => DateTime.Now >= x.sorteo.Cierre))
+                if (!e.pendientes.Remove(codigo, out var p) || p.cantidad > 0 || !Disponible(e, p))
                     return Results.Redirect("calnonex://pedido-ko");
                 var c = e.Cuenta(p.cliente_id);
                 var pedido = e.NuevoPedido(c, p.total, p.gastos, p.forma_envio, p.sede);
@@ -129,6 +128,32 @@ namespace Api
             // Groups whose draw is still on sale and which have units left.
             app.MapGet("/v1/grupos/disponibles", () => ApiServer.Json(e.grupos
                 .Where(g => DateTime.Now < Sorteo.PorId(g.sorteo_id).Cierre && QuedanGrupo(e, g) > 0).Select(g => RutasJugadas.JsonGrupo(e, g))));
+        }
+
+        // Still on sale when the form comes back: draws open, group units and décimos left.
+        static bool Disponible(Estado e, Pendiente p)
+        {
+            if (p.jugadas.Any(x => DateTime.Now >= x.sorteo.Cierre))
+                return false;
+            if (p.grupo != null && (DateTime.Now >= Sorteo.PorId(p.grupo.sorteo_id).Cierre || p.unidades > QuedanGrupo(e, p.grupo)))
+                return false;
+            return FaltanDecimos(e, p) == null;
+        }
+
+        // Décimos must be in stock: the company's own numbers, or the shop's stock for that draw.
+        static string FaltanDecimos(Estado e, Pendiente p)
+        {
+            var emp = e.empresas.FirstOrDefault(x => x.id == p.jugadas.FirstOrDefault().jugada?.empresa_id);
+            foreach (var grupo in p.jugadas.Where(x => x.jugada.juego_id >= 6 && x.jugada.juego_id <= 8).GroupBy(x => (x.sorteo.id, x.jugada.apuestas[0][0])))
+            {
+                var (s, numero) = (grupo.First().sorteo, grupo.Key.Item2);
+                int quedan = emp != null
+                    ? emp.numeros.Where(n => n.numero == numero && s.juego_id == 6).Select(n => QuedanEmpresa(e, emp, n)).FirstOrDefault()
+                    : e.Stock(s).Where(x => x.numero.numero == numero).Select(x => x.quedan).FirstOrDefault();
+                if (grupo.Count() > quedan)
+                    return "Solo quedan " + quedan + " décimos del " + numero;
+            }
+            return null;
         }
 
         static int QuedanGrupo(Estado e, Grupo g) => g.num_participaciones - e.participaciones.Where(p => p.grupo_id == g.id).Sum(p => p.num_participaciones);
@@ -217,16 +242,9 @@ namespace Api
             }
             if (p.jugadas.Count == 0)
                 return "El pedido está vacío";
-            // Décimos must be in stock: the company's own numbers, or the shop's stock for that draw.
-            foreach (var grupo in p.jugadas.Where(x => x.jugada.juego_id >= 6 && x.jugada.juego_id <= 8).GroupBy(x => (x.sorteo.id, x.jugada.apuestas[0][0])))
-            {
-                var (s, numero) = (grupo.First().sorteo, grupo.Key.Item2);
-                int quedan = emp != null
-                    ? emp.numeros.Where(n => n.numero == numero && s.juego_id == 6).Select(n => QuedanEmpresa(e, emp, n)).FirstOrDefault()
-                    : e.Stock(s).Where(x => x.numero.numero == numero).Select(x => x.quedan).FirstOrDefault();
-                if (grupo.Count() > quedan)
-                    return "Solo quedan " + quedan + " décimos del " + numero;
-            }
+            var falta = FaltanDecimos(e, p);
+            if (falta != null)
+                return falta;
             if (p.jugadas.Any(x => x.jugada.juego_id >= 6 && x.jugada.juego_id <= 8))
             {
                 var sedeElegida = emp?.sedes.FirstOrDefault(x => x.id.ToString() == sede);
@@ -277,7 +295,7 @@ namespace Api
             7 => "Lotería Nacional", 8 => "Lotería del Niño", 9 => "El Millón", 11 => "La Quiniela", _ => "juego " + juego
         };
 
-        static string Html(string texto) => WebUtility.HtmlEncode(texto);
+        static string Html(string texto) => (texto ?? "").Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
 
         public static IResult Pagina(string titulo, string cuerpo, string volver, int estado) => Results.Content(
             "<!DOCTYPE html><html lang=\"es\"><head><meta charset=\"utf-8\"><title>" + Html(titulo) + "</title></head><body><h1>" + Html(titulo) + "</h1>"
