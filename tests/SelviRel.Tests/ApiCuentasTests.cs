@@ -23,6 +23,24 @@ namespace SelviRel.Tests
         }
 
         [Fact]
+        public async Task GoogleSignInTradesTheCodeAndKeepsItsAccount()
+        {
+            var uri = Constants.google_token_uri;
+            Constants.google_token_uri = Url + "oauth2/token";
+            try
+            {
+                var token = await usuarios.GetGoogleAccessToken("codigo-de-prueba", "cliente");
+                var primera = await usuarios.LoginGoogle(token);
+                Assert.NotNull(primera);
+                Assert.Equal(primera.cliente_id, (await usuarios.LoginGoogle(token)).cliente_id);
+            }
+            finally
+            {
+                Constants.google_token_uri = uri;
+            }
+        }
+
+        [Fact]
         public async Task RegistersANewAccountButNotATakenEmail()
         {
             Constants.user = await usuarios.Registro("Nuria", "nuria@example.com", "Nuria123");
