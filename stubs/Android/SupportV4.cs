@@ -193,11 +193,20 @@ namespace Android.Support.V4.App
 
     public static class ActivityCompat
     {
-        /// <summary>The person allows every permission asked; the answer comes after the current message.</summary>
+        static readonly HashSet<global::Android.App.Activity> asking = new HashSet<global::Android.App.Activity>();
+
+        /// <summary>The person allows every permission asked; the answer comes after the current message. As on
+        /// Android, a request made while the activity's previous one is unanswered is cancelled at once (empty arrays).</summary>
         public static void RequestPermissions(global::Android.App.Activity activity, string[] permissions, int requestCode)
         {
+            if (!asking.Add(activity))
+            {
+                activity.OnRequestPermissionsResult(requestCode, new string[0], new Permission[0]);
+                return;
+            }
             Looper.Main.Post(() =>
             {
+                asking.Remove(activity);
                 var results = new Permission[permissions.Length];
                 foreach (var p in permissions) Permissions.Grant(p);
                 activity.OnRequestPermissionsResult(requestCode, permissions, results);
