@@ -38,7 +38,7 @@ namespace Android.Support.V4.App
         public virtual void SetMenuVisibility(bool menuVisible) { }
 
         public void StartActivity(Intent intent) { Activity.StartActivity(intent); }
-        public void StartActivityForResult(Intent intent, int requestCode) { Activities.Start(Activity, intent, requestCode, this); }
+        public void StartActivityForResult(Intent intent, int requestCode) { Activity.StartActivityFromFragment(this, intent, requestCode); }
 
         /// <summary>Attaches the fragment to its activity: OnCreate once, then OnCreateView.</summary>
         internal global::Android.Views.View Attach(FragmentActivity activity, ViewGroup container)
@@ -61,6 +61,24 @@ namespace Android.Support.V4.App
         public FragmentManager SupportFragmentManager
         {
             get { return supportFragmentManager ?? (supportFragmentManager = new FragmentManager(this, null)); }
+        }
+
+        // As on Android, a fragment's request goes through its activity: the activity's OnActivityResult sees the
+        // code with the fragment's index in the upper 16 bits, and this base hands the result on to the fragment.
+        readonly Dictionary<int, Fragment> resultFragments = new Dictionary<int, Fragment>();
+        int lastResultIndex;
+
+        internal void StartActivityFromFragment(Fragment fragment, Intent intent, int requestCode)
+        {
+            if (requestCode == -1) { Activities.Start(this, intent, -1, this); return; }
+            resultFragments[++lastResultIndex] = fragment;
+            Activities.Start(this, intent, (lastResultIndex << 16) | (requestCode & 0xffff), this);
+        }
+
+        protected override void OnActivityResult(int requestCode, global::Android.App.Result resultCode, Intent data)
+        {
+            if (resultFragments.Remove(requestCode >> 16, out var fragment))
+                fragment.OnActivityResult(requestCode & 0xffff, (int)resultCode, data);
         }
     }
 
@@ -304,7 +322,8 @@ namespace Android.Support.V4.View
             if (item == current) return;
             current = item;
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
-            RequestLayout();
+            // After the first layout the pages are made at once, as Android's populate() does.
+            if (primary >= 0) Populate(); else RequestLayout();
         }
 
         void RequestLayout()

@@ -164,9 +164,6 @@ namespace Android.Host
         {
             switch (target)
             {
-                case Android.Support.V4.App.Fragment f when Stack.Contains(f.Activity):
-                    f.OnActivityResult(code, (int)result, data);
-                    break;
                 case Fragment f when Stack.Contains(f.Activity):
                     f.OnActivityResult(code, result, data);
                     break;
