@@ -12,7 +12,8 @@ namespace SelviRel.Adapters
 {
     /// <summary>
     /// Prize table adapter. Category labels come from the position and the game id, so items must
-    /// be in category order.
+    /// be in category order. The game id is the server's: 1 Bonoloto, 3 Euromillones, 4 Primitiva,
+    /// 5 El Gordo, 11 Quiniela.
     /// </summary>
     public class EscrutinioAdapter : BaseAdapter<Premio>
     {
@@ -61,8 +62,8 @@ namespace SelviRel.Adapters
             {
                 // Reintegro categories are shown without an ordinal. The others get position+1,
                 // e.g. position 0 becomes "1ª".
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Bonoloto, position);
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Bonoloto, position) : (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Bonoloto, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.BonolotoPrimitiva, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.BonolotoPrimitiva, position) : (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.BonolotoPrimitiva, position);
 
                 if (item.Reintegro != 0)
                 {
@@ -73,14 +74,14 @@ namespace SelviRel.Adapters
             }
             else if (juegoID == 3)
             {
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Eurodreams, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position);
             }
             else if (juegoID == 4)
             {
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position);
                 // Here the ordinal is position itself, not position+1. Especial and Reintegro rows
                 // get no ordinal.
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Especial") || prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position) : position.ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Euromillones, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Especial") || prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position) : position.ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position);
 
                 if (item.Reintegro != 0)
                 {
@@ -89,8 +90,8 @@ namespace SelviRel.Adapters
             }
             else if (juegoID == 5)
             {
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position);
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position) : (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Primitiva, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Gordo, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = prize.Contains("Reintegro") ? EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Gordo, position) : (position + 1).ToString() + "ª " + EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Gordo, position);
 
                 if (item.Reintegro != 0)
                 {
@@ -99,9 +100,9 @@ namespace SelviRel.Adapters
             }
             else if (juegoID == 11)
             {
-                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Nacional, position);
+                string prize = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Quiniela, position);
                 // Game 11 shows the category name only, with no ordinal.
-                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Nacional, position);
+                view.FindViewById<TextView>(Resource.Id.textViewAciertos).Text = EscrutinioUtils.ObtenerCategoriaNueva(TipoJuego.Quiniela, position);
 
                 if (item.Reintegro != 0)
                 {

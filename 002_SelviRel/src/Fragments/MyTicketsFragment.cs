@@ -769,8 +769,9 @@ namespace SelviRel.Fragments
             if (listaJugadasEspeciales != null)
                 listaJugadasEspeciales.Clear();
 
-            // This is a copy, so filtering never changes listaJugadas itself.
-            listaJugadasEspeciales = new List<IJugada>(listaJugadas);
+            // This is a copy, so filtering never changes listaJugadas itself. The filters read
+            // Boleto fields, so group participations are left out of a filtered list.
+            listaJugadasEspeciales = new List<IJugada>(listaJugadas.OfType<Boleto>());
 
             // Only the first item is checked. If it is scanned, every item is treated as scanned
             // and swapped for its inner Boleto.
