@@ -43,6 +43,8 @@ namespace Api
                 if (!Servidores.Remove(url, out server))
                     return;
             server.app.StopAsync().GetAwaiter().GetResult();
+            // Disposing releases the host's configuration file watchers (one inotify instance each on Linux).
+            server.app.DisposeAsync().AsTask().GetAwaiter().GetResult();
         }
 
         internal static ApiServer Iniciar(int puerto)
