@@ -141,7 +141,8 @@ namespace SelviRel.Activities
                 _recyclerView.SetAdapter(_calendarAdapter);
             });
 
-            GetPrice();
+            // The dates fill in as the calendar's rows are bound, so the price waits for its layout.
+            _recyclerView.Post(GetPrice);
             // obtenemos el saldo del usuario
             var saldo = await ClienteUtilsAndroid.saldoCliente();
 

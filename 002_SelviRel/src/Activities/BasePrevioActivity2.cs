@@ -142,9 +142,9 @@ namespace SelviRel.Activities
                 _recyclerView.SetAdapter(_calendarAdapter);
             });
 
-            // Needs _calendarAdapter, so it must stay after the adapter is created; called earlier
-            // it would throw on a null adapter.
-            GetPrice();
+            // Needs _calendarAdapter and its dates, which fill in as the rows are bound, so it is
+            // posted to run after the calendar's layout.
+            _recyclerView.Post(GetPrice);
 
             _saldo.Text = await ClienteUtilsAndroid.saldoCliente();
             // Subscribed only after the balance await, so date changes made while it loads do not
@@ -225,9 +225,12 @@ namespace SelviRel.Activities
             }
             else
             {
-                // Builds the url lazily when the play path skipped GetWebView.
+                // Builds the url lazily when the play path skipped GetWebView; it stays null while
+                // the birth date is asked for, and then no payment page opens.
                 if(url == null)
                     GetWebView();
+                if (url == null)
+                    return;
                 Intent tpv_view = new Intent(this, typeof(TPV_Virtual));
                 tpv_view.PutExtra("url", url);
                 tpv_view.PutExtra("titulo", "Resumen compra");
