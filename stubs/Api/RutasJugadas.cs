@@ -18,7 +18,7 @@ namespace Api
                 if (c == null)
                     return Results.Unauthorized();
                 return ApiServer.Json(e.jugadas.Where(j => Ve(e, j, c, true)).OrderByDescending(j => j.SorteoJugado().Momento).ThenByDescending(j => j.id)
-                    .Take(limit ?? 100).Select(j => JsonJugada(e, j, false)));
+                    .Take(limit ?? 100).Select(j => JsonJugada(e, j, false, Base(ctx))));
             });
 
             app.MapGet("/v1/jugadas/{id:int}", (HttpContext ctx, int id) => Jugada(ctx, id, false));
@@ -30,7 +30,7 @@ namespace Api
                 if (c == null)
                     return Results.Unauthorized();
                 var j = e.jugadas.FirstOrDefault(x => x.id == id);
-                return j == null || !Ve(e, j, c, false) ? Results.NotFound() : ApiServer.Json(JsonJugada(e, j, avanzado));
+                return j == null || !Ve(e, j, c, false) ? Results.NotFound() : ApiServer.Json(JsonJugada(e, j, avanzado, Base(ctx)));
             }
 
             app.MapGet("/v1/personas/{id:int}/participaciones", (HttpContext ctx, int id) =>
@@ -73,7 +73,19 @@ namespace Api
                     j.publica = f["publica"] == "1" ? 1 : 0;
                 foreach (var amigo in ids.Distinct().Where(x => !e.invitaciones.Any(i => i.jugada_id == j.id && i.invitado_id == x && i.borrada == null)))
                     e.invitaciones.Add(new Invitacion { id = e.NuevoId(), jugada_id = j.id, invitado_id = amigo });
-                return ApiServer.Json(JsonJugada(e, j, false));
+                return ApiServer.Json(JsonJugada(e, j, false, Base(ctx)));
+            });
+
+            // The ticket's link, for friends it is shared with: what it plays, while it is public or shared.
+            app.MapGet("/compartida/{codigo}", (string codigo) =>
+            {
+                var j = e.jugadas.FirstOrDefault(x => x.codigo == codigo);
+                if (j == null || (j.publica != 1 && !e.invitaciones.Any(i => i.jugada_id == j.id && i.borrada == null)))
+                    return RutasPagos.Pagina("Jugada no compartida", "<p>Esta jugada no está compartida.</p>", "calnonex://volver", 404);
+                var duenyo = e.cuentas.First(c => c.id == j.cliente_id);
+                return RutasPagos.Pagina("Jugada compartida", "<p>" + System.Net.WebUtility.HtmlEncode(duenyo.nombre) + " comparte su jugada de "
+                    + RutasPagos.Nombre(j.juego_id) + " del sorteo del " + j.SorteoJugado().fecha.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + ": "
+                    + string.Join(" / ", j.apuestas.Select(a => string.Join(" ", a))) + ".</p><p>Acepta la invitación desde la app.</p>", "calnonex://volver", 200);
             });
 
             app.MapGet("/v1/jugadas/{id:int}/invitaciones", (HttpContext ctx, int id, int? limit, int? offset) =>
@@ -296,12 +308,15 @@ namespace Api
         static bool Ve(Estado e, Jugada j, Cuenta c, bool lista) =>
             j.cliente_id == c.id || e.invitaciones.Any(i => i.jugada_id == j.id && i.invitado_id == c.id && i.borrada == null && (!lista || i.aceptada == 1));
 
-        public static Dictionary<string, object> JsonJugada(Estado e, Jugada j, bool avanzado)
+        public static Dictionary<string, object> JsonJugada(Estado e, Jugada j, bool avanzado, string baseUrl)
         {
             var s = j.SorteoJugado();
             var p = e.pedidos.First(x => x.id == j.pedido_id);
             var invitaciones = e.invitaciones.Where(i => i.jugada_id == j.id && i.borrada == null).ToList();
             var abono = e.abonos.LastOrDefault(a => a.id == j.abono_id || a.jugada_id == j.id);
+            // A tenth's picture, on the ticket and on its draw.
+            var miniaturas = j.juego_id >= 6 && j.juego_id <= 8
+                ? new object[] { new { id = s.id, titulo = "Décimo", path = "emails/", nombre = "decimo-" + s.id + ".png", mime = "image/png" } } : new object[0];
             var r = new Dictionary<string, object>
             {
                 ["id"] = j.id, ["pedido_id"] = j.pedido_id, ["cliente_id"] = j.cliente_id, ["validada"] = 1, ["juego_id"] = j.juego_id,
@@ -315,6 +330,7 @@ namespace Api
                 ["jugada_relacionada_id"] = j.jugada_relacionada_id?.ToString(),
                 ["compartida"] = invitaciones.Count > 0 ? "1" : null,
                 ["publica"] = j.publica,
+                ["link"] = baseUrl + "compartida/" + j.codigo,
                 ["valores_jugada"] = new
                 {
                     j.reintegro, j.joker, j.clave, j.serie, j.fraccion,
@@ -322,7 +338,7 @@ namespace Api
                 },
                 ["invitaciones"] = invitaciones.Select(i => JsonInvitacion(e, i)),
                 ["count_invitaciones_aceptadas"] = invitaciones.Count(i => i.aceptada == 1),
-                ["sorteo"] = new { s.id, s.juego_id, fecha = s.Dia, s.hora_sorteo, s.hora_limite_sorteo, s.precio, num_jornada = s.juego_id == 11 ? s.jornada.ToString() : null },
+                ["sorteo"] = new { s.id, s.juego_id, fecha = s.Dia, s.hora_sorteo, s.hora_limite_sorteo, s.precio, num_jornada = s.juego_id == 11 ? s.jornada.ToString() : null, miniaturas },
                 ["abono"] = abono == null ? null : new
                 {
                     abono.id, abono.cliente_id, abono.jugada_id, desde = abono.desde.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), hasta = (string)null,
@@ -333,7 +349,7 @@ namespace Api
                 ["pedido"] = new { p.id, p.gastos_envio, p.sede, p.forma_envio }
             };
             if (j.juego_id >= 6 && j.juego_id <= 8)
-                r["miniaturas"] = new[] { new { id = s.id, titulo = "Décimo", path = "emails/", nombre = "decimo-" + s.id + ".png", mime = "image/png" } };
+                r["miniaturas"] = miniaturas;
             if (!s.Celebrado)
                 return r;
             var c = Comprobacion.De(j);

@@ -44,6 +44,7 @@ namespace Device
             Constants.google_token_uri = ApiUrl + "oauth2/token";
             // The SDK stand-ins' device commands (push, inapp, finger) and the contacts the phone holds.
             Sdks.SdkCommands.Register();
+            Escaner.Register();
             Xamarin.Contacts.AddressBook.ContactsFile = Path.Combine(DataDir, "contacts.json");
             return AndroidHost.Start(typeof(SelviRel.SplashActivity).Assembly, DataDir);
         }

@@ -121,6 +121,8 @@ namespace SelviRel.Activities.Detail
             InitializeSegmentedControl();
             // The control must be built by InitializeSegmentedControl before it can be added here.
             linear_segmented.AddView(segmentedControl);
+            // The first segment is selected from the start, so its fragment is loaded here.
+            LoadFragment();
 
             // Scanned tickets get a fixed title, and the rest show their id.
             FindViewById<TextView>(Resource.Id.tv_multidetail_herotitle).Text = move.EsEscanedo ? "Jugada escaneada" : "Jugada #" + move.Id;
@@ -235,7 +237,7 @@ namespace SelviRel.Activities.Detail
             };
 
             // The handler is attached after SelectedIndex is set to 0, so that assignment cannot
-            // reach SegmentChanged.
+            // reach SegmentChanged; OnCreate loads the first segment itself.
             segmentedControl.SelectionChanged += SegmentChanged;
 
         }
@@ -290,6 +292,7 @@ namespace SelviRel.Activities.Detail
                     break;
 
                 case (int)JuegoUtils.Juegos.Primitiva:
+                case (int)JuegoUtils.Juegos.Gordo:
                     // same view as Bonoloto
                     frag = DetailBonolotoFrg.newInstance();
                     break;

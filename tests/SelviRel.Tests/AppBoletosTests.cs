@@ -1,0 +1,194 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using CalnoNex.Models;
+using RalsaRex;
+using RalsaRex.Services;
+using Xunit;
+
+namespace SelviRel.Tests
+{
+    // A ticket's detail (order, original, prizes, certificate, its actions) and scanning paper tickets.
+    public class AppBoletosTests : AppPrueba
+    {
+        /// <summary>Signs in and shows My tickets; returns the screen.</summary>
+        string MisBoletos(string email = "ana@example.com", string password = "Ana12345")
+        {
+            Arrancar();
+            Entrar(email, password);
+            return Enviar("tap #tab_mis_boletos", "screen");
+        }
+
+        /// <summary>The list row whose game name is that one (the list is ordered by draw date).</summary>
+        static int Fila(string pantalla, string juego)
+        {
+            int fila = -1;
+            foreach (var linea in pantalla.Split('\n'))
+            {
+                var m = Regex.Match(linea, @"^\s+\[(\d+)\]$");
+                if (m.Success) fila = int.Parse(m.Groups[1].Value);
+                if (linea.Contains("#NameSorteo TextView \"" + juego + "\"")) return fila;
+            }
+            throw new Xunit.Sdk.XunitException(juego + " is not in the list");
+        }
+
+        /// <summary>Opens a ticket of My tickets and leaves the first-time certificate notice.</summary>
+        string Abrir(string juego)
+        {
+            var pantalla = Enviar("item #listViewBoletos " + Fila(Pantalla(), juego), "screen");
+            return pantalla.Contains("[Entendido]") ? Enviar("dialog Entendido", "screen") : pantalla;
+        }
+
+        /// <summary>The barcode of the open ticket, read from its original's picture.</summary>
+        string Codigo() => Regex.Match(Enviar("tap Original", "screen"), @"resguardos/(\d+)\.png").Groups[1].Value;
+
+        [Fact]
+        public void ATicketOpensOnItsOrderWithTheDetailOfItsGame()
+        {
+            MisBoletos();
+            var detalle = Abrir("BONOLOTO");
+            Assert.StartsWith("MultiDetail", detalle);
+            Assert.Contains("\"Jugada #5001\"", detalle);
+            Assert.Contains("#textApuesta1 TextView \"03      17      20      31      40      45\"", detalle);
+            Assert.DoesNotContain("Cargando jugada", detalle);
+        }
+
+        [Fact]
+        public void ElGordoAndATenthOpenTheirDetailToo()
+        {
+            MisBoletos();
+            Assert.Contains("#juegoTitulo TextView \"El Gordo\"", Abrir("EL GORDO DE LA PRIMITIVA"));
+            Enviar("back");
+            var decimo = Abrir("LOTERÍA NACIONAL");
+            Assert.Contains("#numberDetail TextView \"Número 31415", decimo);
+            Assert.Contains("uploads/emails/decimo-", decimo);
+        }
+
+        [Fact]
+        public void TheOriginalShowsTheReceiptPicture()
+        {
+            MisBoletos();
+            Abrir("BONOLOTO");
+            Assert.Matches(@"#image ImageView <http://127\.0\.0\.1:\d+/uploads/resguardos/01000050\d+\.png>", Enviar("tap Original", "screen"));
+        }
+
+        [Fact]
+        public void PrizesCheckADrawnTicketAndTellAnOpenDrawIsNotClosed()
+        {
+            MisBoletos();
+            Abrir("BONOLOTO");
+            var premios = Enviar("tap Premios", "screen");
+            Assert.Contains("#checker_prize_txt_game TextView \"Bonoloto\"", premios);
+            Assert.Contains("#checker_prize_txt_num_bets TextView \"2 APUESTA(S)\"", premios);
+            Enviar("back");
+            Abrir("LA PRIMITIVA");
+            var abierto = Enviar("tap Premios", "screen");
+            Assert.Contains("toast \"El sorteo todavía no se ha cerrado\"", abierto);
+            Assert.Contains("#juegoTitulo TextView \"La Primitiva\"", abierto);
+        }
+
+        [Fact]
+        public void TheCertificateOpensAsAPdf()
+        {
+            MisBoletos();
+            Abrir("BONOLOTO");
+            var pdf = Enviar("menu action_blockchain", "screen");
+            Assert.StartsWith("PdfViewer", pdf);
+            Assert.Contains("\"Certificación Blockchain\"", pdf);
+            Assert.Contains("PDF: 1 pages", pdf);
+        }
+
+        [Fact]
+        public void SubscribingFromTheDetailCanBeCancelledThere()
+        {
+            MisBoletos();
+            Abrir("LA PRIMITIVA");
+            Assert.Contains("¡Enhorabuena!, Te has abonado correctamente", Enviar("tap ABONARSE", "dialog Aceptar", "screen"));
+            Enviar("back", "refresh #refresher");
+            Assert.Contains("#textAbonarse TextView \"CANCELAR\"", Abrir("LA PRIMITIVA"));
+            Assert.Contains("¡Hecho!, Has eliminado correctamente el abono", Enviar("tap CANCELAR", "dialog Aceptar", "screen"));
+        }
+
+        [Fact]
+        public void SharingHandsTheTicketsLinkToAnotherApp()
+        {
+            MisBoletos();
+            Abrir("LA PRIMITIVA");
+            var salida = Enviar("tap COMPARTIR");
+            Assert.Matches(@"leaving the app: android\.intent\.action\.SEND .*compartir su jugada de La primitiva .*Puedes aceptar aquí: http://127\.0\.0\.1:\d+/compartida/04000050\d+", salida);
+        }
+
+        [Fact]
+        public async Task AFriendLeavesATicketSharedWithHim()
+        {
+            Arrancar();
+            var servicio = new UsuarioService();
+            Constants.user = await servicio.IniciarSesion("ana@example.com", "Ana12345");
+            Assert.True(await servicio.CompartirConAmigoPorID(5002, 1002));
+            var invitacion = (await servicio.ObtenerInvitaciones(5002, 10, 0)).Single();
+            Constants.user = await servicio.IniciarSesion("luis@example.com", "Luis12345");
+            Assert.True(await servicio.AceptarInvitacionJugada(invitacion.Id.ToString(), true));
+            Constants.user = null;
+
+            Entrar("luis@example.com", "Luis12345");
+            Enviar("tap #tab_mis_boletos");
+            Assert.Contains("#textCompartir TextView \"ABANDONAR\"", Abrir("LA PRIMITIVA"));
+            Assert.Contains("Has abandonado la jugada correctamente", Enviar("tap ABANDONAR", "dialog Aceptar", "screen"));
+            Assert.DoesNotContain("LA PRIMITIVA", Enviar("back", "refresh #refresher", "screen"));
+        }
+
+        [Fact]
+        public void TheDetailOpensTheDrawsResultsAndRepeats()
+        {
+            MisBoletos();
+            Abrir("BONOLOTO");
+            Assert.StartsWith("ResultsBonoloto", Enviar("tap Ver escrutinio", "screen"));
+            Assert.Contains("\"Repetir jugada\"", Enviar("back", "tap REPETIR", "screen"));
+        }
+
+        [Fact]
+        public void AScannedTicketIsListedUnderScannedAndOpensItsDetail()
+        {
+            MisBoletos();
+            Abrir("BONOLOTO");
+            var codigo = Codigo();
+            Enviar("back", "menu menu_escanear", "scan " + codigo);
+            var escaneadas = Enviar("tap Escaneadas", "screen");
+            Assert.Contains("#NameSorteo TextView \"BONOLOTO\"", escaneadas);
+            Assert.Contains("#TextAprobadoPendiente TextView \"Sorteada\"", escaneadas);
+            var detalle = Enviar("item #listViewBoletos 0", "screen");
+            Assert.Contains("\"Jugada escaneada\"", detalle);
+            Assert.Contains("#juegoTitulo TextView \"Bonoloto\"", detalle);
+        }
+
+        [Fact]
+        public void ScanningAnOpenDrawOrAnUnknownCodeIsToldInADialog()
+        {
+            MisBoletos();
+            Abrir("LA PRIMITIVA");
+            var codigo = Codigo();
+            Assert.Contains("\"Aún no se ha realizado el sorteo.\"", Enviar("back", "menu menu_escanear", "scan " + codigo, "screen"));
+            Assert.Contains("\"Algo ha fallado y no hemos podido procesar la imagen.\"",
+                Enviar("dialog Aceptar", "back", "menu menu_escanear", "scan 999", "screen"));
+            Assert.Single(Constants.bdLocal.ObtenerJugadas());
+        }
+
+        [Fact]
+        public void ScannedTicketsOfAPastDrawScannedBeforeItAreCheckedAgain()
+        {
+            MisBoletos();
+            Abrir("BONOLOTO");
+            Enviar("back", "menu menu_escanear", "scan " + Codigo());
+            // As it was stored when scanned before its draw: not drawn, no winning numbers yet.
+            var jugada = (JugadaEscaneada)Constants.bdLocal.ObtenerJugadas().Single();
+            jugada.estado = 1;
+            jugada.boleto.CombinacionGanadora = "";
+            Constants.bdLocal.BorrarJugadas();
+            Constants.bdLocal.AgregarJugada(jugada);
+
+            var escaneadas = Enviar("tap Escaneadas", "screen");
+            Assert.Matches("#TxtNumbers TextView \"\\d\\d \\d\\d \\d\\d \\d\\d \\d\\d \\d\\d R:\\d\"", escaneadas);
+            Assert.NotEqual(1, ((JugadaEscaneada)Constants.bdLocal.ObtenerJugadas().Single()).estado);
+        }
+    }
+}
