@@ -1,6 +1,6 @@
 // Stands in for the backend's draw endpoints (the week's draws, results, one draw with its prize table, the widget's
-// jackpots), the lottery stock, the app versions and the host's files under uploads/ (version.txt, the update file,
-// pictures).
+// jackpots), the lottery stock, the app versions, the host's files under uploads/ (version.txt, the update file,
+// pictures) and the terms page.
 using System.Globalization;
 
 namespace Api
@@ -101,6 +101,13 @@ namespace Api
 
             app.MapGet("/uploads/{**ruta}", (string ruta) =>
                 ruta.EndsWith(".png") || ruta.EndsWith(".jpg") ? Results.Bytes(Png, ruta.EndsWith(".png") ? "image/png" : "image/jpeg") : Results.NotFound());
+
+            app.MapGet("/terminos-y-condiciones.html", () => Results.Content("<!DOCTYPE html><html lang=\"es\"><head><meta charset=\"utf-8\">"
+                + "<title>Términos y condiciones</title></head><body><h1>Términos y condiciones</h1>"
+                + "<p>Solo pueden jugar los mayores de 18 años con una cuenta a su nombre.</p>"
+                + "<p>Los boletos se compran con el saldo de la cuenta y quedan custodiados hasta el sorteo.</p>"
+                + "<p>Los premios se abonan en el saldo de premios, que puede cobrarse por transferencia a partir de 5 €.</p>"
+                + "</body></html>", "text/html; charset=utf-8"));
         }
 
         static DateTime Fecha(string texto) =>

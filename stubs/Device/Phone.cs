@@ -42,7 +42,8 @@ namespace Device
             Constants.HOST_URL_LOCAL = ApiUrl + "uploads/android/";
             Constants.WIDGET_API_URL = Constants.API_URL_LOCAL;
             Constants.google_token_uri = ApiUrl + "oauth2/token";
-            // The SDK stand-ins' device commands (push, inapp, finger) and the contacts the phone holds.
+            Constants.TERMINOS_URL = ApiUrl + "terminos-y-condiciones.html";
+            // The SDK stand-ins' device commands (push, inapp, finger, sms) and the contacts the phone holds.
             Sdks.SdkCommands.Register();
             Escaner.Register();
             Xamarin.Contacts.AddressBook.ContactsFile = Path.Combine(DataDir, "contacts.json");

@@ -1,4 +1,4 @@
-// The device's commands for the SDK stand-ins (push, inapp, finger), added to the Android host's command table.
+// The device's commands for the SDK stand-ins (push, inapp, finger, sms), added to the Android host's command table.
 // The device calls SdkCommands.Register() once; the host runs each handler on the app's UI thread.
 using System;
 using System.Text.Json;
@@ -16,6 +16,8 @@ namespace Sdks
             AndroidHost.Commands["inapp"] = name =>
                 OneSignal.DeliverInAppMessageClicked(name) ? null : "(the app handles no in-app messages yet)";
             AndroidHost.Commands["finger"] = Finger;
+            AndroidHost.Commands["sms"] = text =>
+                Android.Gms.Auth.Api.Phone.SmsRetriever.DeliverSms(text) ? null : "(nothing is waiting for an SMS)";
         }
 
         /// <summary>push JSON: the user opens a notification carrying that additional data.</summary>

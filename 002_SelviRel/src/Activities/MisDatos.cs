@@ -324,7 +324,7 @@ namespace SelviRel.Activities
         public void button_open_terminos(View v)
         {
             var intent = new Intent(this, typeof(WebViewGenerica));
-            intent.PutExtra("url", "https://www.lotteryapp.example/terminos-y-condiciones.html");
+            intent.PutExtra("url", Constants.TERMINOS_URL);
             intent.PutExtra("titulo", "Términos y condiciones");
             StartActivity(intent);
         }

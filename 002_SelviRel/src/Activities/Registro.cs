@@ -129,7 +129,7 @@ namespace SelviRel.Activities
         public void button_terminos(View v)
         {
             Intent repeticion = new Intent(this, typeof(WebViewGenerica));
-            repeticion.PutExtra("url", "https://www.lotteryapp.example/terminos-y-condiciones.html");
+            repeticion.PutExtra("url", Constants.TERMINOS_URL);
             repeticion.PutExtra("titulo", "Términos y condiciones");
             StartActivity(repeticion);
         }

@@ -211,8 +211,8 @@ namespace SelviRel.Activities.Settings
 
         /// <summary>
         /// Called from SmsBroadcastReceiver. It needs _instance to have been set by OnCreate. On
-        /// success the whole message body goes into the field, not only the digits. On failure the
-        /// field is cleared.
+        /// success the PIN taken from the message goes into the field. On failure the field is
+        /// cleared.
         /// </summary>
         public static void SetPinParameter(string smsContent, bool isSuccess)
         {
@@ -280,7 +280,7 @@ namespace SelviRel.Activities.Settings
                     {
                         var smsContent = (string)extras.Get(Android.Gms.Auth.Api.Phone.SmsRetriever.ExtraSmsMessage);
 
-                        SendPin(smsContent, true);
+                        SendPin(ExtractNumber(smsContent), true);
                         break;
 
                     }
