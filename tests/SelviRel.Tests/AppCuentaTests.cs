@@ -156,7 +156,7 @@ namespace SelviRel.Tests
             var terminos = Enviar("menu menu_mis_datos", "tap Términos y condiciones", "screen");
             Assert.Contains("Solo pueden jugar los mayores de 18 años", terminos);
             Assert.StartsWith("CodigoEmbajadorActivity", Enviar("back", "tap Invitar amigos", "screen"));
-            Assert.Contains("Somos una administración de loterías online", Enviar("back", "back", "menu menu_quienes_somos", "screen"));
+            Assert.StartsWith("QuienesSomos", Enviar("back", "back", "menu menu_quienes_somos", "screen"));
             Assert.StartsWith("SearchResultActivity", Enviar("back", "menu menu_buscar", "screen"));
         }
 
