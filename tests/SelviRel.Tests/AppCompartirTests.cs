@@ -8,6 +8,7 @@ using RalsaRex;
 using RalsaRex.Services;
 using RalsaRex.Utils;
 using SelviRel.Activities;
+using SelviRel.Activities.Detail;
 using Xunit;
 
 namespace SelviRel.Tests
@@ -16,8 +17,8 @@ namespace SelviRel.Tests
     {
         readonly UsuarioService usuarios = new UsuarioService();
 
-        // Nothing in the app starts CompartirPrevio: the device command "abrir" does what that missing launcher would,
-        // from the screen in front.
+        // Nothing in the app starts CompartirPrevio, nor hands an invitation id to MultiDetail: the device command
+        // "abrir" does what that missing launcher would, from the screen in front.
         void Abrir(Type pantalla, params (string, object)[] extras)
         {
             AndroidHost.Commands["abrir"] = _ =>
@@ -76,6 +77,36 @@ namespace SelviRel.Tests
             var cerrada = Enviar("tap Recientes", "check #itemSwitchInvitado", "tap Invitar", "screen");
             Assert.StartsWith("CompartirAmigos", cerrada);
             Assert.Contains("¡Ups! Ha ocurrido un error", cerrada);
+        }
+
+        [Fact]
+        public void TheInvitedFriendAcceptsOrRejectsFromTheDetail()
+        {
+            Arrancar();
+            Entrar();
+            AbrirCompartirPrevio("5002");
+            Enviar("tap Añadir amigo", "check #itemSwitchInvitado", "check #itemSwitchInvitado[1]", "tap Invitar", "back");
+            var invitaciones = usuarios.ObtenerInvitaciones(5002, 10, 0).Result;
+            Assert.Equal(2, invitaciones.Count);
+
+            Assert.StartsWith("Home", Enviar("menu menu_seguridad", "tap Cerrar sesión", "screen"));
+            Entrar("luis@example.com", "Luis12345");
+            AbrirInvitacion(invitaciones.Single(i => i.InvitadoId == 1002).Id);
+            Assert.Contains("¿Quieres aceptar la jugada compartida?", Pantalla());
+            Assert.Contains("Invitación aceptada", Enviar("dialog Aceptar", "screen"));
+            Assert.Contains(usuarios.ObtenerBoletos().Result, b => b.Id == 5002 && b.TxtCompartir == "ABANDONAR");
+
+            Assert.StartsWith("Home", Enviar("dialog Entendido", "back", "menu menu_seguridad", "tap Cerrar sesión", "screen"));
+            Entrar("marta@example.com", "Marta12345");
+            AbrirInvitacion(invitaciones.Single(i => i.InvitadoId == 1003).Id);
+            Assert.StartsWith("MainActivity", Enviar("dialog Rechazar", "screen"));
+            Assert.Equal(0, usuarios.ObtenerBoletoPorID("5002", false, false).Result.Id);
+        }
+
+        void AbrirInvitacion(int invitacion)
+        {
+            var jugada = JSON.SerializeJSON(usuarios.ObtenerBoletoPorID("5002", false, false).Result);
+            Abrir(typeof(MultiDetail), ("sorteoID", "5002"), ("jugada", jugada), ("juegoID", 4), ("invitacionID", invitacion.ToString()));
         }
 
         [Fact]
