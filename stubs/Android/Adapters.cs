@@ -229,14 +229,23 @@ namespace Android.Widget
         protected abstract FilterResults PerformFiltering(Java.Lang.ICharSequence constraint);
         protected abstract void PublishResults(Java.Lang.ICharSequence constraint, FilterResults results);
 
-        /// <summary>Filters after the current message and publishes on the UI thread.</summary>
+        System.Threading.Tasks.Task worker = System.Threading.Tasks.Task.CompletedTask;
+
+        /// <summary>Filters on the filter's own worker thread, one request after another, and publishes on the UI
+        /// thread; an exception while filtering publishes empty results, as on Android.</summary>
         public void InvokeFilter(string constraint)
         {
-            Looper.Main.Post(() =>
-            {
-                var text = constraint == null ? null : new Java.Lang.String(constraint);
-                PublishResults(text, PerformFiltering(text));
-            });
+            var looper = Looper.Main;
+            looper.OperationStarted();
+            lock (this)
+                worker = worker.ContinueWith(_ =>
+                {
+                    var text = constraint == null ? null : new Java.Lang.String(constraint);
+                    FilterResults results;
+                    try { results = PerformFiltering(text); }
+                    catch (Exception) { results = new FilterResults(); }
+                    looper.Post(() => { try { PublishResults(text, results); } finally { looper.OperationCompleted(); } });
+                }, System.Threading.Tasks.TaskScheduler.Default);
         }
 
         public class FilterResults : Java.Lang.Object
