@@ -41,6 +41,7 @@ namespace Device
             Constants.API_URL_LOCAL = ApiUrl + "v1/";
             Constants.HOST_URL_LOCAL = ApiUrl + "uploads/android/";
             Constants.WIDGET_API_URL = Constants.API_URL_LOCAL;
+            Constants.DECIMOS_URL = ApiUrl + "uploads/";
             Constants.google_token_uri = ApiUrl + "oauth2/token";
             Constants.TERMINOS_URL = ApiUrl + "terminos-y-condiciones.html";
             // The SDK stand-ins' device commands (push, inapp, finger, sms) and the contacts the phone holds.

@@ -64,6 +64,8 @@ namespace RalsaRex
 
         public static string WIDGET_API_URL = "https://api.lottery.example/v1/";
 
+        public static string DECIMOS_URL = "https://www.lottery-shop.example/uploads/";
+
         public static string TERMINOS_URL = "https://www.lotteryapp.example/terminos-y-condiciones.html";
 
         public static bool TienePush = false;

@@ -509,7 +509,7 @@ namespace RalsaRex.Utils
                     // or the list is null, an empty string is returned.
                     if (mini.Path.Contains("emails"))
                     {
-                        return "https://www.lottery-shop.example/uploads/" + mini.Path + mini.Nombre;
+                        return Constants.DECIMOS_URL + mini.Path + mini.Nombre;
                     }
                 }
             }
