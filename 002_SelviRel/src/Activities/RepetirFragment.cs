@@ -55,9 +55,8 @@ namespace SelviRel.Activities
             set;
         }
         /// <summary>
-        /// Runs on any returning activity, whatever the request code or result. It shows the
-        /// confirmation text for the game, opens the detail screen with request code 4 and closes
-        /// the dialog.
+        /// Runs on any returning activity; only a paid purchase (Ok) shows the confirmation text
+        /// for the game, opens the detail screen with request code 4 and closes the dialog.
         /// </summary>
         public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
@@ -68,7 +67,7 @@ namespace SelviRel.Activities
             var _JuegoID = jugada.JuegoId;
 
             //Lanzar jugada
-            var result = true;
+            var result = resultCode == Result.Ok;
             var Resultado = "";
 
             // Only the game ids listed here get a detail intent and a message.

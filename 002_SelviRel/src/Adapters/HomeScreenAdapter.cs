@@ -112,8 +112,8 @@ namespace SelviRel.Adapters {
                     view.FindViewById<ImageView>(Resource.Id.imgIconJuego).SetImageResource(Resource.Mipmap.ic_primitiva_color_round);
 
                     view.FindViewById<ImageView>(Resource.Id.btnJugar).Click += (s, e) => {
-                        // Two independent random boards make up this bet, priced at 1 per board as
-                        // sent to the server. Each board is sorted so the numbers go out in
+                        // Two independent random boards make up this bet, priced at 1 per board, 2 in
+                        // all as sent to the server. Each board is sorted so the numbers go out in
                         // ascending order.
                         var numerosAleatorios1 = TableroUtils.BonolotoPrimitivaAleatorio();
                         // The returned task is neither awaited nor stored, so no delay actually
@@ -124,10 +124,10 @@ namespace SelviRel.Adapters {
                         numerosAleatorios1.Sort();
                         numerosAleatorios2.Sort();
 
-                        url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":1,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":1,\"abono\":false,\"apuestas\":[{\"numeros\":[" +
+                        url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":4,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":2,\"abono\":false,\"apuestas\":[{\"numeros\":[" +
                             string.Join(",", numerosAleatorios1.ToArray()) + "]},{\"numeros\":[" + string.Join(",", numerosAleatorios2.ToArray()) + "]}]}]";
 
-                        ClickJugadaRapida(url, 1, item.juego_id);
+                        ClickJugadaRapida(url, 2, item.juego_id);
                     };
 
                     view.FindViewById<TextView>(Resource.Id.btnObtenerDecimos).Click += (s, e) => {
@@ -138,10 +138,10 @@ namespace SelviRel.Adapters {
                         numerosAleatorios1.Sort();
                         numerosAleatorios2.Sort();
 
-                        url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":1,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":1,\"abono\":false,\"apuestas\":[{\"numeros\":[" + 
+                        url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":4,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":2,\"abono\":false,\"apuestas\":[{\"numeros\":[" + 
                             string.Join(",", numerosAleatorios1.ToArray()) + "]},{\"numeros\":[" + string.Join(",", numerosAleatorios2.ToArray()) + "]}]}]";
 
-                        ClickJugadaRapida(url, 1, item.juego_id);
+                        ClickJugadaRapida(url, 2, item.juego_id);
                     };
                     break;
                 case (int)JuegoUtils.Juegos.Euromillones:
@@ -424,8 +424,7 @@ namespace SelviRel.Adapters {
             }
 
             // The comparison uses saldo_total from the shared client, so the amount passed must be
-            // the full bet cost. For example, the Primitiva quick play sends two boards but checks
-            // 1.
+            // the full bet cost.
             if (RalsaRex.Constants.cliente.saldoAvanzado.saldo_total < cantidad_actual) {
                 var alert = new Android.App.AlertDialog.Builder(context);
                 alert.SetTitle("Saldo insuficiente");

@@ -114,7 +114,7 @@ namespace SelviRel.Activities.Games
                 i.PutExtra("tipo", "JuegoPenya");
                 // "999" is the fixed game id used for group plays; OnActivityResult sends the same
                 // value back to the caller.
-                i.PutExtra("JuegoId", "999");
+                i.PutExtra("juegoID", "999");
                 StartActivityForResult(i, 2);
             }
 
