@@ -94,8 +94,7 @@ namespace Api
                 var j = e.jugadas.FirstOrDefault(x => x.id == id);
                 if (c == null || j == null || !Ve(e, j, c, false))
                     return Results.NotFound();
-                return ApiServer.Json(e.invitaciones.Where(i => i.jugada_id == id && i.borrada == null)
-                    .Skip(offset ?? 0).Take(limit ?? 100).Select(i => JsonInvitacion(e, i)));
+                return ApiServer.Json(Invitaciones(e, j).Skip(offset ?? 0).Take(limit ?? 100));
             });
 
             // The friend invited accepts ("1") or turns it down ("0").
@@ -336,8 +335,8 @@ namespace Api
                     j.reintegro, j.joker, j.clave, j.serie, j.fraccion,
                     pleno_15 = j.pleno_15 == null ? null : new Dictionary<string, List<string>> { ["1"] = new List<string> { j.pleno_15[0] }, ["2"] = new List<string> { j.pleno_15[1] } }
                 },
-                ["invitaciones"] = invitaciones.Select(i => JsonInvitacion(e, i)),
-                ["count_invitaciones_aceptadas"] = invitaciones.Count(i => i.aceptada == 1),
+                ["invitaciones"] = Invitaciones(e, j),
+                ["count_invitaciones_aceptadas"] = invitaciones.Count(i => i.aceptada == 1) + (invitaciones.Count > 0 ? 1 : 0),
                 ["sorteo"] = new { s.id, s.juego_id, fecha = s.Dia, s.hora_sorteo, s.hora_limite_sorteo, s.precio, num_jornada = s.juego_id == 11 ? s.jornada.ToString() : null, miniaturas },
                 ["abono"] = abono == null ? null : new
                 {
@@ -383,6 +382,18 @@ namespace Api
                     .Select(t => new { juego_id = x.juego_id, categoria = 1, acertado = x.apuestas[t.i][0], importe_premio = Precios.Texto(t.a.importe) })),
                 valores_auxiliares = new { pleno_15 = pleno }
             };
+        }
+
+        // A shared ticket lists its owner first, as an accepted invitation (id 0) holding the owner's part of the prize
+        // (Estado.Actualizar pays it).
+        static List<object> Invitaciones(Estado e, Jugada j)
+        {
+            var amigos = e.invitaciones.Where(i => i.jugada_id == j.id && i.borrada == null).ToList();
+            var r = amigos.Select(i => JsonInvitacion(e, i)).ToList();
+            if (amigos.Count > 0)
+                r.Insert(0, JsonInvitacion(e, new Invitacion { jugada_id = j.id, invitado_id = j.cliente_id, aceptada = 1,
+                    premio = j.premio - amigos.Where(i => i.aceptada == 1).Sum(i => i.premio) }));
+            return r;
         }
 
         public static object JsonInvitacion(Estado e, Invitacion i)

@@ -22,7 +22,7 @@ namespace SelviRel.Tests
             Assert.Equal(2, amigos.Count);
             amigos.Single(a => a.ClienteId == 1002).Invitado = true;
             Assert.True(await usuarios.CompartirConAmigos(5002, amigos));
-            var invitacion = (await usuarios.ObtenerInvitaciones(5002, 10, 0)).Single();
+            var invitacion = (await usuarios.ObtenerInvitaciones(5002, 10, 0)).Single(i => i.InvitadoId == 1002);
             Assert.Equal(1002, invitacion.InvitadoId);
 
             await Entrar("luis@example.com", "Luis12345");

@@ -125,7 +125,7 @@ namespace SelviRel.Tests
             var servicio = new UsuarioService();
             Constants.user = await servicio.IniciarSesion("ana@example.com", "Ana12345");
             Assert.True(await servicio.CompartirConAmigoPorID(5002, 1002));
-            var invitacion = (await servicio.ObtenerInvitaciones(5002, 10, 0)).Single();
+            var invitacion = (await servicio.ObtenerInvitaciones(5002, 10, 0)).Single(i => i.InvitadoId == 1002);
             Constants.user = await servicio.IniciarSesion("luis@example.com", "Luis12345");
             Assert.True(await servicio.AceptarInvitacionJugada(invitacion.Id.ToString(), true));
             Constants.user = null;

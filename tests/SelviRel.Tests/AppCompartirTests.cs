@@ -55,8 +55,8 @@ namespace SelviRel.Tests
             Assert.StartsWith("CompartirPrevio", previo);
             Assert.Contains("#txtDescripcion TextView \"Pendiente de aceptar\"", previo);
             Assert.Contains("¡Invitaciones enviadas!", previo);
-            Assert.Contains("Invitación reenviada correctamente", Enviar("item #listView 0", "dialog Reenviar invitación", "screen"));
-            var expulsado = Enviar("item #listView 0", "dialog Expulsar", "screen");
+            Assert.Contains("Invitación reenviada correctamente", Enviar("item #listView 1", "dialog Reenviar invitación", "screen"));
+            var expulsado = Enviar("item #listView 1", "dialog Expulsar", "screen");
             Assert.Contains("Invitación eliminada correctamente", expulsado);
             Assert.DoesNotContain("Luis", expulsado);
             Assert.Empty(usuarios.ObtenerInvitaciones(5002, 10, 0).Result);
@@ -87,7 +87,7 @@ namespace SelviRel.Tests
             AbrirCompartirPrevio("5002");
             Enviar("tap Añadir amigo", "check #itemSwitchInvitado", "check #itemSwitchInvitado[1]", "tap Invitar", "back");
             var invitaciones = usuarios.ObtenerInvitaciones(5002, 10, 0).Result;
-            Assert.Equal(2, invitaciones.Count);
+            Assert.Equal(3, invitaciones.Count);
 
             Assert.StartsWith("Home", Enviar("menu menu_seguridad", "tap Cerrar sesión", "screen"));
             Entrar("luis@example.com", "Luis12345");
