@@ -77,8 +77,7 @@ namespace SelviRel.Adapters {
             }
             
             // The whole card opens the shared-bet screen with request code 100, the same code
-            // checkout uses. The Lotería de Navidad case adds a second handler below, so both
-            // activities start for that game.
+            // checkout uses.
             view.FindViewById<LinearLayout>(Resource.Id.layoutJuego).Click += (s, e) => {
                 if (VersionApp.Equals(TipoVersion.Lite)) {
                     LiteVersion.MostrarDescargaLite(context);
@@ -264,10 +263,6 @@ namespace SelviRel.Adapters {
                         ObtenerDecimos(item);
                     };
                     view.FindViewById<ImageView>(Resource.Id.imgIconJuego).SetImageResource(Resource.Mipmap.ic_cruzroja_color_round);
-                    view.FindViewById<LinearLayout>(Resource.Id.layoutJuego).Click += (s, e) => {
-                        var intent = new Intent(context, typeof(JugarConPenyaActivity));
-                        context.StartActivity(intent);
-                    };
 
                     break;
                 case (int)JuegoUtils.Juegos.ONCE_Lotería:
