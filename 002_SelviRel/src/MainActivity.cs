@@ -13,6 +13,7 @@ using Java.Interop;
 using RalsaRex.Models;
 using RalsaRex.Services;
 using SelviRel.Activities;
+using SelviRel.Activities.Detail;
 using SelviRel.Activities.Security;
 using SelviRel.Fragments;
 using SelviRel.utils;
@@ -58,10 +59,51 @@ namespace SelviRel
             // The saved pocket is shown at once and replaced when the server answers.
             textMoneyPocket = FindViewById<TextView>(Resource.Id.textMoneyPocket);
             textMoneyPocket.Text = UserCredentials.GetMoneyPocket(this);
-            UpdateAmountPocket();
 
             mViewPager = FindViewById<ViewPager>(Resource.Id.container);
             setupViewPager(mViewPager);
+        }
+
+        /// <summary>
+        /// Each time the main screen comes to the front the pocket is read again, and the push the
+        /// user opened (SplashActivity keeps its data) is acted on once.
+        /// </summary>
+        protected override void OnResume()
+        {
+            base.OnResume();
+            UpdateAmountPocket();
+            AbrirNotificacion();
+        }
+
+        /// <summary>
+        /// An invitation to a shared ticket opens its detail, which asks to accept or reject it; a
+        /// url opens that page.
+        /// </summary>
+        private void AbrirNotificacion()
+        {
+            var datos = RalsaRex.Constants.additionalData;
+            RalsaRex.Constants.additionalData = null;
+            if (datos == null)
+                return;
+
+            if (datos.TryGetValue("invitacionID", out object invitacion))
+            {
+                var detalle = new Intent(this, typeof(MultiDetail));
+                detalle.PutExtra("invitacionID", invitacion.ToString());
+                if (datos.TryGetValue("jugada", out object jugada))
+                    detalle.PutExtra("jugada", jugada.ToString());
+                if (datos.TryGetValue("juegoID", out object juego))
+                    detalle.PutExtra("juegoID", System.Convert.ToInt32(juego));
+                StartActivity(detalle);
+            }
+            else if (datos.TryGetValue("url", out object url))
+            {
+                var web = new Intent(this, typeof(WebViewGenerica));
+                web.PutExtra("url", url.ToString());
+                if (datos.TryGetValue("titulo", out object titulo))
+                    web.PutExtra("titulo", titulo.ToString());
+                StartActivity(web);
+            }
         }
 
         private void setupViewPager(ViewPager viewPager)

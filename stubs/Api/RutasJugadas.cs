@@ -1,7 +1,8 @@
 // Stands in for the backend's ticket endpoints: a customer's tickets and group participations, one ticket, its prize
-// check against the draw's result, sharing with friends and invitations, subscriptions, the receipt picture, the
-// certificate and the scanner's answer for the barcode of a ticket sold here.
+// check against the draw's result, sharing with friends and invitations (printing the push each friend is sent),
+// subscriptions, the receipt picture, the certificate and the scanner's answer for the barcode of a ticket sold here.
 using System.Globalization;
+using System.Text.Json;
 
 namespace Api
 {
@@ -72,7 +73,13 @@ namespace Api
                 if (f.ContainsKey("publica"))
                     j.publica = f["publica"] == "1" ? 1 : 0;
                 foreach (var amigo in ids.Distinct().Where(x => !e.invitaciones.Any(i => i.jugada_id == j.id && i.invitado_id == x && i.borrada == null)))
-                    e.invitaciones.Add(new Invitacion { id = e.NuevoId(), jugada_id = j.id, invitado_id = amigo });
+                {
+                    var invitacion = new Invitacion { id = e.NuevoId(), jugada_id = j.id, invitado_id = amigo };
+                    e.invitaciones.Add(invitacion);
+                    // The push the friend is sent, printed as the device line that opens it.
+                    Console.WriteLine("[push a " + e.Cuenta(amigo).email + "]\npush " + JsonSerializer.Serialize(new Dictionary<string, object>
+                        { ["invitacionID"] = invitacion.id.ToString(), ["jugada"] = JsonJugada(e, j, false, Base(ctx)), ["juegoID"] = j.juego_id }, Estado.Json));
+                }
                 return ApiServer.Json(JsonJugada(e, j, false, Base(ctx)));
             });
 

@@ -25,7 +25,11 @@ namespace Sdks
         {
             try
             {
-                return OneSignal.DeliverNotificationOpened(json) ? null : "(the app handles no notifications yet)";
+                if (!OneSignal.DeliverNotificationOpened(json)) return "(the app handles no notifications yet)";
+                // As on a phone, tapping the notification opens the app: its launcher intent brings it to the front.
+                var context = Android.App.Application.Context;
+                context.StartActivity(context.PackageManager.GetLaunchIntentForPackage(context.PackageName));
+                return null;
             }
             catch (Exception e) when (e is JsonException || e is InvalidOperationException)
             {

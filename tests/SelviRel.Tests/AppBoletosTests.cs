@@ -20,7 +20,7 @@ namespace SelviRel.Tests
         }
 
         /// <summary>The list row whose game name is that one (the list is ordered by draw date).</summary>
-        static int Fila(string pantalla, string juego)
+        internal static int Fila(string pantalla, string juego)
         {
             int fila = -1;
             foreach (var linea in pantalla.Split('\n'))

@@ -1,14 +1,7 @@
-using System;
 using System.IO;
-using System.Linq;
-using Android.Content;
-using Android.Host;
-using Plugin.CurrentActivity;
+using System.Text.RegularExpressions;
 using RalsaRex;
 using RalsaRex.Services;
-using RalsaRex.Utils;
-using SelviRel.Activities;
-using SelviRel.Activities.Detail;
 using Xunit;
 
 namespace SelviRel.Tests
@@ -17,28 +10,13 @@ namespace SelviRel.Tests
     {
         readonly UsuarioService usuarios = new UsuarioService();
 
-        // Nothing in the app starts CompartirPrevio, nor hands an invitation id to MultiDetail: the device command
-        // "abrir" does what that missing launcher would, from the screen in front.
-        void Abrir(Type pantalla, params (string, object)[] extras)
+        /// <summary>From the main screen: the ticket's detail (from My tickets), then its menu's "Compartir con amigos".</summary>
+        string AbrirCompartirPrevio(string juego)
         {
-            AndroidHost.Commands["abrir"] = _ =>
-            {
-                var actividad = CrossCurrentActivity.Current.Activity;
-                var intent = new Intent(actividad, pantalla);
-                foreach (var (clave, valor) in extras)
-                {
-                    if (valor is int n) intent.PutExtra(clave, n);
-                    else intent.PutExtra(clave, (string)valor);
-                }
-                actividad.StartActivity(intent);
-                return null;
-            };
-            Enviar("abrir");
-        }
-
-        void AbrirCompartirPrevio(string id)
-        {
-            Abrir(typeof(CompartirPrevio), ("jugada", JSON.SerializeJSON(usuarios.ObtenerBoletoPorID(id, false, false).Result)));
+            var detalle = Enviar("item #listViewBoletos " + AppBoletosTests.Fila(Enviar("tap #tab_mis_boletos", "screen"), juego), "screen");
+            if (detalle.Contains("[Entendido]"))
+                Enviar("dialog Entendido");
+            return Enviar("menu action_compartir", "screen");
         }
 
         [Fact]
@@ -46,8 +24,7 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Entrar();
-            AbrirCompartirPrevio("5002");
-            Assert.Contains("#sw_private Switch [x]", Pantalla());
+            Assert.Contains("#sw_private Switch [x]", AbrirCompartirPrevio("LA PRIMITIVA"));
             var amigos = Enviar("tap Añadir amigo", "type #editText_buscar lu", "screen");
             Assert.Contains("Luis Martín Sanz", amigos);
             Assert.DoesNotContain("Marta", amigos);
@@ -67,7 +44,7 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Entrar();
-            AbrirCompartirPrevio("5001");
+            AbrirCompartirPrevio("BONOLOTO");
             Enviar("check #sw_private");
             Assert.Equal(0, usuarios.ObtenerBoletoPorID("5001", false, false).Result.Publica);
             Assert.Contains("package=com.whatsapp android.intent.extra.TEXT=Tu amigo Ana quiere compartir su jugada de Bonoloto",
@@ -80,33 +57,29 @@ namespace SelviRel.Tests
         }
 
         [Fact]
-        public void TheInvitedFriendAcceptsOrRejectsFromTheDetail()
+        public void TheInvitedFriendsPushOpensTheDetailToAcceptOrReject()
         {
             Arrancar();
             Entrar();
-            AbrirCompartirPrevio("5002");
-            Enviar("tap Añadir amigo", "check #itemSwitchInvitado", "check #itemSwitchInvitado[1]", "tap Invitar", "back");
-            var invitaciones = usuarios.ObtenerInvitaciones(5002, 10, 0).Result;
-            Assert.Equal(3, invitaciones.Count);
+            AbrirCompartirPrevio("LA PRIMITIVA");
+            var enviados = Consola(() => Enviar("tap Añadir amigo", "check #itemSwitchInvitado", "check #itemSwitchInvitado[1]", "tap Invitar"));
+            string Push(string email) => Regex.Match(enviados, @"\[push a " + Regex.Escape(email) + @"\]\n(push .*)").Groups[1].Value;
+
+            Assert.StartsWith("Home", Enviar("back", "back", "menu menu_seguridad", "tap Cerrar sesión", "screen"));
+            Entrar("luis@example.com", "Luis12345");
+            var detalle = Enviar(Push("luis@example.com"), "screen");
+            Assert.StartsWith("MultiDetail", detalle);
+            Assert.Contains("\"Jugada #5002\"", detalle);
+            Assert.Contains("¿Quieres aceptar la jugada compartida?", detalle);
+            Assert.Contains("Invitación aceptada", Enviar("dialog Aceptar", "screen"));
+            Assert.Contains("\"ABANDONAR\"", Enviar("dialog Entendido", "back", "tap #tab_mis_boletos", "screen"));
+            Assert.Contains("Has abandonado la jugada", Enviar("tap ABANDONAR", "dialog Aceptar", "screen"));
+            Assert.DoesNotContain("LA PRIMITIVA", Enviar("refresh #refresher", "screen"));
 
             Assert.StartsWith("Home", Enviar("menu menu_seguridad", "tap Cerrar sesión", "screen"));
-            Entrar("luis@example.com", "Luis12345");
-            AbrirInvitacion(invitaciones.Single(i => i.InvitadoId == 1002).Id);
-            Assert.Contains("¿Quieres aceptar la jugada compartida?", Pantalla());
-            Assert.Contains("Invitación aceptada", Enviar("dialog Aceptar", "screen"));
-            Assert.Contains(usuarios.ObtenerBoletos().Result, b => b.Id == 5002 && b.TxtCompartir == "ABANDONAR");
-
-            Assert.StartsWith("Home", Enviar("dialog Entendido", "back", "menu menu_seguridad", "tap Cerrar sesión", "screen"));
             Entrar("marta@example.com", "Marta12345");
-            AbrirInvitacion(invitaciones.Single(i => i.InvitadoId == 1003).Id);
-            Assert.StartsWith("MainActivity", Enviar("dialog Rechazar", "screen"));
+            Assert.StartsWith("MainActivity", Enviar(Push("marta@example.com"), "dialog Rechazar", "screen"));
             Assert.Equal(0, usuarios.ObtenerBoletoPorID("5002", false, false).Result.Id);
-        }
-
-        void AbrirInvitacion(int invitacion)
-        {
-            var jugada = JSON.SerializeJSON(usuarios.ObtenerBoletoPorID("5002", false, false).Result);
-            Abrir(typeof(MultiDetail), ("sorteoID", "5002"), ("jugada", jugada), ("juegoID", 4), ("invitacionID", invitacion.ToString()));
         }
 
         [Fact]
@@ -130,12 +103,15 @@ namespace SelviRel.Tests
         }
 
         [Fact]
-        public void APushKeepsItsDataAndTheAmbassadorMessageOpensTheCode()
+        public void APushWithAUrlOpensItsPageOnceAndTheAmbassadorMessageOpensTheCode()
         {
             Arrancar();
             Entrar();
-            Enviar("push {\"jugada_id\":\"5002\",\"tipo\":\"invitacion\"}");
-            Assert.Equal("5002", Constants.additionalData["jugada_id"]);
+            var pagina = Enviar("push {\"url\":\"" + Url + "compartida/0000\",\"titulo\":\"Novedades\"}", "screen");
+            Assert.StartsWith("WebViewGenerica", pagina);
+            Assert.Contains("\"Novedades\"", pagina);
+            Assert.StartsWith("MainActivity", Enviar("back", "screen"));
+            Assert.Null(Constants.additionalData);
             var codigo = Enviar("inapp ambassador", "screen");
             Assert.StartsWith("CodigoEmbajadorCopia", codigo);
             Assert.Contains("\"ANA1001\"", codigo);

@@ -12,17 +12,6 @@ namespace SelviRel.Tests
     // terms, about and search pages, the balance tour, deleting the account and the Lite prompts.
     public class AppCuentaTests : AppPrueba
     {
-        /// <summary>Performs the commands and returns what the API stand-in printed meanwhile (its e-mails and SMS).</summary>
-        static string Consola(Action comandos)
-        {
-            var antes = Console.Out;
-            var salida = new StringWriter();
-            Console.SetOut(salida);
-            try { comandos(); }
-            finally { Console.SetOut(antes); }
-            return salida.ToString();
-        }
-
         [Fact]
         public void EachSaveOfMyDataShowsTheMessageItsAnswerMapsTo()
         {

@@ -40,6 +40,17 @@ namespace SelviRel.Tests
 
         protected string Pantalla() => Enviar("screen");
 
+        /// <summary>Performs the commands and returns what the API stand-in printed meanwhile (its e-mails, SMS and pushes).</summary>
+        protected static string Consola(Action comandos)
+        {
+            var antes = Console.Out;
+            var salida = new StringWriter();
+            Console.SetOut(salida);
+            try { comandos(); }
+            finally { Console.SetOut(antes); }
+            return salida.ToString();
+        }
+
         /// <summary>From Home, signs in through the login screen as a person does; ends on the main screen.</summary>
         protected string Entrar(string email = "ana@example.com", string password = "Ana12345")
         {

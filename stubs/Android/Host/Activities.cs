@@ -64,8 +64,14 @@ namespace Android.Host
         {
             var flags = intent.Flags;
             var top = Foreground;
-            // The launcher's intent brings the running app to the front.
-            if (intent.Action == "android.intent.action.MAIN" && flags.HasFlag(ActivityFlags.NewTask) && top != null) return;
+            // The launcher's intent brings the running app to the front: its top activity comes back from behind
+            // the launcher or the notification shade (paused, then resumed).
+            if (intent.Action == "android.intent.action.MAIN" && flags.HasFlag(ActivityFlags.NewTask) && top != null)
+            {
+                if (top.Resumed) top.PerformPause();
+                top.PerformResume();
+                return;
+            }
             if (flags.HasFlag(ActivityFlags.NewTask) && flags.HasFlag(ActivityFlags.ClearTask))
             {
                 if (top != null && top.Resumed) top.PerformPause();

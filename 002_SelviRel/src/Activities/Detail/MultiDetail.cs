@@ -435,6 +435,12 @@ namespace SelviRel.Activities.Detail
                 case Resource.Id.action_blockchain:
                     OpenCertification();
                     return true;
+                case Resource.Id.action_compartir:
+                    // Sharing with friends starts from the ticket this screen shows.
+                    var compartir = new Intent(this, typeof(CompartirPrevio));
+                    compartir.PutExtra("jugada", jugadaJSON);
+                    StartActivity(compartir);
+                    return true;
                 default:
                     return base.OnOptionsItemSelected(item);
             }
