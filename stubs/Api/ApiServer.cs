@@ -71,6 +71,7 @@ namespace Api
             RutasJugadas.Mapear(server.app, server);
             RutasPagos.Mapear(server.app, server);
             Pasarela.Mapear(server.app, server);
+            Intercom.Mapear(server.app, server);
             server.app.StartAsync().GetAwaiter().GetResult();
             var direccion = server.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             server.Url = direccion.Replace("[::1]", "127.0.0.1").TrimEnd('/') + "/";

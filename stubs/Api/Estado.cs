@@ -114,6 +114,7 @@ namespace Api
         public Dictionary<int, (string telefono, string pin)> pines = new Dictionary<int, (string, string)>();
         public Dictionary<string, int> validaciones = new Dictionary<string, int>();
         public List<(int cliente_id, string telefono, DateTime fecha)> llamadas = new List<(int, string, DateTime)>();
+        public List<Lead> leads = new List<Lead>();
 
         int ultimoId = 1;
         public int NuevoId() => ++ultimoId;

@@ -44,6 +44,7 @@ namespace Device
             Constants.DECIMOS_URL = ApiUrl + "uploads/";
             Constants.google_token_uri = ApiUrl + "oauth2/token";
             Constants.TERMINOS_URL = ApiUrl + "terminos-y-condiciones.html";
+            Constants.INTERCOM_API_URL = ApiUrl + "intercom/";
             // The SDK stand-ins' device commands (push, inapp, finger, sms) and the contacts the phone holds.
             Sdks.SdkCommands.Register();
             Escaner.Register();

@@ -83,7 +83,7 @@ namespace SelviRel.Tests
         }
 
         [Fact]
-        public void TheAmbassadorCodeFromMyDataIsSharedAndContactsArePicked()
+        public void TheAmbassadorCodeFromMyDataIsSharedAndSentToThePickedContacts()
         {
             Arrancar();
             Entrar();
@@ -97,9 +97,12 @@ namespace SelviRel.Tests
             Assert.StartsWith("ContactsActivity", contactos);
             Assert.True(contactos.IndexOf("\"Ana\"") < contactos.IndexOf("\"Zoe Díaz\""));
             Assert.DoesNotContain("Bruno", contactos);
-            var vuelta = Enviar("check #MarcadoRow", "tap Aceptar", "screen");
+            string vuelta = null;
+            var enviados = Consola(() => vuelta = Enviar("check #MarcadoRow", "check #MarcadoRow[1]", "tap Aceptar", "screen"));
             Assert.StartsWith("CodigoEmbajadorActivity", vuelta);
             Assert.Contains("Códigos compartidos con tus amigos.", vuelta);
+            Assert.Contains("[Intercom a 600111222 / a@x.es] Ana te invita: canjea el código ANA1001", enviados);
+            Assert.Contains("[Intercom a 600999000] Ana te invita: canjea el código ANA1001", enviados);
         }
 
         [Fact]

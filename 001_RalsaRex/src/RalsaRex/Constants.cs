@@ -68,6 +68,8 @@ namespace RalsaRex
 
         public static string TERMINOS_URL = "https://www.lotteryapp.example/terminos-y-condiciones.html";
 
+        public static string INTERCOM_API_URL = "https://api.intercom.io/";
+
         public static bool TienePush = false;
 
         public static string UsernameIntercomProduccion = "YOUR_INTERCOM_PROD_APP_ID";

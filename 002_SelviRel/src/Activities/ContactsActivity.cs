@@ -5,6 +5,7 @@ using Android.Widget;
 using System.Collections.Generic;
 using SelviRel.Adapters;
 using RalsaRex.Models;
+using RalsaRex.Services;
 using System.Linq;
 using Java.Interop;
 using Android.Views;
@@ -93,14 +94,18 @@ namespace SelviRel.Activities
         public async void btn_aceptar(View v)
         {
 
-            // The selected contacts are collected but not sent anywhere here; the dialog is
-            // dismissed right after being shown.
+            // Each ticked contact is sent as a lead carrying the client's ambassador code.
             List<ContactoMovil> contacts = _contactsAdapter.items.Where(x => x.Seleccionado == true).ToList();
 
             ProgressDialog pr = new ProgressDialog(this);
             pr.SetMessage("Procesando petición");
             pr.SetCancelable(false);
             pr.Show();
+            IIntercomService intercom = new IntercomService();
+            foreach (var contacto in contacts)
+            {
+                await intercom.NuevoLead(contacto);
+            }
             pr.Dismiss();
 
             Toast.MakeText(this, "Códigos compartidos con tus amigos.", ToastLength.Long).Show();

@@ -32,14 +32,14 @@ namespace RalsaRex.Services
                 switch (Constants.Entorno)
                 {
                     case Plataforma.Desarrollo:
+                    case Plataforma.Local:
                         token = Constants.TokenIntercomDesarrollo;
                         break;
                     case Plataforma.Produccion:
                         token = Constants.TokenIntercomProduccion;
                         break;
-                    // Any environment other than Desarrollo or Produccion throws here, outside the
-                    // callers' try blocks, so it reaches the caller of NuevoMensaje, NuevoLead or
-                    // AsignarTag.
+                    // No environment selected throws here, outside the callers' try blocks, so it
+                    // reaches the caller of NuevoMensaje, NuevoLead or AsignarTag.
                     default:
                         throw new Exception("No hay entorno seleccionado");
                 }
@@ -60,7 +60,7 @@ namespace RalsaRex.Services
             var content = new StringContent(JsonConvert.SerializeObject(new NuevoMensajeObjeto (Constants.user.cliente_id,"user",body)), Encoding.UTF8, "application/json");
             try
             {
-                HttpResponseMessage response = await BaseClient.PostAsync("https://api.intercom.io/messages", content);
+                HttpResponseMessage response = await BaseClient.PostAsync(Constants.INTERCOM_API_URL + "messages", content);
                 response.EnsureSuccessStatusCode();
             }
             catch (Exception ex)
@@ -79,7 +79,7 @@ namespace RalsaRex.Services
             var content = new StringContent(JsonConvert.SerializeObject(new Contact(contacto.Telefono, contacto.Email, contacto.Nombre +" "+contacto.Apellidos, customAttributes)), Encoding.UTF8, "application/json");
             try
             {
-                HttpResponseMessage response = await BaseClient.PostAsync("https://api.intercom.io/contacts", content);
+                HttpResponseMessage response = await BaseClient.PostAsync(Constants.INTERCOM_API_URL + "contacts", content);
                 response.EnsureSuccessStatusCode();
                 var responseString = await response.Content.ReadAsStringAsync();
                 return JsonConvert.DeserializeObject<IntercomUsers>(responseString).id;
@@ -94,7 +94,7 @@ namespace RalsaRex.Services
             var content = new StringContent(JsonConvert.SerializeObject(tag), Encoding.UTF8, "application/json");
             try
             {
-                HttpResponseMessage response = await BaseClient.PostAsync("https://api.intercom.io/tags", content);
+                HttpResponseMessage response = await BaseClient.PostAsync(Constants.INTERCOM_API_URL + "tags", content);
                 response.EnsureSuccessStatusCode();
                 return true;
             }
