@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 
 namespace Api
 {
@@ -187,8 +186,7 @@ namespace Api
             JsonArray lista;
             try
             {
-                // Some app screens write prices with the device's decimal comma ("precio":1,5); the price is not read.
-                lista = JsonNode.Parse(Regex.Replace(texto ?? "", "\"precio\":\\s*(\\d+),(\\d+)", "\"precio\":$1.$2")).AsArray();
+                lista = JsonNode.Parse(texto ?? "").AsArray();
             }
             catch (Exception ex) when (ex is JsonException || ex is InvalidOperationException)
             {

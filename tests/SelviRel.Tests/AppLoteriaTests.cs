@@ -60,9 +60,20 @@ namespace SelviRel.Tests
             var pantalla = Enviar("submit", "screen");
             Assert.Contains("#textMoneyPocket TextView \"73,50 €\"", pantalla);
             Assert.Contains("ViewPager page 2 of 4", pantalla);
+            Assert.Contains("#textViewBalanceMiSaldo TextView \"73,5€\"", Enviar("tap #tab_saldo", "screen"));
             Enviar("tap Inicio");
             Assert.Matches("Lotería Nacional, sorteo del [\\d/]+: décimo (12345|54321|00777|27182|31415), 3.00 €",
                 Enviar("tap #btnObtenerDecimos[" + Posicion("LOTERÍA NACIONAL") + "]", "screen"));
+        }
+
+        [Fact]
+        public void TheQuinielaAndNinyoCardsQuickPlayTheirOwnGame()
+        {
+            Arrancar();
+            Entrar();
+            Assert.Matches("La Quiniela, sorteo del [\\d/]+: 2 apuestas", Enviar("tap #btnJugar[" + Posicion("LA QUINIELA") + "]", "screen"));
+            Enviar("link Volver");
+            Assert.Matches("Lotería del Niño, sorteo del [\\d/]+: décimo \\d{5}, 20.00 €", Enviar("tap #btnJugar[" + Posicion("SORTEO DEL NIÑO") + "]", "screen"));
         }
 
         [Fact]
@@ -102,6 +113,15 @@ namespace SelviRel.Tests
             Assert.StartsWith("MainActivity", pantalla);
             Assert.Contains("#textMoneyPocket TextView \"65,50 €\"", pantalla);
             Assert.Equal(2, Veces(pantalla, "#TxtNumbers TextView \"Peña Euromillones\""));
+        }
+
+        [Fact]
+        public void TheUnitsOfAnotherGroupCountFromZero()
+        {
+            Arrancar();
+            Entrar();
+            Enviar("tap SORTEO DE NAVIDAD", "tap #incrementPlusBtn", "tap #incrementPlusBtn", "tap #incrementPlusBtn", "tap #incrementPlusBtn[1]");
+            Assert.Contains("Peña Primitiva: 1 participaciones, 2.00 € Total: 2.00 €", Enviar("tap #barrainferior_JuegoPenya", "screen"));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -87,6 +88,25 @@ namespace SelviRel.Tests
             Assert.Contains(premios.Groups[1].Value.Last(), Numeros(pantalla, "resu_lot_5"));
             Assert.Matches("#resu_lot_6 TextView \"(\\d{4} +){2}\"", pantalla);
             Assert.Matches("#resu_lot_8a TextView \"\\d+€\"", pantalla);
+        }
+
+        // El Niño is drawn on 6 January at noon, and the results list holds a draw for two weeks.
+        public sealed class FactConNinyoAttribute : FactAttribute
+        {
+            public FactConNinyoAttribute()
+            {
+                var sorteo = new DateTime(DateTime.Today.Year, 1, 6, 12, 0, 0);
+                if (DateTime.Now < sorteo || DateTime.Today > sorteo.Date.AddDays(14))
+                    Skip = "El Niño's result is listed only in the two weeks after 6 January";
+            }
+        }
+
+        [FactConNinyo]
+        public void ElNinyoOpensTheLotteryResultsScreen()
+        {
+            var pantalla = Abrir("SORTEO DEL NIÑO");
+            Assert.StartsWith("ResultsLoteriaNacional", pantalla);
+            Assert.Contains("\"Sorteo 6 de Enero de " + DateTime.Today.Year + "\"", pantalla);
         }
 
         [Fact]

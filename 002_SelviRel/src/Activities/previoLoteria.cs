@@ -19,6 +19,7 @@ using Android;
 using Android.Content.PM;
 using Android.Net;
 using Android.Runtime;
+using System.Globalization;
 
 namespace SelviRel.Activities
 {
@@ -253,7 +254,7 @@ namespace SelviRel.Activities
                 {
                     // One play per chosen ticket number, all for the same draw and unit price.
                     apuestas.Add("{\"juego_id\":" + juego.juego_id + " ,\"sorteos\":[\"" +
-                                                       juego.fecha + "\"],\"precio\":" + juego.precio +
+                                                       juego.fecha + "\"],\"precio\":" + juego.precio.ToString(CultureInfo.InvariantCulture) +
                                                        ",\"abono\":false,\"apuestas\":[{\"numeros\":[\"" + stockAdapter.numeros[i] + "\"]}]}");
                 }
                 string join_apuestas = string.Join(",", apuestas.ToArray());

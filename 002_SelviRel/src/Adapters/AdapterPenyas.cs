@@ -222,6 +222,9 @@ namespace SelviRel.Adapters
         }
         private void DecrementarJugadas(View view, TextView numJugadas, PenyaPublica item)
         {
+            // The count belongs to the selected group: another group's taps start again from 0.
+            if (!item.selected)
+                currentJugadas = 0;
             if (currentJugadas > 0)
             {
                 currentJugadas--;
@@ -234,6 +237,9 @@ namespace SelviRel.Adapters
 
         private void IncrementarJugadas(View view, int maxParticipaciones, TextView numJugadas, PenyaPublica item)
         {
+            // The count belongs to the selected group: another group's taps start again from 0.
+            if (!item.selected)
+                currentJugadas = 0;
             if (currentJugadas < maxParticipaciones)
             {
                 currentJugadas++;

@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Globalization;
 
 namespace SelviRel.Adapters {
     /// <summary>
@@ -265,7 +266,7 @@ namespace SelviRel.Adapters {
                     view.FindViewById<ImageView>(Resource.Id.imgIconJuego).SetImageResource(Resource.Mipmap.ic_cruzroja_color_round);
 
                     break;
-                case (int)JuegoUtils.Juegos.ONCE_Lotería:
+                case (int)JuegoUtils.Juegos.Ninyo:
                     view.FindViewById<TextView>(Resource.Id.btnObtenerDecimos).Click += (s, e) => {
                         ObtenerDecimos(item);
                     };
@@ -275,7 +276,7 @@ namespace SelviRel.Adapters {
                     };
                     view.FindViewById<ImageView>(Resource.Id.imgIconJuego).SetImageResource(Resource.Mipmap.ic_cruzroja_color_round);
                     break;
-                case (int)JuegoUtils.Juegos.EurojackPot:
+                case (int)JuegoUtils.Juegos.Quiniela:
                     view.FindViewById<ImageView>(Resource.Id.btnJugar).Click += (s, e) => {
                         // The three match signs are stored with their JSON quotes already in
                         // place, so string.Join produces a valid string array. The four pleno_15
@@ -397,7 +398,7 @@ namespace SelviRel.Adapters {
                 var random = _rnd.Next(0, listResultadosOrdenados.Count);
                 // The ticket number is quoted as a string, and the price comes from the draw item
                 // itself. envio_id=1 is appended outside the JSON as a separate query parameter.
-                var url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":" + item.juego_id + " ,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":" + item.precio +
+                var url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":" + item.juego_id + " ,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":" + item.precio.ToString(CultureInfo.InvariantCulture) +
                     ",\"abono\":false,\"apuestas\":[{\"numeros\":[\"" + listResultadosOrdenados[random].numero + "\"]}]}]&envio_id=" + 1;
 
                 ClickJugadaRapida(url, item.precio, item.juego_id);

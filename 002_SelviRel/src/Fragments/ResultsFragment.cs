@@ -86,6 +86,7 @@ namespace SelviRel.Fragments
                             intent = new Intent(Activity, typeof(ResultsLoteriaNacional));
                             break;
                         case (int)JuegoUtils.Juegos.Navidad:
+                        case (int)JuegoUtils.Juegos.Ninyo:
                             intent = new Intent(Activity, typeof(ResultsLoteriaNacional));
                             break;
                         case (int)JuegoUtils.Juegos.Quiniela:

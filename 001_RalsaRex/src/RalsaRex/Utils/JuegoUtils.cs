@@ -26,11 +26,9 @@ namespace RalsaRex.Utils
             Nacional = 7,
             Ninyo = 8,
             ElMillon = 9,
-            LluviaDeMillones = 10,
             Quiniela = 11,
             Quintuple = 101,
             ONCE_Lotería,
-            EurojackPot,
             EuroDreams,
             Penya = 999
         }

@@ -14,6 +14,7 @@ using Java.Interop;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Globalization;
 
 namespace SelviRel.Activities.Settings
 {
@@ -309,7 +310,7 @@ namespace SelviRel.Activities.Settings
 
                     for (int index = 0; index < this.contador; index++)
                     {
-                        jugadas.Add("{\"juego_id\":" + 6 + ",\"sorteos\":[\"" + currentYear + "-12-22\"],\"precio\":" + (precio + donacion + sendPrice) + ",\"abono\":false,\"apuestas\":[{\"numeros\":[\"" + empresa.numeros[0].numero + "\"]}]}");
+                        jugadas.Add("{\"juego_id\":" + 6 + ",\"sorteos\":[\"" + currentYear + "-12-22\"],\"precio\":" + (precio + donacion + sendPrice).ToString(CultureInfo.InvariantCulture) + ",\"abono\":false,\"apuestas\":[{\"numeros\":[\"" + empresa.numeros[0].numero + "\"]}]}");
                     }
 
                     string jugadasString = string.Join(",", jugadas.ToArray());

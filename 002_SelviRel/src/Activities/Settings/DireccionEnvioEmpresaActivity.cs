@@ -9,6 +9,7 @@ using System;
 using Android.Support.V4.App;
 using System.Collections.Generic;
 using RalsaRex.Services;
+using System.Globalization;
 
 namespace SelviRel.Activities.Settings
 {
@@ -129,7 +130,7 @@ namespace SelviRel.Activities.Settings
             {
                 // One identical play per ticket with game id 6 for the draw of 22 December of the
                 // current year; for example 3 tickets give three JSON objects.
-                jugadas.Add("{\"juego_id\":" + 6 + ",\"sorteos\":[\"" + DateTime.Now.Year + "-12-22\"],\"precio\":" + precio + ",\"abono\":false,\"apuestas\":[{\"numeros\":[\""+ numero + "\"]}]}");
+                jugadas.Add("{\"juego_id\":" + 6 + ",\"sorteos\":[\"" + DateTime.Now.Year + "-12-22\"],\"precio\":" + precio.ToString(CultureInfo.InvariantCulture) + ",\"abono\":false,\"apuestas\":[{\"numeros\":[\""+ numero + "\"]}]}");
             }
 
            
