@@ -181,10 +181,10 @@ namespace SelviRel
         }
 
         /// <summary>
-        /// A purchase ("compra") took money and made tickets: the pocket is refreshed and My
-        /// tickets shown (it reloads on the payment flag; group plays, game 999, reload at once).
-        /// A collection or a top-up shows the balance tab with its confirmation. The tab is shown
-        /// first, so that its fragment exists before it is told.
+        /// A purchase ("compra") took money and made tickets: My tickets is shown (it reloads on
+        /// the payment flag; group plays, game 999, reload at once) and the balance tab reloads;
+        /// OnResume then refreshes the pocket. A collection or a top-up shows the balance tab with
+        /// its confirmation. The tab is shown first, so that its fragment exists before it is told.
         /// </summary>
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
@@ -201,8 +201,9 @@ namespace SelviRel
             switch (data.GetStringExtra("actividad"))
             {
                 case "compra":
-                    UpdateAmountPocket();
                     mViewPager.CurrentItem = TAB_MIS_BOLETOS;
+                    // The balance tab beside it reads its figures again, with no dialog.
+                    balanceFragment.Update(0);
                     if (data.GetStringExtra("juegoID") == "999")
                         myTicketsFragment.ActualizarPenyas();
                     break;

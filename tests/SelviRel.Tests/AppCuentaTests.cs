@@ -106,7 +106,9 @@ namespace SelviRel.Tests
             Assert.Contains("toast \"Código caducado\"", Enviar("tap Canjear código", "screen"));
             Enviar("type #editTextPromocion BIENVENIDA5");
             Assert.Contains("toast \"¡Código válido!\"", Enviar("tap Canjear código", "screen"));
-            Assert.Contains("\"80,5€\"", Enviar("tap Saldo", "refresh #swipeRefreshLayoutBalance", "screen"));
+            var saldo = Enviar("tap Saldo", "refresh #swipeRefreshLayoutBalance", "screen");
+            Assert.Contains("\"80,5€\"", saldo);
+            Assert.Contains("#textMoneyPocket TextView \"80,50 €\"", saldo);
             Enviar("menu menu_promociones", "type #editTextPromocion BIENVENIDA5");
             Assert.Contains("toast \"Ya has usado este código\"", Enviar("tap Canjear código", "screen"));
         }
@@ -145,7 +147,9 @@ namespace SelviRel.Tests
             var terminos = Enviar("menu menu_mis_datos", "tap Términos y condiciones", "screen");
             Assert.Contains("Solo pueden jugar los mayores de 18 años", terminos);
             Assert.StartsWith("CodigoEmbajadorActivity", Enviar("back", "tap Invitar amigos", "screen"));
-            Assert.StartsWith("QuienesSomos", Enviar("back", "back", "menu menu_quienes_somos", "screen"));
+            var nosotros = Enviar("back", "back", "menu menu_quienes_somos", "screen");
+            Assert.StartsWith("QuienesSomos", nosotros);
+            Assert.Contains("Somos una administración de loterías online", nosotros);
             Assert.StartsWith("SearchResultActivity", Enviar("back", "menu menu_buscar", "screen"));
         }
 
