@@ -77,7 +77,7 @@ namespace SelviRel.Tests
             Assert.Contains("06 13 29 44 52 R: 7", Enviar("submit", "screen"));
         }
 
-        [Fact]
+        [FactConSorteo(11, Necesidad.Venta)]
         public void AQuinielaBetOfABoardByHandAndOneAtRandomIsPaidAndShowsInMyTickets()
         {
             Arrancar();
@@ -106,14 +106,19 @@ namespace SelviRel.Tests
             Enviar("tap Manual");
             Enviar(Tocar(6, 13, 29, 44, 52));
             Assert.Contains("toast \"No se ha completado ninguna apuesta\"", Enviar("tap Jugar", "screen"));
+        }
 
-            Enviar("back", "back");
+        [FactConSorteo(11, Necesidad.Tarjeta)]
+        public void IncompleteQuinielaBoardsAreRefused()
+        {
+            Arrancar();
+            Entrar();
             Abrir("LA QUINIELA");
             Enviar(Quiniela("11111111111111"));
             Enviar("tap #btn_pleno1_0", "tap #btn_pleno2_1");
             Assert.Contains("toast \"El mínimo son dos apuestas ;)\"", Enviar("tap Jugar", "screen"));
             Enviar("page #viewPager 1", "tap Aleatorio", "page #viewPager 0", "tap #btn_pleno1_0");
-            pantalla = Enviar("tap Jugar", "screen");
+            var pantalla = Enviar("tap Jugar", "screen");
             Assert.StartsWith("TableroQuiniela", pantalla);
             Assert.Contains("toast \"El pleno al 15 es necesario para completar la apuesta ;)\"", pantalla);
         }

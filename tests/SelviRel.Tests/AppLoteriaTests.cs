@@ -66,13 +66,19 @@ namespace SelviRel.Tests
                 Enviar("tap #btnObtenerDecimos[" + Posicion("LOTERÍA NACIONAL") + "]", "screen"));
         }
 
-        [Fact]
-        public void TheQuinielaAndNinyoCardsQuickPlayTheirOwnGame()
+        [FactConSorteo(11, Necesidad.Venta)]
+        public void TheQuinielaCardQuickPlaysTheQuiniela()
         {
             Arrancar();
             Entrar();
             Assert.Matches("La Quiniela, sorteo del [\\d/]+: 2 apuestas", Enviar("tap #btnJugar[" + Posicion("LA QUINIELA") + "]", "screen"));
-            Enviar("link Volver");
+        }
+
+        [FactConSorteo(8, Necesidad.Venta)]
+        public void TheNinyoCardQuickPlaysTheNinyo()
+        {
+            Arrancar();
+            Entrar();
             Assert.Matches("Lotería del Niño, sorteo del [\\d/]+: décimo \\d{5}, 20.00 €", Enviar("tap #btnJugar[" + Posicion("SORTEO DEL NIÑO") + "]", "screen"));
         }
 
@@ -99,7 +105,7 @@ namespace SelviRel.Tests
             Assert.StartsWith("TPV_Virtual", Enviar("tap #btnJugar[" + Posicion("LA PRIMITIVA") + "]", "screen"));
         }
 
-        [Fact]
+        [FactConSorteo(6, Necesidad.Tarjeta)]
         public void AGroupPlayFromAHomeCardBuysUnitsAndShowsTheParticipation()
         {
             Arrancar();
@@ -115,7 +121,7 @@ namespace SelviRel.Tests
             Assert.Equal(2, Veces(pantalla, "#TxtNumbers TextView \"Peña Euromillones\""));
         }
 
-        [Fact]
+        [FactConSorteo(6, Necesidad.Tarjeta)]
         public void TheUnitsOfAnotherGroupCountFromZero()
         {
             Arrancar();

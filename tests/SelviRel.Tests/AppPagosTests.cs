@@ -6,11 +6,12 @@ namespace SelviRel.Tests
 {
     public class AppPagosTests : AppPrueba
     {
-        // The home list's position of the first draw of that game (the list follows the calendar).
-        int Posicion(string juego)
+        // The home list's position of the first (or the last) draw of that game (the list follows the calendar).
+        int Posicion(string juego, bool ultima = false)
         {
             var pantalla = Pantalla();
-            return Regex.Matches(pantalla.Substring(0, pantalla.IndexOf("\"" + juego + "\"")), "#btnObtenerDecimos").Count;
+            var nombre = "\"" + juego + "\"";
+            return Regex.Matches(pantalla.Substring(0, ultima ? pantalla.LastIndexOf(nombre) : pantalla.IndexOf(nombre)), "#btnObtenerDecimos").Count;
         }
 
         // The first bet's numbers in the summary page's address, as My tickets writes them ("04 14 33 44 45").
@@ -48,7 +49,9 @@ namespace SelviRel.Tests
             Arrancar();
             Entrar("marta@example.com", "Marta12345");
             global::Api.ApiServer.AprobarPagosConTarjeta(Url);
-            Enviar("item #listViewJuegos " + Posicion("EUROMILLONES"), "tap Automático", "tap +", "tap +", "tap +", "tap +", "tap +", "tap Jugar",
+            // Only the game's first card preselects draws by its weekday (a Tuesday takes Friday too); the last card's
+            // screen selects that draw alone, whatever the day.
+            Enviar("item #listViewJuegos " + Posicion("EUROMILLONES", ultima: true), "tap Automático", "tap +", "tap +", "tap +", "tap +", "tap +", "tap Jugar",
                 "dialog Ingresar saldo", "tap Ingresar", "submit");
             Assert.Contains("¿Quieres continuar con la jugada ?", Pantalla());
             var resumen = Enviar("dialog Si", "screen");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Device;
 using Phone = Device.Phone;
 using RalsaRex;
@@ -15,6 +16,24 @@ namespace SelviRel.Tests
         protected readonly string Url = global::Api.ApiServer.Start();
         protected readonly string Datos = Path.Combine(Path.GetTempPath(), "selvirel-test-" + Guid.NewGuid().ToString("N"));
         readonly string version = Constants.VersionInstalada;
+
+        // What a test needs of a game listed only in its season (Navidad 6, Niño 8, Quiniela 11): its card on the home
+        // list, that card's draw still on sale, or its result on the results tab.
+        public enum Necesidad { Tarjeta, Venta, Resultado }
+
+        // Runs the test while the API stand-in's calendar lists such a draw, and skips it otherwise. The home list asks
+        // for draws from today on and hides today's once closed; the results list holds the last two weeks.
+        public sealed class FactConSorteoAttribute : FactAttribute
+        {
+            public FactConSorteoAttribute(int juego, Necesidad necesidad)
+            {
+                DateTime ahora = DateTime.Now, hoy = DateTime.Today;
+                if (!global::Api.Sorteo.Ventana().Any(s => s.juego_id == juego && (necesidad == Necesidad.Resultado
+                    ? s.Celebrado && s.fecha >= hoy.AddDays(-14)
+                    : ahora < s.Cierre || necesidad == Necesidad.Tarjeta && s.fecha > hoy)))
+                    Skip = "the API stand-in lists no " + new[] { "card", "draw on sale", "result" }[(int)necesidad] + " of game " + juego + " today";
+            }
+        }
 
         /// <summary>Starts (or starts again) the app on the same phone and returns what the start printed.</summary>
         protected string Arrancar()

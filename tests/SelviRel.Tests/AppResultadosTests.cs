@@ -90,18 +90,7 @@ namespace SelviRel.Tests
             Assert.Matches("#resu_lot_8a TextView \"\\d+€\"", pantalla);
         }
 
-        // El Niño is drawn on 6 January at noon, and the results list holds a draw for two weeks.
-        public sealed class FactConNinyoAttribute : FactAttribute
-        {
-            public FactConNinyoAttribute()
-            {
-                var sorteo = new DateTime(DateTime.Today.Year, 1, 6, 12, 0, 0);
-                if (DateTime.Now < sorteo || DateTime.Today > sorteo.Date.AddDays(14))
-                    Skip = "El Niño's result is listed only in the two weeks after 6 January";
-            }
-        }
-
-        [FactConNinyo]
+        [FactConSorteo(8, Necesidad.Resultado)]
         public void ElNinyoOpensTheLotteryResultsScreen()
         {
             var pantalla = Abrir("SORTEO DEL NIÑO");
@@ -109,7 +98,7 @@ namespace SelviRel.Tests
             Assert.Contains("\"Sorteo 6 de Enero de " + DateTime.Today.Year + "\"", pantalla);
         }
 
-        [Fact]
+        [FactConSorteo(11, Necesidad.Resultado)]
         public void QuinielaShowsTheFifteenMatchesAndItsCategories()
         {
             var pantalla = Abrir("LA QUINIELA");
