@@ -5,11 +5,13 @@ namespace SelviRel.Tests
 {
     public class AppLoteriaTests : AppPrueba
     {
-        // The home list's position of the first draw of that game (the list follows the calendar).
-        int Posicion(string juego)
+        // The home list's position of the first draw of that game (the list follows the calendar), or of its first
+        // draw on that weekday.
+        int Posicion(string juego, string dia = "")
         {
             var pantalla = Pantalla();
-            return Regex.Matches(pantalla.Substring(0, pantalla.IndexOf("\"" + juego + "\"")), "#btnObtenerDecimos").Count;
+            var tarjeta = Regex.Match(pantalla, Regex.Escape("\"" + juego + "\"") + "\\s+#txtFechaSorteo TextView \"" + dia);
+            return Regex.Matches(pantalla.Substring(0, tarjeta.Index), "#btnObtenerDecimos").Count;
         }
 
         static int Veces(string pantalla, string texto) => Regex.Matches(pantalla, Regex.Escape(texto)).Count;
@@ -19,7 +21,8 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Entrar();
-            var previo = Enviar("item #listViewJuegos " + Posicion("LOTERÍA NACIONAL"), "screen");
+            // Thursday's draw sells its décimos at 3 €, Saturday's at 6 €.
+            var previo = Enviar("item #listViewJuegos " + Posicion("LOTERÍA NACIONAL", "Jueves"), "screen");
             Assert.StartsWith("PrevioLoteria", previo);
             Assert.Matches("#StockTextView TextView \"12345\"\\s+#StockTextView3 TextView \"Quedan 10\"", previo);
             Assert.Contains("#abono_textview TextView \"6€\"", Enviar("tap +", "tap +[1]", "tap +[1]", "tap -[1]", "screen"));
@@ -63,7 +66,7 @@ namespace SelviRel.Tests
             Assert.Contains("#textViewBalanceMiSaldo TextView \"73,5€\"", Enviar("tap #tab_saldo", "screen"));
             Enviar("tap Inicio");
             Assert.Matches("Lotería Nacional, sorteo del [\\d/]+: décimo (12345|54321|00777|27182|31415), 3.00 €",
-                Enviar("tap #btnObtenerDecimos[" + Posicion("LOTERÍA NACIONAL") + "]", "screen"));
+                Enviar("tap #btnObtenerDecimos[" + Posicion("LOTERÍA NACIONAL", "Jueves") + "]", "screen"));
         }
 
         [FactConSorteo(11, Necesidad.Venta)]
