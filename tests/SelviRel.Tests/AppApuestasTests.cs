@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SelviRel.Tests
@@ -9,9 +8,8 @@ namespace SelviRel.Tests
         // From the main screen, opens the first draw of that game in the home list.
         string Abrir(string juego)
         {
-            var pantalla = Enviar("tap #tab_inicio", "screen");
-            var posicion = Regex.Matches(pantalla.Substring(0, pantalla.IndexOf("\"" + juego + "\"")), "#btnObtenerDecimos").Count;
-            return Enviar("item #listViewJuegos " + posicion, "screen");
+            Enviar("tap #tab_inicio");
+            return Enviar("item #listViewJuegos " + Posicion(juego), "screen");
         }
 
         static string[] Tocar(params int[] botones) => botones.Select(b => "tap #btn" + b).ToArray();

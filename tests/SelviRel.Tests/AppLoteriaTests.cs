@@ -5,15 +5,6 @@ namespace SelviRel.Tests
 {
     public class AppLoteriaTests : AppPrueba
     {
-        // The home list's position of the first draw of that game (the list follows the calendar), or of its first
-        // draw on that weekday.
-        int Posicion(string juego, string dia = "")
-        {
-            var pantalla = Pantalla();
-            var tarjeta = Regex.Match(pantalla, Regex.Escape("\"" + juego + "\"") + "\\s+#txtFechaSorteo TextView \"" + dia);
-            return Regex.Matches(pantalla.Substring(0, tarjeta.Index), "#btnObtenerDecimos").Count;
-        }
-
         static int Veces(string pantalla, string texto) => Regex.Matches(pantalla, Regex.Escape(texto)).Count;
 
         [Fact]

@@ -6,14 +6,6 @@ namespace SelviRel.Tests
 {
     public class AppPagosTests : AppPrueba
     {
-        // The home list's position of the first (or the last) draw of that game (the list follows the calendar).
-        int Posicion(string juego, bool ultima = false)
-        {
-            var pantalla = Pantalla();
-            var nombre = "\"" + juego + "\"";
-            return Regex.Matches(pantalla.Substring(0, ultima ? pantalla.LastIndexOf(nombre) : pantalla.IndexOf(nombre)), "#btnObtenerDecimos").Count;
-        }
-
         // The first bet's numbers in the summary page's address, as My tickets writes them ("04 14 33 44 45").
         static string Numeros(string resumen) => string.Join(" ", Regex.Match(resumen, "\"numeros\":\\[([0-9,]+)\\]").Groups[1].Value
             .Split(',').Select(n => n.PadLeft(2, '0')));

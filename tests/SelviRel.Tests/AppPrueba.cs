@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Device;
 using Phone = Device.Phone;
 using RalsaRex;
@@ -58,6 +59,15 @@ namespace SelviRel.Tests
         }
 
         protected string Pantalla() => Enviar("screen");
+
+        /// <summary>The home list's position of the first (or the last) card of that game, or of its first on that weekday
+        /// (the list follows the calendar).</summary>
+        protected int Posicion(string juego, string dia = "", bool ultima = false)
+        {
+            var pantalla = Pantalla();
+            var tarjetas = Regex.Matches(pantalla, Regex.Escape("\"" + juego + "\"") + "\\s+#txtFechaSorteo TextView \"" + dia);
+            return Regex.Matches(pantalla.Substring(0, (ultima ? tarjetas[^1] : tarjetas[0]).Index), "#btnObtenerDecimos").Count;
+        }
 
         /// <summary>Performs the commands and returns what the API stand-in printed meanwhile (its e-mails, SMS and pushes).</summary>
         protected static string Consola(Action comandos)
