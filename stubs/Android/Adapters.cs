@@ -82,7 +82,6 @@ namespace Android.Widget
     public abstract class AdapterView : ViewGroup
     {
         BaseAdapter observed;
-        bool layoutPending;
 
         protected AdapterView(Context context) : base(context) { }
 
@@ -99,14 +98,7 @@ namespace Android.Widget
             RequestLayout();
         }
 
-        void RequestLayout()
-        {
-            if (layoutPending) return;
-            layoutPending = true;
-            Looper.Main.Post(() => { layoutPending = false; Render(); });
-        }
-
-        internal virtual void Render()
+        internal override void Render()
         {
             RemoveAllViewsInternal();
             var adapter = RawAdapter;

@@ -51,8 +51,7 @@ namespace Android.Content
 
     public sealed class ComponentName : Java.Lang.Object
     {
-        public ComponentName(Context pkg, string cls) { ClassName = cls; }
-        internal string ClassName { get; }
+        public ComponentName(Context pkg, string cls) { }
     }
 
     public sealed class DialogClickEventArgs : EventArgs
@@ -63,6 +62,7 @@ namespace Android.Content
 
     public class Intent : Java.Lang.Object
     {
+        internal const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionCall = "android.intent.action.CALL";
@@ -243,7 +243,7 @@ namespace Android.Content.PM
         public Intent GetLaunchIntentForPackage(string packageName)
         {
             if (packageName != AndroidHost.PackageName) return null;
-            return new Intent(AndroidHost.Application, AndroidHost.MainLauncher).SetAction("android.intent.action.MAIN").AddFlags(ActivityFlags.NewTask);
+            return new Intent(AndroidHost.Application, AndroidHost.MainLauncher).SetAction(Intent.ActionMain).AddFlags(ActivityFlags.NewTask);
         }
 
         public class NameNotFoundException : Exception { }
@@ -254,9 +254,8 @@ namespace Android.Content.Res
 {
     public sealed class ColorStateList : Java.Lang.Object
     {
-        ColorStateList(Color color) { DefaultColor = color; }
-        internal Color DefaultColor { get; }
-        public static ColorStateList ValueOf(Color color) { return new ColorStateList(color); }
+        ColorStateList() { }
+        public static ColorStateList ValueOf(Color color) { return new ColorStateList(); }
     }
 
     /// <summary>Reads the app's values and drawables through the resource table.</summary>

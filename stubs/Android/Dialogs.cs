@@ -22,7 +22,6 @@ namespace Android.App
         internal bool Cancelable = true;
         internal bool Showing;
         internal readonly List<DialogButton> Buttons = new List<DialogButton>();
-        internal event Action Dismissed;
 
         public void SetTitle(string title) { Title = title; }
         public void SetCancelable(bool flag) { Cancelable = flag; }
@@ -41,12 +40,7 @@ namespace Android.App
             Activities.HideDialog(this);
         }
 
-        public void Dismiss()
-        {
-            bool was = Showing;
-            Hide();
-            if (was) Dismissed?.Invoke();
-        }
+        public void Dismiss() { Hide(); }
 
         /// <summary>A button press: its handler runs, then the dialog goes away (as AlertDialog does).</summary>
         internal void Press(DialogButton button)

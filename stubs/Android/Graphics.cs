@@ -43,13 +43,12 @@ namespace Android.Graphics
 
     public sealed class Bitmap : Java.Lang.Object
     {
-        internal Bitmap(int length) { Length = length; }
-        internal int Length { get; }
+        internal Bitmap() { }
     }
 
     public static class BitmapFactory
     {
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return new Bitmap(length); }
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) { return new Bitmap(); }
     }
 
     public sealed class Typeface : Java.Lang.Object

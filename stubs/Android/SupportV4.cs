@@ -142,67 +142,67 @@ namespace Android.Support.V4.App
     /// <summary>Pages are fragments; a page leaving the pager's window keeps its fragment and loses its view.</summary>
     public abstract class FragmentPagerAdapter : global::Android.Support.V4.View.PagerAdapter
     {
-        readonly FragmentManager manager;
-        readonly Dictionary<int, Fragment> fragments = new Dictionary<int, Fragment>();
+        readonly FragmentPages pages;
 
-        protected FragmentPagerAdapter(FragmentManager fm) { manager = fm; }
+        protected FragmentPagerAdapter(FragmentManager fm) { pages = new FragmentPages(fm, GetItem, false); }
 
         public abstract Fragment GetItem(int position);
 
-        internal override global::Android.Views.View Instantiate(ViewGroup pager, int position)
-        {
-            if (!fragments.TryGetValue(position, out var fragment))
-            {
-                fragments[position] = fragment = GetItem(position);
-                fragment.SetMenuVisibility(false);
-            }
-            return fragment.RootView ?? fragment.Attach(manager.Activity, pager);
-        }
-
-        internal override void Destroy(int position)
-        {
-            if (fragments.TryGetValue(position, out var fragment)) fragment.RootView = null;
-        }
-
-        internal override void SetPrimary(int old, int position)
-        {
-            if (old >= 0 && fragments.TryGetValue(old, out var o)) o.SetMenuVisibility(false);
-            if (fragments.TryGetValue(position, out var f)) f.SetMenuVisibility(true);
-        }
+        internal override global::Android.Views.View Instantiate(ViewGroup pager, int position) { return pages.Instantiate(pager, position); }
+        internal override void Destroy(int position) { pages.Destroy(position); }
+        internal override void SetPrimary(int old, int position) { pages.SetPrimary(old, position); }
     }
 
     /// <summary>Pages are fragments; a page leaving the pager's window is dropped and made again later.</summary>
     public abstract class FragmentStatePagerAdapter : global::Android.Support.V4.View.PagerAdapter
     {
-        readonly FragmentManager manager;
-        readonly Dictionary<int, Fragment> fragments = new Dictionary<int, Fragment>();
+        readonly FragmentPages pages;
 
-        protected FragmentStatePagerAdapter(FragmentManager fm) { manager = fm; }
+        protected FragmentStatePagerAdapter(FragmentManager fm) { pages = new FragmentPages(fm, GetItem, true); }
 
         public abstract Fragment GetItem(int position);
 
-        internal override global::Android.Views.View Instantiate(ViewGroup pager, int position)
+        internal override global::Android.Views.View Instantiate(ViewGroup pager, int position) { return pages.Instantiate(pager, position); }
+        internal override void Destroy(int position) { pages.Destroy(position); }
+        internal override void SetPrimary(int old, int position) { pages.SetPrimary(old, position); }
+    }
+
+    /// <summary>What both fragment pagers do: a page's fragment comes from GetItem, its menu shows while the page is
+    /// in front, and a page leaving the window loses its view (and with drop, its fragment too).</summary>
+    sealed class FragmentPages
+    {
+        readonly FragmentManager manager;
+        readonly Func<int, Fragment> getItem;
+        readonly bool drop;
+        readonly Dictionary<int, Fragment> fragments = new Dictionary<int, Fragment>();
+
+        internal FragmentPages(FragmentManager manager, Func<int, Fragment> getItem, bool drop)
+        {
+            this.manager = manager;
+            this.getItem = getItem;
+            this.drop = drop;
+        }
+
+        internal global::Android.Views.View Instantiate(ViewGroup pager, int position)
         {
             if (!fragments.TryGetValue(position, out var fragment))
             {
-                fragments[position] = fragment = GetItem(position);
+                fragments[position] = fragment = getItem(position);
                 fragment.SetMenuVisibility(false);
-                fragment.Attach(manager.Activity, pager);
             }
-            return fragment.RootView;
+            return fragment.RootView ?? fragment.Attach(manager.Activity, pager);
         }
 
-        internal override void Destroy(int position)
+        internal void Destroy(int position)
         {
-            if (fragments.TryGetValue(position, out var fragment))
-            {
-                fragment.RootView = null;
-                fragment.Created = false;
-                fragments.Remove(position);
-            }
+            if (!fragments.TryGetValue(position, out var fragment)) return;
+            fragment.RootView = null;
+            if (!drop) return;
+            fragment.Created = false;
+            fragments.Remove(position);
         }
 
-        internal override void SetPrimary(int old, int position)
+        internal void SetPrimary(int old, int position)
         {
             if (old >= 0 && fragments.TryGetValue(old, out var o)) o.SetMenuVisibility(false);
             if (fragments.TryGetValue(position, out var f)) f.SetMenuVisibility(true);
@@ -285,7 +285,6 @@ namespace Android.Support.V4.View
         PagerAdapter adapter;
         int current;
         int primary = -1;
-        bool layoutPending;
         readonly Dictionary<int, global::Android.Views.View> pages = new Dictionary<int, global::Android.Views.View>();
 
         public ViewPager(Context context) : base(context) { }
@@ -326,12 +325,7 @@ namespace Android.Support.V4.View
             if (primary >= 0) Populate(); else RequestLayout();
         }
 
-        void RequestLayout()
-        {
-            if (layoutPending) return;
-            layoutPending = true;
-            Looper.Main.Post(() => { layoutPending = false; Populate(); });
-        }
+        internal override void Render() { Populate(); }
 
         /// <summary>Makes the current page and its neighbours, drops the others, shows the current one.</summary>
         internal void Populate()

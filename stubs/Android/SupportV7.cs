@@ -87,7 +87,6 @@ namespace Android.Support.V7.Widget
     public class RecyclerView : ViewGroup
     {
         Adapter adapter;
-        bool layoutPending;
 
         public RecyclerView(Context context) : base(context) { }
 
@@ -99,15 +98,8 @@ namespace Android.Support.V7.Widget
             RequestLayout();
         }
 
-        void RequestLayout()
-        {
-            if (layoutPending) return;
-            layoutPending = true;
-            Looper.Main.Post(() => { layoutPending = false; Render(); });
-        }
-
         /// <summary>Each item: a holder made by OnCreateViewHolder and bound by OnBindViewHolder.</summary>
-        void Render()
+        internal override void Render()
         {
             RemoveAllViewsInternal();
             if (adapter == null) return;

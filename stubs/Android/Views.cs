@@ -102,16 +102,6 @@ namespace Android.Views
 
         internal virtual View FindFocused() { return HasFocus ? this : null; }
 
-        internal bool Shown
-        {
-            get
-            {
-                for (var v = this; v != null; v = v.Parent)
-                    if (v.Visibility != ViewStates.Visible) return false;
-                return true;
-            }
-        }
-
         public interface IOnClickListener : Android.Runtime.IJavaObject
         {
             void OnClick(View v);
@@ -180,6 +170,19 @@ namespace Android.Views
         }
 
         internal IReadOnlyList<View> Children { get { return children; } }
+
+        bool layoutPending;
+
+        /// <summary>Lays the children out after the current message (as Android does on the next frame), once
+        /// however often it is asked before then.</summary>
+        internal void RequestLayout()
+        {
+            if (layoutPending) return;
+            layoutPending = true;
+            Looper.Main.Post(() => { layoutPending = false; Render(); });
+        }
+
+        internal virtual void Render() { }
 
         internal override View FindView(int id)
         {

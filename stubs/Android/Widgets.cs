@@ -45,7 +45,6 @@ namespace Android.Widget
         }
 
         internal string Hint { get; set; }
-        internal string InputType { get; set; }
         public float TextSize { get; set; }
         public GravityFlags Gravity { get; set; }
         public Typeface Typeface { get; set; }

@@ -59,9 +59,7 @@ namespace Xamarin.Facebook
 
     public static class FacebookSdk
     {
-        internal static Context ApplicationContext;
-
-        public static void SdkInitialize(Context applicationContext) { ApplicationContext = applicationContext; }
+        public static void SdkInitialize(Context applicationContext) { }
     }
 
     /// <summary>The Facebook login screen: the test identity is the only account, so it logs in at once.</summary>

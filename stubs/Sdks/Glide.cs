@@ -97,10 +97,7 @@ namespace Com.Bumptech.Glide.Load.Resource.Gif
 {
     public class GifDrawable : Drawable
     {
-        /// <summary>How many times the animation plays; 0 loops for ever.</summary>
-        internal int LoopCount { get; private set; }
-
-        public void SetLoopCount(int loopCount) { LoopCount = loopCount; }
+        public void SetLoopCount(int loopCount) { }
     }
 }
 

@@ -36,7 +36,7 @@ namespace Android.Host
             return true;
         }
 
-        static ActivityAttribute Attribute(Type type)
+        internal static ActivityAttribute Attribute(Type type)
         {
             return (ActivityAttribute)type.GetCustomAttributes(typeof(ActivityAttribute), false).FirstOrDefault();
         }
@@ -66,7 +66,7 @@ namespace Android.Host
             var top = Foreground;
             // The launcher's intent brings the running app to the front: its top activity comes back from behind
             // the launcher or the notification shade (paused, then resumed).
-            if (intent.Action == "android.intent.action.MAIN" && flags.HasFlag(ActivityFlags.NewTask) && top != null)
+            if (intent.Action == Intent.ActionMain && flags.HasFlag(ActivityFlags.NewTask) && top != null)
             {
                 if (top.Resumed) top.PerformPause();
                 top.PerformResume();
@@ -78,16 +78,14 @@ namespace Android.Host
                 foreach (var a in Stack.ToList()) Remove(a);
                 top = null;
             }
-            else if (flags.HasFlag(ActivityFlags.ClearTop) && Stack.Any(a => a.GetType() == intent.Component))
+            else if (flags.HasFlag(ActivityFlags.ClearTop) && Stack.FindLastIndex(a => a.GetType() == intent.Component) is int index && index >= 0)
             {
-                int index = Stack.FindLastIndex(a => a.GetType() == intent.Component);
                 if (top.Resumed) top.PerformPause();
                 foreach (var a in Stack.Skip(index).ToList()) Remove(a);
                 top = Foreground;
             }
-            else if (flags.HasFlag(ActivityFlags.ReorderToFront) && Stack.Any(a => a.GetType() == intent.Component))
+            else if (flags.HasFlag(ActivityFlags.ReorderToFront) && Stack.FindLast(a => a.GetType() == intent.Component) is Activity existing)
             {
-                var existing = Stack.FindLast(a => a.GetType() == intent.Component);
                 if (existing != top)
                 {
                     if (top.Resumed) top.PerformPause();

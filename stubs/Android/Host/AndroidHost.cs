@@ -56,10 +56,9 @@ namespace Android.Host
             ResourceTable.Load(app);
             var manifest = ResourceTable.Xml("AndroidManifest.xml");
             PackageName = (string)manifest?.Root.Attribute("package") ?? app.GetName().Name.ToLowerInvariant();
-            var types = app.GetTypes();
+            var types = AppTypes;
             var applicationType = types.FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.IsDefined(typeof(ApplicationAttribute), false));
-            MainLauncher = types.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
-                && ((ActivityAttribute)t.GetCustomAttribute(typeof(ActivityAttribute)))?.MainLauncher == true)
+            MainLauncher = types.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && Activities.Attribute(t)?.MainLauncher == true)
                 ?? throw new InvalidOperationException("no activity has MainLauncher = true");
             Looper.Main = new Looper();
             running = true;
@@ -71,7 +70,7 @@ namespace Android.Host
                         : Activator.CreateInstance(applicationType));
                 Application = application;
                 application.OnCreate();
-                Activities.Start(application, new Intent(application, MainLauncher).SetAction("android.intent.action.MAIN"), -1);
+                Activities.Start(application, new Intent(application, MainLauncher).SetAction(Intent.ActionMain), -1);
             });
             WaitIdle();
             return Drain();
@@ -427,7 +426,7 @@ namespace Android.Host
         /// <summary>The home screen asks the app's widget provider for an update.</summary>
         static void UpdateWidget()
         {
-            var provider = app.GetTypes().FirstOrDefault(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract)
+            var provider = AppTypes.FirstOrDefault(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && !t.IsAbstract)
                 ?? throw new CommandException("the app has no widget");
             var intent = new Intent(Application, provider).SetAction(AppWidgetProvider.ActionUpdate).PutExtra("appWidgetIds", new[] { 1 });
             Activities.Broadcast(intent);

@@ -155,7 +155,6 @@ namespace Android.Host
             {
                 if (A("text") != null) text.Text = ResourceTable.Text(A("text"));
                 if (A("hint") != null) text.Hint = ResourceTable.Text(A("hint"));
-                if (A("inputType") != null) text.InputType = A("inputType");
             }
             if (view is CompoundButton button && A("checked") == "true") button.Checked = true;
             if (view is LinearLayout linear && A("orientation") == "vertical") linear.Orientation = Orientation.Vertical;

@@ -63,11 +63,7 @@ namespace Android.Host
 
         public override void Post(SendOrPostCallback d, object state) { Post(() => d(state)); }
 
-        public override void Send(SendOrPostCallback d, object state)
-        {
-            if (IsCurrent) d(state);
-            else Invoke(() => d(state));
-        }
+        public override void Send(SendOrPostCallback d, object state) { Invoke(() => d(state)); }
 
         public override SynchronizationContext CreateCopy() { return this; }
 

@@ -66,8 +66,6 @@ namespace Android.Host
 
         internal static string NameOf(int id) { return names.TryGetValue(id, out var n) ? n.Value : null; }
 
-        internal static string KindOf(int id) { return names.TryGetValue(id, out var n) ? n.Key : null; }
-
         /// <summary>"@+id/x", "@id/x", "@android:id/x", "@drawable/x" -> the id, 0 when unknown.</summary>
         internal static int IdOf(string reference)
         {

@@ -106,7 +106,7 @@ namespace Android.Host
                     parts.Add(web.Url ?? "(data)");
                     break;
             }
-            if (view is ImageView && view.ImageName != null) { parts.Add("<" + view.ImageName + ">"); says |= view.Clickable; }
+            if (view is ImageView && view.ImageName != null) parts.Add("<" + view.ImageName + ">");
             if (!view.Enabled) parts.Add("(disabled)");
             return says ? string.Join(" ", parts) : null;
         }
