@@ -74,7 +74,7 @@ namespace Api
             Intercom.Mapear(server.app, server);
             server.app.StartAsync().GetAwaiter().GetResult();
             var direccion = server.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-            server.Url = direccion.Replace("[::1]", "127.0.0.1").TrimEnd('/') + "/";
+            server.Url = direccion.TrimEnd('/') + "/";
             lock (Servidores)
                 Servidores[server.Url] = server;
             return server;

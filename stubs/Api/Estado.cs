@@ -148,7 +148,7 @@ namespace Api
             foreach (var j in semilla)
             {
                 var s = Sorteo.Relativo(j.juego_id, j.sorteo);
-                var pedido = e.NuevoPedido(e.Cuenta(j.cliente_id), 0, 0, j.juego_id >= 6 && j.juego_id <= 8 ? "consignacion" : null, null);
+                var pedido = e.NuevoPedido(e.Cuenta(j.cliente_id), 0, 0, Sorteo.EsLoteria(j.juego_id) ? "consignacion" : null, null);
                 var nueva = e.NuevaJugada(j, s, pedido, DateTime.Now.AddDays(-10));
                 pedido.total = nueva.precio;
                 if (s.Celebrado)
@@ -214,6 +214,9 @@ namespace Api
             return true;
         }
 
+        // The units of a group bought so far.
+        public int Vendidas(Grupo g) => participaciones.Where(p => p.grupo_id == g.id).Sum(p => p.num_participaciones);
+
         public Pedido NuevoPedido(Cuenta c, decimal total, decimal gastos, string forma, string sede)
         {
             var p = new Pedido { id = pedidos.Count + 1, cliente_id = c.id, fecha = DateTime.Now, total = total, gastos_envio = gastos, forma_envio = forma, sede = sede };
@@ -234,7 +237,7 @@ namespace Api
             j.codigo = j.juego_id.ToString("00") + j.id.ToString("00000000") + rnd.Next(0, 1000000).ToString("000000");
             if (j.juego_id == 1 || j.juego_id == 4)
                 j.reintegro ??= rnd.Next(0, 10).ToString();
-            if (j.juego_id >= 6 && j.juego_id <= 8)
+            if (Sorteo.EsLoteria(j.juego_id))
             {
                 j.serie ??= rnd.Next(1, j.juego_id == 7 ? 11 : 173).ToString();
                 j.fraccion ??= rnd.Next(1, 11).ToString();
@@ -350,7 +353,7 @@ namespace Api
         {
             if (s == null)
                 return 0;
-            if (j.juego_id >= 6 && j.juego_id <= 8)
+            if (Sorteo.EsLoteria(j.juego_id))
                 return s.precio * j.apuestas.Count;
             decimal total = 0;
             for (int i = 0; i < j.apuestas.Count; i++)

@@ -201,7 +201,7 @@ namespace Api
                     return Results.Unauthorized();
                 var codigo = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
                 e.validaciones[codigo] = c.id;
-                Console.WriteLine("[correo a " + c.email + "] Confirma tu email: " + ctx.Request.Scheme + "://" + ctx.Request.Host + "/v1/validacion/" + codigo);
+                Console.WriteLine("[correo a " + c.email + "] Confirma tu email: " + RutasJugadas.Base(ctx) + "v1/validacion/" + codigo);
                 return ApiServer.Json("Te hemos enviado un correo");
             });
 

@@ -90,7 +90,7 @@ namespace Api
                 if (j == null || (j.publica != 1 && !e.invitaciones.Any(i => i.jugada_id == j.id && i.borrada == null)))
                     return RutasPagos.Pagina("Jugada no compartida", "<p>Esta jugada no está compartida.</p>", "calnonex://volver", 404);
                 var duenyo = e.cuentas.First(c => c.id == j.cliente_id);
-                return RutasPagos.Pagina("Jugada compartida", "<p>" + System.Net.WebUtility.HtmlEncode(duenyo.nombre) + " comparte su jugada de "
+                return RutasPagos.Pagina("Jugada compartida", "<p>" + RutasPagos.Html(duenyo.nombre) + " comparte su jugada de "
                     + RutasPagos.Nombre(j.juego_id) + " del sorteo del " + j.SorteoJugado().fecha.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + ": "
                     + string.Join(" / ", j.apuestas.Select(a => string.Join(" ", a))) + ".</p><p>Acepta la invitación desde la app.</p>", "calnonex://volver", 200);
             });
@@ -204,14 +204,14 @@ namespace Api
             });
         }
 
-        static string Base(HttpContext ctx) => ctx.Request.Scheme + "://" + ctx.Request.Host + "/";
+        internal static string Base(HttpContext ctx) => ctx.Request.Scheme + "://" + ctx.Request.Host + "/";
 
         // The scanner's answer, in each game's shape; "juego_id" first, since the client picks the game by text search.
         static Dictionary<string, object> Escaner(Estado e, Jugada j)
         {
-            var s = j.SorteoJugado().Escrutar();
             var c = Comprobacion.De(j);
-            bool loteria = j.juego_id >= 6 && j.juego_id <= 8;
+            var s = c.sorteo;
+            bool loteria = Sorteo.EsLoteria(j.juego_id);
             int estado = !s.Celebrado ? 1 : c.Bruto > 0 ? 2 : 3;
             var r = new Dictionary<string, object>
             {
@@ -321,7 +321,7 @@ namespace Api
             var invitaciones = e.invitaciones.Where(i => i.jugada_id == j.id && i.borrada == null).ToList();
             var abono = e.abonos.LastOrDefault(a => a.id == j.abono_id || a.jugada_id == j.id);
             // A tenth's picture, on the ticket and on its draw.
-            var miniaturas = j.juego_id >= 6 && j.juego_id <= 8
+            var miniaturas = Sorteo.EsLoteria(j.juego_id)
                 ? new object[] { new { id = s.id, titulo = "Décimo", path = "emails/", nombre = "decimo-" + s.id + ".png", mime = "image/png" } } : new object[0];
             var r = new Dictionary<string, object>
             {
@@ -354,7 +354,7 @@ namespace Api
                 ["importe_donacion"] = j.importe_donacion,
                 ["pedido"] = new { p.id, p.gastos_envio, p.sede, p.forma_envio }
             };
-            if (j.juego_id >= 6 && j.juego_id <= 8)
+            if (Sorteo.EsLoteria(j.juego_id))
                 r["miniaturas"] = miniaturas;
             if (!s.Celebrado)
                 return r;
@@ -416,7 +416,7 @@ namespace Api
         public static object JsonGrupo(Estado e, Grupo g)
         {
             var s = Sorteo.PorId(g.sorteo_id);
-            int vendidas = e.participaciones.Where(p => p.grupo_id == g.id).Sum(p => p.num_participaciones);
+            int vendidas = e.Vendidas(g);
             return new
             {
                 g.id, producto_id = g.id, g.num_grupo, g.num_participaciones, num_participaciones_vendidas = vendidas,

@@ -11,7 +11,7 @@ namespace Api
     // An order or a top-up shown on a page and waiting for its form to be submitted.
     public class Pendiente
     {
-        public int cliente_id, empresa_id, unidades, seguro;
+        public int cliente_id, unidades, seguro;
         public List<(Jugada jugada, Sorteo sorteo)> jugadas = new List<(Jugada, Sorteo)>();
         public Grupo grupo;
         public decimal total, gastos, cantidad;
@@ -42,7 +42,7 @@ namespace Api
                     html.Append("<li>" + Html(p.grupo.nombre) + ": " + p.unidades + " participaciones, " + Precios.Texto(p.total) + " €</li>");
                 foreach (var (j, s) in p.jugadas)
                     html.Append("<li>" + Html(Nombre(j.juego_id)) + ", sorteo del " + s.fecha.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + ": "
-                        + (j.juego_id >= 6 && j.juego_id <= 8 ? "décimo " + j.apuestas[0][0] : j.apuestas.Count + (j.apuestas.Count == 1 ? " apuesta" : " apuestas"))
+                        + (Sorteo.EsLoteria(j.juego_id) ? "décimo " + j.apuestas[0][0] : j.apuestas.Count + (j.apuestas.Count == 1 ? " apuesta" : " apuestas"))
                         + ", " + Precios.Texto(j.precio) + " €</li>");
                 html.Append("</ul>");
                 if (p.gastos > 0)
@@ -62,12 +62,10 @@ namespace Api
                 if (!e.pendientes.Remove(codigo, out var p) || p.cantidad > 0 || !Disponible(e, p))
                     return Results.Redirect("calnonex://pedido-ko");
                 var c = e.Cuenta(p.cliente_id);
-                var pedido = e.NuevoPedido(c, p.total, p.gastos, p.forma_envio, p.sede);
-                if (c == null || !e.Cobrar(c, p.total, 3, "Pago del pedido " + pedido.id, pedido))
-                {
-                    e.pedidos.Remove(pedido);
+                if (c == null || p.total > c.Total)
                     return Results.Redirect("calnonex://pedido-ko");
-                }
+                var pedido = e.NuevoPedido(c, p.total, p.gastos, p.forma_envio, p.sede);
+                e.Cobrar(c, p.total, 3, "Pago del pedido " + pedido.id, pedido);
                 foreach (var (j, s) in p.jugadas)
                 {
                     e.NuevaJugada(j, s, pedido);
@@ -143,7 +141,7 @@ namespace Api
         static string FaltanDecimos(Estado e, Pendiente p)
         {
             var emp = e.empresas.FirstOrDefault(x => x.id == p.jugadas.FirstOrDefault().jugada?.empresa_id);
-            foreach (var grupo in p.jugadas.Where(x => x.jugada.juego_id >= 6 && x.jugada.juego_id <= 8).GroupBy(x => (x.sorteo.id, x.jugada.apuestas[0][0])))
+            foreach (var grupo in p.jugadas.Where(x => Sorteo.EsLoteria(x.jugada.juego_id)).GroupBy(x => (x.sorteo.id, x.jugada.apuestas[0][0])))
             {
                 var (s, numero) = (grupo.First().sorteo, grupo.Key.Item2);
                 int quedan = emp != null
@@ -155,7 +153,7 @@ namespace Api
             return null;
         }
 
-        static int QuedanGrupo(Estado e, Grupo g) => g.num_participaciones - e.participaciones.Where(p => p.grupo_id == g.id).Sum(p => p.num_participaciones);
+        static int QuedanGrupo(Estado e, Grupo g) => g.num_participaciones - e.Vendidas(g);
 
         static int QuedanEmpresa(Estado e, Empresa emp, NumeroEmpresa n) =>
             n.cantidad - e.jugadas.Count(j => j.empresa_id == emp.id && j.apuestas[0][0] == n.numero);
@@ -243,7 +241,7 @@ namespace Api
             var falta = FaltanDecimos(e, p);
             if (falta != null)
                 return falta;
-            if (p.jugadas.Any(x => x.jugada.juego_id >= 6 && x.jugada.juego_id <= 8))
+            if (p.jugadas.Any(x => Sorteo.EsLoteria(x.jugada.juego_id)))
             {
                 var sedeElegida = emp?.sedes.FirstOrDefault(x => x.id.ToString() == sede);
                 var envioElegido = e.envios.FirstOrDefault(x => x.id.ToString() == (envio ?? "1"));
@@ -260,7 +258,7 @@ namespace Api
         static string Normalizar(int juego, JsonNode valor)
         {
             var texto = valor.GetValueKind() == JsonValueKind.Number ? valor.ToJsonString() : (string)valor;
-            if (juego >= 6 && juego <= 8)
+            if (Sorteo.EsLoteria(juego))
                 return texto.PadLeft(5, '0');
             return juego == 11 ? texto.ToUpperInvariant() : int.Parse(texto, CultureInfo.InvariantCulture).ToString();
         }
@@ -293,7 +291,7 @@ namespace Api
             7 => "Lotería Nacional", 8 => "Lotería del Niño", 9 => "El Millón", 11 => "La Quiniela", _ => "juego " + juego
         };
 
-        static string Html(string texto) => (texto ?? "").Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
+        internal static string Html(string texto) => (texto ?? "").Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
 
         public static IResult Pagina(string titulo, string cuerpo, string volver, int estado) => Results.Content(
             "<!DOCTYPE html><html lang=\"es\"><head><meta charset=\"utf-8\"><title>" + Html(titulo) + "</title></head><body><h1>" + Html(titulo) + "</h1>"

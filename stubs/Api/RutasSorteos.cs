@@ -47,7 +47,7 @@ namespace Api
 
             app.MapGet("/v1/stock", (string fecha) =>
             {
-                var s = new[] { 6, 7, 8 }.Select(j => Sorteo.Crear(j, Fecha(fecha))).FirstOrDefault(x => x != null);
+                var s = LoteriaDel(fecha);
                 if (s == null)
                     return ApiServer.Json(new object[0]);
                 var numero = s.Numero();
@@ -63,7 +63,7 @@ namespace Api
                     return Results.Unauthorized();
                 var f = await ApiServer.Cuerpo(ctx);
                 var buscado = (f.GetValueOrDefault("terminacion") ?? "").Trim();
-                var s = new[] { 6, 7, 8 }.Select(j => Sorteo.Crear(j, Fecha(f.GetValueOrDefault("fechaSorteo") ?? ""))).FirstOrDefault(x => x != null);
+                var s = LoteriaDel(f.GetValueOrDefault("fechaSorteo") ?? "");
                 if (s == null || buscado == "" || !buscado.All(char.IsDigit))
                     return ApiServer.Json("Búsqueda no válida", 400);
                 var numero = s.Numero();
@@ -109,6 +109,9 @@ namespace Api
                 + "<p>Los premios se abonan en el saldo de premios, que puede cobrarse por transferencia a partir de 5 €.</p>"
                 + "</body></html>", "text/html; charset=utf-8"));
         }
+
+        // The Lotería Nacional draw held that day, if any.
+        static Sorteo LoteriaDel(string fecha) => new[] { 6, 7, 8 }.Select(j => Sorteo.Crear(j, Fecha(fecha))).FirstOrDefault(x => x != null);
 
         static DateTime Fecha(string texto) =>
             DateTime.ParseExact(texto.Trim(), new[] { "yyyy-M-d", "yyyy-MM-dd" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
@@ -174,7 +177,7 @@ namespace Api
                 r["info_jornada"] = "Jornada " + s.jornada + " de Liga";
                 r["partidos"] = s.Partidos();
             }
-            if (s.juego_id >= 6 && s.juego_id <= 8)
+            if (Sorteo.EsLoteria(s.juego_id))
             {
                 r["miniaturas"] = new[] { new { id = s.id, titulo = "Décimo", path = "emails/", nombre = "decimo-" + s.id + ".png", mime = "image/png" } };
             }

@@ -40,6 +40,9 @@ namespace Api
 
         public static int Id(int juego, DateTime dia) => (dia.Date - Origen).Days * 100 + juego;
 
+        // The Lotería Nacional's games (Navidad 6, Nacional 7, Niño 8) sell tenths of a number, not bets.
+        public static bool EsLoteria(int juego) => juego >= 6 && juego <= 8;
+
         public static Sorteo PorId(int id)
         {
             if (id <= 0)
@@ -431,7 +434,7 @@ namespace Api
                 var apuesta = j.apuestas[i];
                 var a = new ApuestaComprobada();
                 c.apuestas.Add(a);
-                if (j.juego_id >= 6 && j.juego_id <= 8)
+                if (Sorteo.EsLoteria(j.juego_id))
                 {
                     a.importe = s.PremioDecimo(apuesta[0]).Item1;
                     continue;
