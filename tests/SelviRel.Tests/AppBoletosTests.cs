@@ -12,31 +12,11 @@ namespace SelviRel.Tests
     public class AppBoletosTests : AppPrueba
     {
         /// <summary>Signs in and shows My tickets; returns the screen.</summary>
-        string MisBoletos(string email = "ana@example.com", string password = "Ana12345")
+        string MisBoletos()
         {
             Arrancar();
-            Entrar(email, password);
+            Entrar();
             return Enviar("tap #tab_mis_boletos", "screen");
-        }
-
-        /// <summary>The list row whose game name is that one (the list is ordered by draw date).</summary>
-        internal static int Fila(string pantalla, string juego)
-        {
-            int fila = -1;
-            foreach (var linea in pantalla.Split('\n'))
-            {
-                var m = Regex.Match(linea, @"^\s+\[(\d+)\]$");
-                if (m.Success) fila = int.Parse(m.Groups[1].Value);
-                if (linea.Contains("#NameSorteo TextView \"" + juego + "\"")) return fila;
-            }
-            throw new Xunit.Sdk.XunitException(juego + " is not in the list");
-        }
-
-        /// <summary>Opens a ticket of My tickets and leaves the first-time certificate notice.</summary>
-        string Abrir(string juego)
-        {
-            var pantalla = Enviar("item #listViewBoletos " + Fila(Pantalla(), juego), "screen");
-            return pantalla.Contains("[Entendido]") ? Enviar("dialog Entendido", "screen") : pantalla;
         }
 
         /// <summary>The barcode of the open ticket, read from its original's picture.</summary>
@@ -46,7 +26,7 @@ namespace SelviRel.Tests
         public void ATicketOpensOnItsOrderWithTheDetailOfItsGame()
         {
             MisBoletos();
-            var detalle = Abrir("BONOLOTO");
+            var detalle = AbrirBoleto("BONOLOTO");
             Assert.StartsWith("MultiDetail", detalle);
             Assert.Contains("\"Jugada #5001\"", detalle);
             Assert.Contains("#textApuesta1 TextView \"03      17      20      31      40      45\"", detalle);
@@ -57,9 +37,9 @@ namespace SelviRel.Tests
         public void ElGordoAndATenthOpenTheirDetailToo()
         {
             MisBoletos();
-            Assert.Contains("#juegoTitulo TextView \"El Gordo\"", Abrir("EL GORDO DE LA PRIMITIVA"));
+            Assert.Contains("#juegoTitulo TextView \"El Gordo\"", AbrirBoleto("EL GORDO DE LA PRIMITIVA"));
             Enviar("back");
-            var decimo = Abrir("LOTERÍA NACIONAL");
+            var decimo = AbrirBoleto("LOTERÍA NACIONAL");
             Assert.Contains("#numberDetail TextView \"Número 31415", decimo);
             Assert.Contains("uploads/emails/decimo-", decimo);
         }
@@ -68,7 +48,7 @@ namespace SelviRel.Tests
         public void TheOriginalShowsTheReceiptPicture()
         {
             MisBoletos();
-            Abrir("BONOLOTO");
+            AbrirBoleto("BONOLOTO");
             Assert.Matches(@"#image ImageView <http://127\.0\.0\.1:\d+/uploads/resguardos/01000050\d+\.png>", Enviar("tap Original", "screen"));
         }
 
@@ -76,12 +56,12 @@ namespace SelviRel.Tests
         public void PrizesCheckADrawnTicketAndTellAnOpenDrawIsNotClosed()
         {
             MisBoletos();
-            Abrir("BONOLOTO");
+            AbrirBoleto("BONOLOTO");
             var premios = Enviar("tap Premios", "screen");
             Assert.Contains("#checker_prize_txt_game TextView \"Bonoloto\"", premios);
             Assert.Contains("#checker_prize_txt_num_bets TextView \"2 APUESTA(S)\"", premios);
             Enviar("back");
-            Abrir("LA PRIMITIVA");
+            AbrirBoleto("LA PRIMITIVA");
             var abierto = Enviar("tap Premios", "screen");
             Assert.Contains("toast \"El sorteo todavía no se ha cerrado\"", abierto);
             Assert.Contains("#juegoTitulo TextView \"La Primitiva\"", abierto);
@@ -91,7 +71,7 @@ namespace SelviRel.Tests
         public void TheCertificateOpensAsAPdf()
         {
             MisBoletos();
-            Abrir("BONOLOTO");
+            AbrirBoleto("BONOLOTO");
             var pdf = Enviar("menu action_blockchain", "screen");
             Assert.StartsWith("PdfViewer", pdf);
             Assert.Contains("\"Certificación Blockchain\"", pdf);
@@ -102,10 +82,10 @@ namespace SelviRel.Tests
         public void SubscribingFromTheDetailCanBeCancelledThere()
         {
             MisBoletos();
-            Abrir("LA PRIMITIVA");
+            AbrirBoleto("LA PRIMITIVA");
             Assert.Contains("¡Enhorabuena!, Te has abonado correctamente", Enviar("tap ABONARSE", "dialog Aceptar", "screen"));
             Enviar("back", "refresh #refresher");
-            Assert.Contains("#textAbonarse TextView \"CANCELAR\"", Abrir("LA PRIMITIVA"));
+            Assert.Contains("#textAbonarse TextView \"CANCELAR\"", AbrirBoleto("LA PRIMITIVA"));
             Assert.Contains("¡Hecho!, Has eliminado correctamente el abono", Enviar("tap CANCELAR", "dialog Aceptar", "screen"));
         }
 
@@ -113,7 +93,7 @@ namespace SelviRel.Tests
         public void SharingHandsTheTicketsLinkToAnotherApp()
         {
             MisBoletos();
-            Abrir("LA PRIMITIVA");
+            AbrirBoleto("LA PRIMITIVA");
             var salida = Enviar("tap COMPARTIR");
             Assert.Matches(@"leaving the app: android\.intent\.action\.SEND .*compartir su jugada de La primitiva .*Puedes aceptar aquí: http://127\.0\.0\.1:\d+/compartida/04000050\d+", salida);
         }
@@ -132,7 +112,7 @@ namespace SelviRel.Tests
 
             Entrar("luis@example.com", "Luis12345");
             Enviar("tap #tab_mis_boletos");
-            Assert.Contains("#textCompartir TextView \"ABANDONAR\"", Abrir("LA PRIMITIVA"));
+            Assert.Contains("#textCompartir TextView \"ABANDONAR\"", AbrirBoleto("LA PRIMITIVA"));
             Assert.Contains("Has abandonado la jugada correctamente", Enviar("tap ABANDONAR", "dialog Aceptar", "screen"));
             Assert.DoesNotContain("LA PRIMITIVA", Enviar("back", "refresh #refresher", "screen"));
         }
@@ -141,7 +121,7 @@ namespace SelviRel.Tests
         public void TheDetailOpensTheDrawsResultsAndRepeats()
         {
             MisBoletos();
-            Abrir("BONOLOTO");
+            AbrirBoleto("BONOLOTO");
             Assert.StartsWith("ResultsBonoloto", Enviar("tap Ver escrutinio", "screen"));
             Assert.Contains("\"Repetir jugada\"", Enviar("back", "tap REPETIR", "screen"));
         }
@@ -150,7 +130,7 @@ namespace SelviRel.Tests
         public void AScannedTicketIsListedUnderScannedAndOpensItsDetail()
         {
             MisBoletos();
-            Abrir("BONOLOTO");
+            AbrirBoleto("BONOLOTO");
             var codigo = Codigo();
             Enviar("back", "menu menu_escanear", "scan " + codigo);
             var escaneadas = Enviar("tap Escaneadas", "screen");
@@ -165,7 +145,7 @@ namespace SelviRel.Tests
         public void ScanningAnOpenDrawOrAnUnknownCodeIsToldInADialog()
         {
             MisBoletos();
-            Abrir("LA PRIMITIVA");
+            AbrirBoleto("LA PRIMITIVA");
             var codigo = Codigo();
             Assert.Contains("\"Aún no se ha realizado el sorteo.\"", Enviar("back", "menu menu_escanear", "scan " + codigo, "screen"));
             Assert.Contains("\"Algo ha fallado y no hemos podido procesar la imagen.\"",
@@ -177,7 +157,7 @@ namespace SelviRel.Tests
         public void ScannedTicketsOfAPastDrawScannedBeforeItAreCheckedAgain()
         {
             MisBoletos();
-            Abrir("BONOLOTO");
+            AbrirBoleto("BONOLOTO");
             Enviar("back", "menu menu_escanear", "scan " + Codigo());
             // As it was stored when scanned before its draw: not drawn, no winning numbers yet.
             var jugada = (JugadaEscaneada)Constants.bdLocal.ObtenerJugadas().Single();

@@ -13,9 +13,8 @@ namespace SelviRel.Tests
         /// <summary>From the main screen: the ticket's detail (from My tickets), then its menu's "Compartir con amigos".</summary>
         string AbrirCompartirPrevio(string juego)
         {
-            var detalle = Enviar("item #listViewBoletos " + AppBoletosTests.Fila(Enviar("tap #tab_mis_boletos", "screen"), juego), "screen");
-            if (detalle.Contains("[Entendido]"))
-                Enviar("dialog Entendido");
+            Enviar("tap #tab_mis_boletos");
+            AbrirBoleto(juego);
             return Enviar("menu action_compartir", "screen");
         }
 

@@ -48,10 +48,13 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Entrar("sara@example.com", "Sara12345");
-            Assert.Contains("Para jugar debes introducir tu fecha de nacimiento.", Enviar("tap #btnJugar", "screen"));
+            var aviso = Enviar("tap #btnJugar[" + Posicion("LA PRIMITIVA") + "]", "screen");
+            Assert.Contains("\"Para jugar debes introducir tu fecha de nacimiento.\"", aviso);
             Assert.Contains("toast \"Fecha actualizada\"", Enviar("dialog Introducir fecha", "dialog Aceptar", "screen"));
             var fecha = DateTime.Today.AddYears(-18).ToString("dd/MM/yyyy");
             Assert.Contains("#FechaNacimiento EditText \"" + fecha + "\"", Enviar("menu menu_mis_datos", "screen"));
+            Enviar("back");
+            Assert.StartsWith("TPV_Virtual", Enviar("tap #btnJugar[" + Posicion("LA PRIMITIVA") + "]", "screen"));
         }
 
         [Fact]

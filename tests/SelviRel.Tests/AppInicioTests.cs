@@ -1,5 +1,3 @@
-using RalsaRex;
-using Device;
 using Xunit;
 
 namespace SelviRel.Tests
@@ -21,29 +19,8 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Assert.StartsWith("MainActivity", Entrar());
-            Phone.Stop();
             Arrancar();
             Assert.StartsWith("MainActivity", Pantalla());
-        }
-
-        [Fact]
-        public void ANewerRemoteVersionOpensTheUpdateScreen()
-        {
-            Arrancar();
-            Entrar();
-            Constants.VersionInstalada = "1.0";
-            Arrancar();
-            Assert.StartsWith("UpdateActivity", Pantalla());
-        }
-
-        [Fact]
-        public void LoginSecurityOnShowsTheFingerprintScreenFirst()
-        {
-            Arrancar();
-            Entrar();
-            Enviar("menu menu_seguridad", "check #checkbox_security");
-            Arrancar();
-            Assert.StartsWith("FingerprintAuth", Pantalla());
         }
 
         [Fact]

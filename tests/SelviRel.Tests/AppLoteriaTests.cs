@@ -1,12 +1,9 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SelviRel.Tests
 {
     public class AppLoteriaTests : AppPrueba
     {
-        static int Veces(string pantalla, string texto) => Regex.Matches(pantalla, Regex.Escape(texto)).Count;
-
         [Fact]
         public void TenthsChosenFromTheStockArePaidAndShowInMyTickets()
         {
@@ -88,17 +85,6 @@ namespace SelviRel.Tests
             Assert.Contains("dialog \"Saldo insuficiente\"", Pantalla());
         }
 
-        [Fact]
-        public void WithoutABirthDateAPlayAsksForItFirst()
-        {
-            Arrancar();
-            Entrar("sara@example.com", "Sara12345");
-            var aviso = Enviar("tap #btnJugar[" + Posicion("LA PRIMITIVA") + "]", "screen");
-            Assert.Contains("\"Para jugar debes introducir tu fecha de nacimiento.\"", aviso);
-            Assert.Contains("toast \"Fecha actualizada\"", Enviar("dialog Introducir fecha", "dialog Aceptar", "screen"));
-            Assert.StartsWith("TPV_Virtual", Enviar("tap #btnJugar[" + Posicion("LA PRIMITIVA") + "]", "screen"));
-        }
-
         [FactConSorteo(6, Necesidad.Tarjeta)]
         public void AGroupPlayFromAHomeCardBuysUnitsAndShowsTheParticipation()
         {
@@ -130,7 +116,7 @@ namespace SelviRel.Tests
             Arrancar();
             Entrar();
             var boletos = Enviar("tap Mis boletos", "screen");
-            var fila = AppPrincipalTests.Fila(boletos, "\"LA PRIMITIVA\"").Indice;
+            var fila = Fila(boletos, "\"LA PRIMITIVA\"").Indice;
             Assert.Contains("#ImporteRepetirJuego", Enviar("tap REPETIR[" + fila + "]", "tap Aceptar", "link Volver", "screen"));
             Assert.DoesNotContain("Compra realizada", Pantalla());
             Assert.Contains("#ImporteRepetirJuego TextView \"2€\"", Enviar("tap Aleatorios", "tap Próximo sorteo", "screen"));

@@ -58,7 +58,9 @@ namespace SelviRel.Tests
             Arrancar();
             Entrar();
             var pantalla = Enviar("menu menu_cobrar", "tap +", "tap Cobrar", "screen");
+            Assert.Contains("#container ViewPager page 3 of 4", pantalla);
             Assert.Contains("dialog \"Cobro realizado con éxito\"", pantalla);
+            Assert.Contains("#textViewBalanceMiSaldo TextView \"65,5€\"", pantalla);
             Assert.Contains("#textMoneyPocket TextView \"65,50 €\"", pantalla);
             pantalla = Enviar("dialog Aceptar", "tap Ver", "screen");
             Assert.Matches("\\| Cobro\"\\s+#itemTextViewMovementPoints TextView \"-10.00 €\"", pantalla);

@@ -8,18 +8,6 @@ namespace SelviRel.Tests
 {
     public class AppPrincipalTests : AppPrueba
     {
-        /// <summary>The index of the first item of the list on screen whose lines hold the text, and those lines.</summary>
-        internal static (int Indice, string Texto) Fila(string pantalla, string texto)
-        {
-            var partes = Regex.Split(pantalla, @"^\s*\[(\d+)\]\s*$", RegexOptions.Multiline);
-            for (int i = 1; i + 1 < partes.Length; i += 2)
-                if (partes[i + 1].Contains(texto))
-                    return (int.Parse(partes[i]), partes[i + 1]);
-            throw new Xunit.Sdk.XunitException("no item holds " + texto + " in\n" + pantalla);
-        }
-
-        static int Veces(string pantalla, string texto) => Regex.Matches(pantalla, Regex.Escape(texto)).Count;
-
         [Fact]
         public void TheHomeTabListsTheWeeksDrawsAndADrawOpensItsBetScreen()
         {
@@ -114,18 +102,6 @@ namespace SelviRel.Tests
             Assert.True(Veces(despues, "\"BONOLOTO\"") > antes);
             Assert.DoesNotContain("\"75,50 €\"", despues);
             Assert.Matches("#textMoneyPocket TextView \"\\d+,\\d\\d €\"", despues);
-        }
-
-        [Fact]
-        public void ACollectionComesBackToTheBalanceTabWithItsConfirmation()
-        {
-            Arrancar();
-            Entrar();
-            var saldo = Enviar("menu menu_cobrar", "tap Cobrar", "screen");
-            Assert.Contains("#container ViewPager page 3 of 4", saldo);
-            Assert.Contains("dialog \"Cobro realizado con éxito\"", saldo);
-            Assert.Contains("#textViewBalanceMiSaldo TextView \"70,5€\"", saldo);
-            Assert.Contains("#textMoneyPocket TextView \"70,50 €\"", saldo);
         }
     }
 }

@@ -69,6 +69,25 @@ namespace SelviRel.Tests
             return Regex.Matches(pantalla.Substring(0, (ultima ? tarjetas[^1] : tarjetas[0]).Index), "#btnObtenerDecimos").Count;
         }
 
+        /// <summary>The index of the first item of the list on screen whose lines hold the text, and those lines.</summary>
+        protected static (int Indice, string Texto) Fila(string pantalla, string texto)
+        {
+            var partes = Regex.Split(pantalla, @"^\s*\[(\d+)\]\s*$", RegexOptions.Multiline);
+            for (int i = 1; i + 1 < partes.Length; i += 2)
+                if (partes[i + 1].Contains(texto))
+                    return (int.Parse(partes[i]), partes[i + 1]);
+            throw new Xunit.Sdk.XunitException("no item holds " + texto + " in\n" + pantalla);
+        }
+
+        protected static int Veces(string pantalla, string texto) => Regex.Matches(pantalla, Regex.Escape(texto)).Count;
+
+        /// <summary>Opens that game's ticket of My tickets on screen and leaves the first-time certificate notice.</summary>
+        protected string AbrirBoleto(string juego)
+        {
+            var pantalla = Enviar("item #listViewBoletos " + Fila(Pantalla(), "#NameSorteo TextView \"" + juego + "\"").Indice, "screen");
+            return pantalla.Contains("[Entendido]") ? Enviar("dialog Entendido", "screen") : pantalla;
+        }
+
         /// <summary>Performs the commands and returns what the API stand-in printed meanwhile (its e-mails, SMS and pushes).</summary>
         protected static string Consola(Action comandos)
         {

@@ -14,7 +14,7 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Entrar();
-            var (indice, texto) = AppPrincipalTests.Fila(Enviar("tap Resultados", "screen"), "#textViewSorteoResult TextView \"" + juego + "\"");
+            var (indice, texto) = Fila(Enviar("tap Resultados", "screen"), "#textViewSorteoResult TextView \"" + juego + "\"");
             fila = texto;
             return Enviar("item #listViewResults " + indice, "screen");
         }
@@ -115,7 +115,7 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Entrar();
-            var (indice, _) = AppPrincipalTests.Fila(Enviar("tap Resultados", "screen"), "\"BONOLOTO\"");
+            var (indice, _) = Fila(Enviar("tap Resultados", "screen"), "\"BONOLOTO\"");
             global::Api.ApiServer.Stop(Url);
             Assert.StartsWith("MainActivity", Enviar("item #listViewResults " + indice, "screen"));
         }

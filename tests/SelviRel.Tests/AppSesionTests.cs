@@ -1,7 +1,6 @@
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Device;
 using RalsaRex;
 using Xunit;
 
@@ -63,7 +62,6 @@ namespace SelviRel.Tests
         {
             Arrancar();
             Assert.StartsWith("MainActivity", Enviar("tap Iniciar sesión", "tap #login_button", "screen"));
-            Phone.Stop();
             Arrancar();
             Assert.StartsWith("MainActivity", Pantalla());
         }
@@ -153,6 +151,7 @@ namespace SelviRel.Tests
             Entrar();
             Enviar("menu menu_seguridad", "check #checkbox_security");
             Arrancar();
+            Assert.StartsWith("FingerprintAuth", Pantalla());
             Assert.Contains("Te quedan 4 intentos", Enviar("finger fail", "screen"));
             Enviar("finger ok");
             // The screen plays its animation for 1.3 s before it opens the main screen.
@@ -194,6 +193,7 @@ namespace SelviRel.Tests
             Constants.VersionInstalada = "1.0";
             Arrancar();
             var pantalla = Pantalla();
+            Assert.StartsWith("UpdateActivity", pantalla);
             Assert.Contains("Versión 2.91", pantalla);
             Assert.Contains("Lotería de empresa", pantalla);
             var descarga = Enviar("tap Descargar");
