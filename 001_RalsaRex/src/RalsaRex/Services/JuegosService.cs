@@ -783,9 +783,11 @@ namespace RalsaRex.Services
 				// replaced with the fresh scan result, which is also added to the local database
 				// again.
 				if(juego.obtenerFecha() < DateTime.Today && juego.estado == 1) {
-					// A failed re-check puts an estado -1 error entry in place of the stored
-					// ticket in the returned list.
-					list[i] = await ScanTicket(juego.barcode);
+					// A failed re-check keeps the stored ticket in the returned list.
+					var nuevo = await ScanTicket(juego.barcode);
+					if (!(nuevo is JugadaEscaneada error && error.estado == -1 && error.barcode == null)) {
+						list[i] = nuevo;
+					}
 				}
 			}
 			return list;
