@@ -71,6 +71,9 @@ namespace SelviRel.Tests
             Arrancar();
             Entrar();
             Assert.Matches("Lotería del Niño, sorteo del [\\d/]+: décimo \\d{5}, 20.00 €", Enviar("tap #btnJugar[" + Posicion("SORTEO DEL NIÑO") + "]", "screen"));
+            // The paid décimo is shared from My tickets with its own link.
+            var fila = Fila(Enviar("submit", "screen"), "#NameSorteo TextView \"SORTEO DEL NIÑO\"").Indice;
+            Assert.Matches(@"compartir su jugada de Sorteo del Niño .*Puedes aceptar aquí: http://127\.0\.0\.1:\d+/compartida/08", Enviar("tap #TxtCompartirSorteo[" + fila + "]"));
         }
 
         [Fact]

@@ -367,7 +367,7 @@ namespace RalsaRex.Services
 				Boletos ob = JuegoUtils.obtenerBoleto (auxBoleto);
 				// A ticket whose game is not in this set, or any failure, returns an empty Boletos
 				// rather than null. Callers must check its fields, not test for null.
-				if (auxBoleto.JuegoId == 1 || auxBoleto.JuegoId == 3 || auxBoleto.JuegoId == 4 || auxBoleto.JuegoId == 5 || auxBoleto.JuegoId == 6 || auxBoleto.JuegoId == 7 || auxBoleto.JuegoId == 11) {
+				if (auxBoleto.JuegoId == 1 || auxBoleto.JuegoId == 3 || auxBoleto.JuegoId == 4 || auxBoleto.JuegoId == 5 || auxBoleto.JuegoId == 6 || auxBoleto.JuegoId == 7 || auxBoleto.JuegoId == 8 || auxBoleto.JuegoId == 11) {
 					boleto = ob;
 					return boleto;
 				} else {
