@@ -134,13 +134,13 @@ namespace SelviRel.Activities
                 pr.Dismiss();
             }
 
-            // The adapter is built and attached inside Task.Run, so this part runs on a
-            // thread-pool thread, not the UI thread.
+            // The adapter is built inside Task.Run on a thread-pool thread, then attached on the
+            // UI thread.
             await Task.Run(() =>
             {
                 _calendarAdapter = new CalendarAdapter(this, _sorteos, _fecha_elegidaJSON, _primera_fecha, _tipoJuego);
-                _recyclerView.SetAdapter(_calendarAdapter);
             });
+            _recyclerView.SetAdapter(_calendarAdapter);
 
             // Needs _calendarAdapter and its dates, which fill in as the rows are bound, so it is
             // posted to run after the calendar's layout.
@@ -194,6 +194,8 @@ namespace SelviRel.Activities
             }
             else if (_numeroApuestas > 0)
                 GetWebView();
+            else
+                return;
 
             CheckMoney(cantidad_actual);
         }
