@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 
 using Android.App;
 using Android.Content;
@@ -85,13 +86,13 @@ namespace SelviRel.Activities.Detail.Fragments
             results = new Resultados();
         }
 
-        public async void ObtenerBoletoId(string sorteoId)
+        public void ObtenerBoletoId(string sorteoId)
         {
-            boleto = await _UserService.ObtenerBoletoPorID(sorteoID, false, false);
+            boleto = Task.Run(() => _UserService.ObtenerBoletoPorID(sorteoID, false, false)).Result;
         }
-        public async void ObtenerListaBoletos()
+        public void ObtenerListaBoletos()
         {
-            listBoletos = await _UserService.ObtenerBoletos();
+            listBoletos = Task.Run(() => _UserService.ObtenerBoletos()).Result;
         }
         public async void ObtenerInvitaciones()
         {
