@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -100,20 +101,21 @@ namespace SelviRel.Activities.Detail.Fragments
         }
 
         /// <summary>
-        /// The result is written to the boleto field only after the awaited call finishes. Callers
-        /// that read boleto see whatever it holds at the moment they read it.
+        /// The fetch runs off the UI thread and is waited for, so boleto holds the ticket when
+        /// this returns.
         /// </summary>
-        public async void ObtenerBoletoId(string sorteoId)
+        public void ObtenerBoletoId(string sorteoId)
         {
-            boleto = await _UserService.ObtenerBoletoPorID(sorteoId, false, false);
+            boleto = Task.Run(() => _UserService.ObtenerBoletoPorID(sorteoId, false, false)).Result;
         }
 
         /// <summary>
-        /// The result is written to the listBoletos field only after the awaited call finishes.
+        /// The fetch runs off the UI thread and is waited for, so listBoletos holds the list when
+        /// this returns.
         /// </summary>
-        public async void ObtenerListaBoletos()
+        public void ObtenerListaBoletos()
         {
-            listBoletos = await _UserService.ObtenerBoletos();
+            listBoletos = Task.Run(() => _UserService.ObtenerBoletos()).Result;
         }
 
         public async void ObtenerInvitaciones()
@@ -558,12 +560,14 @@ namespace SelviRel.Activities.Detail.Fragments
                         }
                     }
 
-                    // When the ticket has a master play, the loop writes every El Millón entry in
-                    // turn, so the last entry in the list is what stays on screen.
+                    // When the ticket has a master play, the El Millón entry of that master play
+                    // is what stays on screen.
                     if(jugada.jugada_maestra_id != null)
                     {
                         for (int i = 0; i < Constants.listaElMillon.Count; i++)
                         {
+                            if (Constants.listaElMillon[i].id.ToString() != jugada.jugada_maestra_id.ToString())
+                                continue;
                             elmillon.Text = Constants.listaElMillon[i].fecha;
                             numbermill.Text = Constants.listaElMillon[i].numero;
                         }
