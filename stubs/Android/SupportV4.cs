@@ -29,7 +29,8 @@ namespace Android.Support.V4.App
         }
 
         /// <summary>The view OnCreateView gave, while the fragment is shown.</summary>
-        internal global::Android.Views.View RootView;
+        public global::Android.Views.View View { get; internal set; }
+        public bool IsAdded { get { return View != null; } }
         internal bool Created;
 
         public virtual void OnCreate(Bundle savedInstanceState) { }
@@ -49,8 +50,8 @@ namespace Android.Support.V4.App
                 Created = true;
                 OnCreate(null);
             }
-            RootView = OnCreateView(LayoutInflater.From(activity), container, null);
-            return RootView;
+            View = OnCreateView(LayoutInflater.From(activity), container, null);
+            return View;
         }
     }
 
@@ -107,11 +108,11 @@ namespace Android.Support.V4.App
             {
                 foreach (var op in ops)
                 {
-                    var root = parent != null ? parent.RootView : Activity.Window.DecorView;
+                    var root = parent != null ? parent.View : Activity.Window.DecorView;
                     var container = root?.FindViewById(op.Item1) as ViewGroup
                         ?? throw new ArgumentException("No view found for id 0x" + op.Item1.ToString("x") + " for fragment " + op.Item2.GetType().Name);
                     if (!containers.TryGetValue(op.Item1, out var list)) containers[op.Item1] = list = new List<Fragment>();
-                    foreach (var old in list) old.RootView = null;
+                    foreach (var old in list) old.View = null;
                     list.Clear();
                     container.RemoveAllViewsInternal();
                     list.Add(op.Item2);
@@ -190,13 +191,13 @@ namespace Android.Support.V4.App
                 fragments[position] = fragment = getItem(position);
                 fragment.SetMenuVisibility(false);
             }
-            return fragment.RootView ?? fragment.Attach(manager.Activity, pager);
+            return fragment.View ?? fragment.Attach(manager.Activity, pager);
         }
 
         internal void Destroy(int position)
         {
             if (!fragments.TryGetValue(position, out var fragment)) return;
-            fragment.RootView = null;
+            fragment.View = null;
             if (!drop) return;
             fragment.Created = false;
             fragments.Remove(position);

@@ -75,9 +75,9 @@ namespace SelviRel.Activities.Detail.Fragments
         private void DibujarPenya()
         {
             _imagenPenya = fragmentView.FindViewById<ImageView>(Resource.Id.detail_sorteo_imagen);
-            // This reads jugada.grupo.producto before the null checks below, so it expects both to
-            // be set.
-            string FichaHTML = jugada.grupo.producto.app_detalle_jugada;
+            // This reads jugada.grupo.producto before the null checks below, and yields null when
+            // either is missing.
+            string FichaHTML = jugada.grupo?.producto?.app_detalle_jugada;
 
             //Pasamos el nombre del premio y la imagen del producto gratuito
             string titulo = "";
@@ -151,6 +151,10 @@ namespace SelviRel.Activities.Detail.Fragments
             jugada = listJugada[index];
 
             pr.Dismiss();
+            if (!IsAdded || View == null)
+            {
+                return;
+            }
             DibujarPenya();
         }
     }
