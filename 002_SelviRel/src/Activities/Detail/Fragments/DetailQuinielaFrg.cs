@@ -13,6 +13,7 @@ using Android.Views;
 using Android.Widget;
 using Fragment = Android.Support.V4.App.Fragment;
 using System.Globalization;
+using System.Threading.Tasks;
 using RalsaRex;
 using Android.Graphics;
 
@@ -76,24 +77,24 @@ namespace SelviRel.Activities.Detail.Fragments
         }
 
         /// <summary>
-        /// Async void: the caller gets control back at the first await, so boleto is still the
-        /// previous value when OnCreateView reads it right after this call.
+        /// The fetch runs off the UI thread and is waited for, so boleto holds the ticket when
+        /// this returns.
         /// </summary>
-        public async void ObtenerBoletoId(string sorteoId)
+        public void ObtenerBoletoId(string sorteoId)
         {
             // Looks the ticket up by the sorteoID field, not by the sorteoId parameter; the two
             // are equal only when the caller passes the field. The two false flags differ from the
             // share path, which passes true.
-            boleto = await _UserService.ObtenerBoletoPorID(sorteoID,false,false);
+            boleto = Task.Run(() => _UserService.ObtenerBoletoPorID(sorteoID,false,false)).Result;
         }
 
         /// <summary>
-        /// Async void: listBoletos is still the empty list from OnCreate when OnCreateView reads it
-        /// right after this call, so the newest-ticket search sees no tickets.
+        /// The fetch runs off the UI thread and is waited for, so listBoletos holds the list when
+        /// this returns.
         /// </summary>
-        public async void ObtenerListaBoletos()
+        public void ObtenerListaBoletos()
         {
-            listBoletos = await _UserService.ObtenerBoletos();
+            listBoletos = Task.Run(() => _UserService.ObtenerBoletos()).Result;
         }
 
         public async void ObtenerInvitaciones()
@@ -402,9 +403,8 @@ namespace SelviRel.Activities.Detail.Fragments
                 pr.SetCancelable(false);
                 pr.Show();
 
-                // The fetch is not awaited, so jugada takes whatever boleto holds at this moment,
-                // which is the empty Boletos from OnCreate unless a finished earlier fetch
-                // replaced it. The progress dialog is dismissed before any response arrives.
+                // The fetch runs off the UI thread and is waited for, so jugada takes the fetched
+                // ticket. The progress dialog is dismissed once the response arrives.
                 ObtenerBoletoId(sorteoID);
                 jugada = boleto;
 
@@ -416,7 +416,7 @@ namespace SelviRel.Activities.Detail.Fragments
                 pr.SetCancelable(false);
                 pr.Show();
 
-                // Not awaited either, so apuestas is the list as it stands now. With zero items
+                // The list is fetched off the UI thread and waited for. With zero items
                 // the loop does not run, position stays 0, and apuestas[0] throws.
                 ObtenerListaBoletos();
                 var apuestas = listBoletos;
