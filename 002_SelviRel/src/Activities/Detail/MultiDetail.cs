@@ -90,19 +90,27 @@ namespace SelviRel.Activities.Detail
                 var batch = await _UsuarioService.ObtenerBoletos();
                 var jugadas = batch;
                 // Sorting oldest first by Creado_el and then reversing puts the newest ticket
-                // first. First therefore picks the most recent ticket of this game. First throws
-                // if no ticket has this JuegoId.
+                // first. FirstOrDefault therefore picks the most recent ticket of this game, or
+                // null if no ticket has this JuegoId.
                 jugadas = jugadas.OrderBy(b => DateTime.Parse(b.Creado_el)).ToList();
                 jugadas.Reverse();
                 if (jugadas != null && jugadas.Count > 0)
                 {
-                    move = jugadas.First(b => b.JuegoId == juegoID);
+                    move = jugadas.FirstOrDefault(b => b.JuegoId == juegoID);
                     // The ticket is serialized again so that LoadFragment passes the same "jugada"
                     // string as when the ticket came in through the intent.
                     jugadaJSON = JSON.SerializeJSON(move);
                 }
             }
 
+
+            if (move == null)
+            {
+                pr.Dismiss();
+                Toast.MakeText(this, "No se ha encontrado la jugada", ToastLength.Long).Show();
+                Finish();
+                return;
+            }
 
             // Obtenemos las invitaciones del Apuesta
             invitaciones = await _UsuarioService.ObtenerInvitaciones(move.Id, 10, 0);
@@ -279,8 +287,7 @@ namespace SelviRel.Activities.Detail
 
             Android.Support.V4.App.Fragment frag = null;
 
-            // Any id not listed here leaves frag null, and assigning its Arguments below then
-            // fails.
+            // Any id not listed here leaves frag null, and then no fragment is loaded.
             switch (juegoID)
             {
                 case (int)JuegoUtils.Juegos.Bonoloto:
@@ -330,6 +337,11 @@ namespace SelviRel.Activities.Detail
             // cerramos el progress dialog de cargando jugada
             pr.Dismiss();
 
+
+            if (frag == null)
+            {
+                return;
+            }
 
             // cargamos los datos
             frag.Arguments = bundle;
