@@ -23,14 +23,20 @@ namespace SelviRel.Activities
         int pos;
 
         private const string ARG_SECTION_NUMBER = "section_number";
+        private const string ARG_TITULO = "titulo";
+        private const string ARG_DESCRIPCION = "descripcion";
+        private const string ARG_IMAGEN = "imagen";
         public static InfoTourFragment newInstance(int sectionNumber, string titulo, string descripcion, int imagen)
         {
             InfoTourFragment fragment = new InfoTourFragment();
             Bundle args = new Bundle();
 
             args.PutInt(ARG_SECTION_NUMBER, sectionNumber);
-            // Title, description and image are kept in fields, not in Arguments, so a fragment the
-            // system recreates comes back without them.
+            // Title, description and image are kept in fields and in Arguments, so a fragment the
+            // system recreates comes back with them.
+            args.PutString(ARG_TITULO, titulo);
+            args.PutString(ARG_DESCRIPCION, descripcion);
+            args.PutInt(ARG_IMAGEN, imagen);
             fragment.titulo = titulo;
             fragment.descripcion = descripcion;
             fragment.imagen = imagen;
@@ -50,6 +56,12 @@ namespace SelviRel.Activities
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (Arguments != null)
+            {
+                titulo = Arguments.GetString(ARG_TITULO);
+                descripcion = Arguments.GetString(ARG_DESCRIPCION);
+                imagen = Arguments.GetInt(ARG_IMAGEN);
+            }
         }
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
