@@ -106,8 +106,8 @@ namespace SelviRel.Activities
         [Export("btn_ingresar_dinero")]
         public void btn_ingresar_dinero(View v)
         {
-            // If parsing fails a toast is shown, yet the finally block still continues with -1 as
-            // the amount.
+            // If parsing fails a toast is shown and the finally block leaves cantidad at -1,
+            // so no payment page is opened.
             int cantidad = -1;
             try
             {
@@ -135,7 +135,7 @@ namespace SelviRel.Activities
                     seguro = -1;
                 }
 
-                if (seguro != -1)
+                if (seguro != -1 && cantidad != -1)
                 {
                     string url = ApiUtils.ObtenerApiUrl() + "personas/" + Constants.user.cliente_id + "/ingreso?cantidad=" + cantidad.ToString() + "&seguro=" + seguro.ToString();
                     Intent intent = new Intent(this, typeof(TPV_Virtual));
@@ -145,7 +145,7 @@ namespace SelviRel.Activities
                     // it.
                     StartActivityForResult(intent, 1);
                 }
-                else
+                else if (cantidad != -1)
                 {
                     Toast.MakeText(this, "!Error! Vuelve a intentarlo más tarde", ToastLength.Short).Show();
                 }
