@@ -70,13 +70,15 @@ namespace SelviRel.Activities
                 if (url == "ioscalnonex://confirmado" || url == "calnonex://pedido-ok" || url == "calnonex://ingreso-no-seguro-ok" || url.Contains("loteriacalnonex.com/v1/pedidos/pago/ok/"))
                 {
                     linkSelected(url);
+                    return true;
                 }
                 else if (url == "ioscalnonex://volver" || url.Contains("pago/ko/") || url == "calnonex://pedido-ko" || url == "calnonex://ingreso-no-seguro-ko")
                 {
                     linkSelected(url);
+                    return true;
                 }
 
-                return true;
+                return false;
             }
         }
     }
