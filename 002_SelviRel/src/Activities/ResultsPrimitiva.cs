@@ -29,7 +29,7 @@ namespace SelviRel.Activities
         EscrutinioAdapter escrutinioAdapter;
 
         /// <summary>
-        /// async void: a failed fetch throws on the UI thread and is not caught.
+        /// async void: a failed fetch dismisses the dialog and closes the screen.
         /// </summary>
         protected async override void OnCreate(Bundle savedInstanceState)
         {
@@ -50,9 +50,15 @@ namespace SelviRel.Activities
             pr.SetCancelable(false);
             pr.Show();
 
-            // No null checks: a null draw, fecha, numeros with fewer than six entries, or a null
-            // valores_auxiliares throws below.
+            // A failed fetch closes the screen; a null fecha, numeros with fewer than six entries,
+            // or a null valores_auxiliares throws below.
             escrutinio = await _service.ObtenerSorteo(codigo_sorteo);
+            if (escrutinio == null)
+            {
+                pr.Dismiss();
+                Finish();
+                return;
+            }
             fecha = CalendarioUtils.ObtenerFechaDatetime(escrutinio.fecha);
 
             pr.Dismiss();
