@@ -30,8 +30,8 @@ namespace SelviRel.Activities
         EscrutinioAdapter escrutinioAdapter;
 
         /// <summary>
-        /// async void: the awaited fetch resumes on the UI thread, but any exception it throws is
-        /// not caught here and ends the process.
+        /// async void: the awaited fetch resumes on the UI thread; if the fetch fails, the dialog
+        /// is dismissed and the screen is closed.
         /// </summary>
         protected async override void OnCreate(Bundle savedInstanceState)
         {
@@ -55,9 +55,15 @@ namespace SelviRel.Activities
             pr.SetCancelable(false);
             pr.Show();
 
-            // No null check on the result: a null draw or a null fecha fails on the next line,
-            // with the dialog still showing.
+            // A failed fetch dismisses the dialog and closes the screen; a null fecha fails on the
+            // line after.
             escrutinio = await _service.ObtenerSorteo(codigo_sorteo);
+            if (escrutinio == null)
+            {
+                pr.Dismiss();
+                Finish();
+                return;
+            }
             fecha = CalendarioUtils.ObtenerFechaDatetime(escrutinio.fecha);
 
             pr.Dismiss();
