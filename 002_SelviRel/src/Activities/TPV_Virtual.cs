@@ -41,7 +41,7 @@ namespace SelviRel.Activities
             titulo = FindViewById<TextView>(Resource.Id.activityNameSimple);
             titulo.Text = titul;
             // Every success or failure redirect is routed to dofinish; other navigations are
-            // blocked by the client below.
+            // loaded normally by the client below.
             webView.SetWebViewClient(new IngresarWebClient(new OnLinkSelectedHandler((url) => dofinish(url))));
             // The session token is passed as an extra request header on the first load, not as a
             // form body.
@@ -172,16 +172,17 @@ namespace SelviRel.Activities
                     // the previous redirect.
                     linkSelected.Invoke(url);
                     Constants.pagoRealizado = true;
+                    return true;
                 }
                 else if (url == "ioscalnonex://volver" || url.Contains("pago/ko/") || url == "calnonex://pedido-ko" || url == "calnonex://ingreso-no-seguro-ko")
                 {
                     linkSelected.Invoke(url);
 
                     Constants.pagoRealizado = false;
+                    return true;
                 }
-                // Returning true for every URL means the WebView never loads any navigation
-                // itself, matched or not.
-                return true;
+                // Unmatched URLs are loaded by the WebView itself.
+                return false;
             }
         }
 
