@@ -181,8 +181,8 @@ namespace SelviRel.Activities
     }
 
     /// <summary>
-    /// One tour page; title, text and image live in fields, not in Arguments, so a fragment
-    /// recreated by the system starts with them empty.
+    /// One tour page; title, text and image are kept in Arguments and read back in OnCreate,
+    /// so a fragment recreated by the system keeps them.
     /// </summary>
     public class TourFragment : Android.Support.V4.App.Fragment
     {
@@ -191,6 +191,9 @@ namespace SelviRel.Activities
         int imagen;
         int pos;
         private const string ARG_SECTION_NUMBER = "section_number";
+        private const string ARG_TITULO = "titulo";
+        private const string ARG_DESCRIPCION = "descripcion";
+        private const string ARG_IMAGEN = "imagen";
 
         public static TourFragment newInstance(int sectionNumber,
             String titulo, String descripcion, int imagen)
@@ -198,6 +201,9 @@ namespace SelviRel.Activities
             TourFragment fragment = new TourFragment();
             Bundle args = new Bundle();
             args.PutInt(ARG_SECTION_NUMBER, sectionNumber);
+            args.PutString(ARG_TITULO, titulo);
+            args.PutString(ARG_DESCRIPCION, descripcion);
+            args.PutInt(ARG_IMAGEN, imagen);
             fragment.titulo = titulo;
             fragment.descripcion = descripcion;
             fragment.imagen = imagen;
@@ -211,6 +217,13 @@ namespace SelviRel.Activities
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (Arguments != null)
+            {
+                pos = Arguments.GetInt(ARG_SECTION_NUMBER);
+                titulo = Arguments.GetString(ARG_TITULO);
+                descripcion = Arguments.GetString(ARG_DESCRIPCION);
+                imagen = Arguments.GetInt(ARG_IMAGEN);
+            }
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
