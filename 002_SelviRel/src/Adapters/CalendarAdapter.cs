@@ -38,6 +38,7 @@ namespace SelviRel.Adapters
         /// once per bound row.
         /// </summary>
         int contador;
+        private bool contadorAsignado;
 
 		// Event handler for item clicks
 		public EventHandler FechaHandler { get; set; }
@@ -106,11 +107,11 @@ namespace SelviRel.Adapters
             }
             
 			holder.DiaSemana.Text = RalsaRex.Utils.CalendarioUtils.ObtenerDiaSemanaEntero(fecha.DayOfWeek);
-			// Rows already flagged as selected go into fechas, and a rebind can add the same date
-			// again.
+			// Rows already flagged as selected go into fechas once, even when bound again.
 			if (item.seleccionado)
 			{
-                fechas.Add(item.fecha);
+                if (!fechas.Contains(item.fecha))
+                    fechas.Add(item.fecha);
                 if (_tipoJuego == TipoJuego.Ruleta)
                 {
                     holder.DiaSemana.SetTextColor(utils.ColorUtilsAndroid.GetColorBluePrimary());
@@ -131,9 +132,9 @@ namespace SelviRel.Adapters
 				
 			}
             
-            // contador is set only while position 0 is bound, and only for juego_id 1, 4, 3, 5 and
+            // contador is set only the first time position 0 is bound, and only for juego_id 1, 4, 3, 5 and
             // 7; any other id leaves it at 0, so no rows are preselected.
-            if(primera_fecha)
+            if(primera_fecha && !contadorAsignado)
             {
                 // For juego_id 1 the count equals the days left up to and including Sunday, for
                 // example Thursday gives 3, so Thursday, Friday and Saturday get picked.
@@ -238,6 +239,8 @@ namespace SelviRel.Adapters
                 {
                     contador = 1;
                 }
+                if (position == 0)
+                    contadorAsignado = true;
             }
 
             // The Contains check keeps the chosen date from being added twice when its row is
@@ -310,8 +313,9 @@ namespace SelviRel.Adapters
                 contador--;
             }
 
-            // Each bind adds one more handler to the holder, so a recycled holder runs several
-            // handlers on one click, and each handler holds its own item.
+            // Each bind replaces the holder's handler, and each handler holds its own item.
+            holder.ItemView.Click -= holder.ClickHandler;
+            holder.ClickHandler = null;
             holder.ClickHandler+=(sender, e) =>
             {
                 // For juego_id 7 only one date may be picked: the list is emptied and every bound
@@ -326,9 +330,11 @@ namespace SelviRel.Adapters
                         novaHolder.Dia.SetTextColor(Android.Graphics.Color.ParseColor("#3d3c3c"));
                         novaHolder.Dia.SetTypeface(null, Android.Graphics.TypefaceStyle.Normal);
                         novaHolder.DiaSemana.SetTypeface(null, Android.Graphics.TypefaceStyle.Normal);
-                        // Only the clicked item's flag is reset here; the other items keep their
-                        // seleccionado value.
-                        item.seleccionado = false;
+                    }
+                    // Every item's flag is reset, so only the clicked date stays selected.
+                    foreach (var otro in items)
+                    {
+                        otro.seleccionado = false;
                     }
                 }
                 if (!fechas.Contains(item.fecha))
