@@ -356,11 +356,16 @@ namespace SelviRel.Adapters
                 // Values come back as wrapped Java objects and are converted back to
                 // LoteriaNacional before replacing items.
                 using (var values = results.Values)
-                    _adapter.items = values.ToArray<Java.Lang.Object>()
-                                          .Select(r => r.ToNetObject<LoteriaNacional>()).ToList();
+                {
+                    if (values != null)
+                        _adapter.items = values.ToArray<Java.Lang.Object>()
+                                              .Select(r => r.ToNetObject<LoteriaNacional>()).ToList();
+                    else if (_adapter._originalItems != null)
+                        _adapter.items = _adapter._originalItems;
+                }
 
                 _adapter.NotifyDataSetChanged();
-                constraint.Dispose();
+                constraint?.Dispose();
                 results.Dispose();
             }
 
