@@ -12,6 +12,10 @@ namespace SelviRel.Fragments
     {
         private readonly Func<LayoutInflater, ViewGroup, Bundle, View> view;
 
+        public ImageFragment()
+        {
+        }
+
         public ImageFragment(Func<LayoutInflater, ViewGroup, Bundle, View> view)
         {
             this.view = view;
@@ -28,7 +32,7 @@ namespace SelviRel.Fragments
 
             // The view comes entirely from the factory, so the layout lives with whoever creates
             // the fragment.
-            return view(inflater, container, savedInstanceState);
+            return view?.Invoke(inflater, container, savedInstanceState);
         }
     }
 }
