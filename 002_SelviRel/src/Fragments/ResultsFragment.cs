@@ -120,6 +120,12 @@ namespace SelviRel.Fragments
 
             resultadosList = await _service.ObtenerListaResultados(false);
 
+            if (Activity == null)
+            {
+                resutlsSwipeRefreshLayout.Refreshing = false;
+                return;
+            }
+
             if (resultadosList != null)
             {
                 if (resultadosList.Count == 0)
