@@ -110,7 +110,7 @@ namespace SelviRel
             }
 
             //necesario para consultar la versión
-            GetVersion();
+            await System.Threading.Tasks.Task.Run(() => GetVersion());
 
             //Si hay credenciales guardadas, permitimos al cliente acceder directamente en Handle
             bool credentials = UserCredentials.HasCredentialsSaved(this);
@@ -217,8 +217,8 @@ namespace SelviRel
             try
             {
 
-                // Synchronous download on the UI thread; newlines are stripped so "2.5\n" compares
-                // as "2.5".
+                // Synchronous download, run on a background thread by OnCreate; newlines are
+                // stripped so "2.5\n" compares as "2.5".
                 var version = new WebClient().DownloadString(GetVersionTxtURL()).Replace("\n", string.Empty);
                 RalsaRex.Constants.UltimaVersionAndroid = version;
             }
