@@ -17,6 +17,7 @@ using Android.Graphics;
 using Com.OneSignal;
 using Newtonsoft.Json;
 using Android.Support.V4.App;
+using System.Threading.Tasks;
 
 namespace SelviRel.Activities.Detail.Fragments
 {
@@ -72,14 +73,14 @@ namespace SelviRel.Activities.Detail.Fragments
 
         public DetailLoteriaFrg() { }
 
-        public async void ObtenerBoletoId(String sorteoId)
+        public void ObtenerBoletoId(String sorteoId)
         {
-            boleto = await _UserService.ObtenerBoletoPorID(sorteoID, false, false);
+            boleto = Task.Run(() => _UserService.ObtenerBoletoPorID(sorteoID, false, false)).Result;
         }
 
-        public async void ObtenerListaBoletos()
+        public void ObtenerListaBoletos()
         {
-            listBoletos = await _UserService.ObtenerBoletos();
+            listBoletos = Task.Run(() => _UserService.ObtenerBoletos()).Result;
         }
         public async void ObtenerInvitaciones()
         {
