@@ -42,6 +42,12 @@ namespace SelviRel.Activities
             pr.Show();
 
             escrutinio = await _service.ObtenerSorteo(sorteoId);
+            if (escrutinio == null)
+            {
+                pr.Dismiss();
+                Finish();
+                return;
+            }
             fecha = CalendarioUtils.ObtenerFechaDatetime(escrutinio.fecha);
             pr.Dismiss();
 
