@@ -40,8 +40,14 @@ namespace SelviRel.Activities
             pr.SetCancelable(false);
             pr.Show();
 
-            // No null check here: a failed fetch leaves escrutinio null and the next line throws.
+            // A failed fetch leaves escrutinio null, which closes the screen.
             escrutinio = await _service.ObtenerSorteo(sorteoId);
+            if (escrutinio == null)
+            {
+                pr.Dismiss();
+                Finish();
+                return;
+            }
             fecha = CalendarioUtils.ObtenerFechaDatetime(escrutinio.fecha);
             pr.Dismiss();
 
