@@ -138,8 +138,8 @@ namespace SelviRel.Activities
             await Task.Run(() =>
             {
                 _calendarAdapter = new CalendarAdapter(this, _sorteos, _fecha_elegidaJSON, _primera_fecha, _tipoJuego);
-                _recyclerView.SetAdapter(_calendarAdapter);
             });
+            _recyclerView.SetAdapter(_calendarAdapter);
 
             // The dates fill in as the calendar's rows are bound, so the price waits for its layout.
             _recyclerView.Post(GetPrice);
