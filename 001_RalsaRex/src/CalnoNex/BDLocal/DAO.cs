@@ -94,8 +94,8 @@ namespace CalnoNex.BDLocal
             bool res = false;
             foreach(var item in ObtenerJugadas())
             {
-                var i = (JugadaEscaneada)(object)item;
-                if (i.barcode == j.barcode)
+                var jugadaGuardada = (JugadaEscaneada)item;
+                if (jugadaGuardada.barcode == j.barcode)
                     res = true;
             }
             return res;
@@ -147,11 +147,11 @@ namespace CalnoNex.BDLocal
             }
         }
 
-        public Boolean BorrarJugada (JugadaEscaneada tmp)
+        public Boolean BorrarJugada (JugadaEscaneada jugada)
         {
             try
             {
-                _bd.Execute("DELETE FROM JugadaEscaneadaBD WHERE json_extract(jugada, '$.barcode') = ?", tmp.barcode);
+                _bd.Execute("DELETE FROM JugadaEscaneadaBD WHERE json_extract(jugada, '$.barcode') = ?", jugada.barcode);
                 return true;
             }
             catch (Exception)

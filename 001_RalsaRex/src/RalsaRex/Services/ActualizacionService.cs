@@ -37,22 +37,22 @@ namespace RalsaRex.Services
 					novedadesSeparadas = item.novedades.Split('\n');
 				}
 
-				List<Actualizacion> lapu = new List<Actualizacion>();
+				List<Actualizacion> novedades = new List<Actualizacion>();
 
 				// An empty response list gives an empty result, since novedadesSeparadas starts
 				// empty.
 				for (int i = 0; i < novedadesSeparadas.Length; i++)
 				{
-					lapu.Add(new Actualizacion() { novedades = novedadesSeparadas[i] });
+					novedades.Add(new Actualizacion() { novedades = novedadesSeparadas[i] });
 				}
-				return lapu;
+				return novedades;
 
 			}
 			catch (Exception)
 			{
-				List<Actualizacion> especialLapu = new List<Actualizacion>();
-				especialLapu.Add(new Actualizacion() { novedades = "Error recibiendo datos" });
-				return especialLapu;
+				List<Actualizacion> novedadesError = new List<Actualizacion>();
+				novedadesError.Add(new Actualizacion() { novedades = "Error recibiendo datos" });
+				return novedadesError;
 			}
 		}
 

@@ -714,9 +714,9 @@ namespace RalsaRex.Services
 			{
 
 
-				var jugadaEl = JsonConvert.DeserializeObject<JugadaGordo>(json);
+				var jugadaGordo = JsonConvert.DeserializeObject<JugadaGordo>(json);
 
-				var jugada = jugadaEl.ConvertirJugadaEscaneada();
+				var jugada = jugadaGordo.ConvertirJugadaEscaneada();
 				jugada.barcode = barcode;
 				juego = jugada;
 			}
@@ -724,9 +724,9 @@ namespace RalsaRex.Services
 			{
 
 
-				var jugadaLn = JsonConvert.DeserializeObject<JugadaLoteriaNacional>(json);
+				var jugadaNavidad = JsonConvert.DeserializeObject<JugadaLoteriaNacional>(json);
 
-				var jugada = jugadaLn.ConvertirJugadaEscaneada();
+				var jugada = jugadaNavidad.ConvertirJugadaEscaneada();
 				jugada.barcode = barcode;
 				juego = jugada;
 			}
@@ -737,9 +737,9 @@ namespace RalsaRex.Services
 			else if (json.Contains(@"""juego_id"":7,") || json.Contains(@"""id"":7,"))
 			{
 
-				var jugadaNav = JsonConvert.DeserializeObject<JugadaLoteriaNacional>(json);
+				var jugadaNacional = JsonConvert.DeserializeObject<JugadaLoteriaNacional>(json);
 
-				var jugada = jugadaNav.ConvertirJugadaEscaneada();
+				var jugada = jugadaNacional.ConvertirJugadaEscaneada();
 				jugada.barcode = barcode;
 				juego = jugada;
 

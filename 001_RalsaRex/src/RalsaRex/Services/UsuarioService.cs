@@ -194,17 +194,17 @@ namespace RalsaRex.Services
 				response.EnsureSuccessStatusCode ();
 				var responseString = await response.Content.ReadAsStringAsync ();
 				ListBoletos = new List <Boletos> ();
-				var ListBoletos1 = JsonConvert.DeserializeObject<List <Boletos>> (responseString);
+				var boletosServidor = JsonConvert.DeserializeObject<List <Boletos>> (responseString);
 				// Both global lists are emptied on every call, before the tickets are converted.
 				Constants.listaLluviaMillones = new List<ElMillon> ();
 				Constants.listaElMillon = new List<ElMillon>();
 
-				foreach (var boleto in ListBoletos1) {
-					Boletos ob = JuegoUtils.obtenerBoleto (boleto);
+				foreach (var boleto in boletosServidor) {
+					Boletos boletoConvertido = JuegoUtils.obtenerBoleto (boleto);
 					// Tickets of any other JuegoId are converted but dropped. At most 100 tickets
 					// are requested.
 					if (boleto.JuegoId == 1 || boleto.JuegoId == 3 || boleto.JuegoId == 4 || boleto.JuegoId == 5 || boleto.JuegoId == 6 || boleto.JuegoId == 7 || boleto.JuegoId == 8 || boleto.JuegoId == 11) {
-						ListBoletos.Add (ob);
+						ListBoletos.Add (boletoConvertido);
 					}
 				}
 
@@ -221,9 +221,9 @@ namespace RalsaRex.Services
 				var response = await BaseClient.GetAsync (ApiUtils.ObtenerApiUrl() + "personas/"+Constants.user.cliente_id+ "/movimientos?limit=" + 40);
 				response.EnsureSuccessStatusCode ();
 				var responseString = await response.Content.ReadAsStringAsync ();
-				List <Movimientos> movimientosList1 = JsonConvert.DeserializeObject<List <Movimientos>> (responseString);
+				List <Movimientos> movimientosServidor = JsonConvert.DeserializeObject<List <Movimientos>> (responseString);
 
-				foreach (Movimientos movimientos in movimientosList1) {
+				foreach (Movimientos movimientos in movimientosServidor) {
 
 					// The first matching keyword wins, and Contains is case-sensitive, so only
 					// lowercase "premio" matches. A concept with none of these words leaves
@@ -364,11 +364,11 @@ namespace RalsaRex.Services
 				var responseString = await response.Content.ReadAsStringAsync ();
 				var auxBoleto = JsonConvert.DeserializeObject <Boletos> (responseString);
 
-				Boletos ob = JuegoUtils.obtenerBoleto (auxBoleto);
+				Boletos boletoConvertido = JuegoUtils.obtenerBoleto (auxBoleto);
 				// A ticket whose game is not in this set, or any failure, returns an empty Boletos
 				// rather than null. Callers must check its fields, not test for null.
 				if (auxBoleto.JuegoId == 1 || auxBoleto.JuegoId == 3 || auxBoleto.JuegoId == 4 || auxBoleto.JuegoId == 5 || auxBoleto.JuegoId == 6 || auxBoleto.JuegoId == 7 || auxBoleto.JuegoId == 8 || auxBoleto.JuegoId == 11) {
-					boleto = ob;
+					boleto = boletoConvertido;
 					return boleto;
 				} else {
 					return new Boletos ();
@@ -436,9 +436,9 @@ namespace RalsaRex.Services
 				// The ids are sent as one comma-separated string inside a JSON string, for example
 				// "12,40,7". With no invited friends the value is an empty string and the request
 				// is still sent.
-				var TextText = string.Join (",", ids.ToArray ());
+				var idsTexto = string.Join (",", ids.ToArray ());
 
-				var stringContent = new StringContent ("{\"ids\":\""+TextText+"\"}", Encoding.UTF8, "application/json");
+				var stringContent = new StringContent ("{\"ids\":\""+idsTexto+"\"}", Encoding.UTF8, "application/json");
 
 				var response = await BaseClient.PostAsync (ApiUtils.ObtenerApiUrl() + "personas/"+Constants.user.cliente_id+"/jugadas/"+id+"/compartir", stringContent);
 				response.EnsureSuccessStatusCode ();

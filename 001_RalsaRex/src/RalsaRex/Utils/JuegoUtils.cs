@@ -691,25 +691,25 @@ namespace RalsaRex.Utils
             gordoString = GenerarJugadaTodosLosBotes(TipoJuego.Gordo, fecha, precio, combinacion, Int32.Parse(gordoClave));
             // The four games go into one JSON array in a fixed order: Bonoloto, Primitiva,
             // Euromillones, Gordo. Nothing is URL-encoded here.
-            string url = "[" + bonolotoString + "," + primitivaString + "," + euromillonString + "," + gordoString + "]";
-            return ApiUtils.ObtenerApiUrl() + "preview?" + "jugadas=" + url;
+            string jugadas = "[" + bonolotoString + "," + primitivaString + "," + euromillonString + "," + gordoString + "]";
+            return ApiUtils.ObtenerApiUrl() + "preview?" + "jugadas=" + jugadas;
         }
 
         public static string GenerarJugadaTodosLosBotes(TipoJuego juego, string fecha, string precio, string jugada, int clave)
         {
-            string url = "{";
-            url = url + "\"juego_id\":" + JuegoUtils.ObtenerJuegoID(juego) + ",";
+            string jugadaJson = "{";
+            jugadaJson = jugadaJson + "\"juego_id\":" + JuegoUtils.ObtenerJuegoID(juego) + ",";
             // The single date is quoted here, unlike CrearUrlCompra, which expects the dates
             // already quoted.
-            url = url + "\"sorteos\":[\"" + fecha + "\"],";
-            url = url + "\"precio\":" + precio.Replace(',', '.') + ",";
-            url = url + "\"abono\":false,";
+            jugadaJson = jugadaJson + "\"sorteos\":[\"" + fecha + "\"],";
+            jugadaJson = jugadaJson + "\"precio\":" + precio.Replace(',', '.') + ",";
+            jugadaJson = jugadaJson + "\"abono\":false,";
             if (juego == TipoJuego.Gordo)
             {
-                url = url + "\"clave\":" + clave + ",";
+                jugadaJson = jugadaJson + "\"clave\":" + clave + ",";
             }
-            url = url + "\"apuestas\":[" + jugada + "]}";
-            return url;
+            jugadaJson = jugadaJson + "\"apuestas\":[" + jugada + "]}";
+            return jugadaJson;
         }
 
         public static List<Models.Juegos> OrdenarListadoJuegosPorBote(List<Models.Juegos> list)

@@ -14,9 +14,9 @@ namespace RalsaRex.Utils
 	{
 		public static bool EsPrimeraFecha(List<Juegos> sorteos, string fecha)
 		{
-			for (int i = sorteos.Count, x = 1; x < i; x++)
+			for (int total = sorteos.Count, i = 1; i < total; i++)
 			{
-				if (fecha == sorteos[x].fecha)
+				if (fecha == sorteos[i].fecha)
 				{
 					return false;
 				}

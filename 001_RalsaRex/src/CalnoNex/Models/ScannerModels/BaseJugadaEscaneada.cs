@@ -67,11 +67,11 @@ namespace CalnoNex.Models.ScannerModels
         protected List<Apuesta> ObtenerApuesta()
         {
             var apuestas = new List<Apuesta>();
-            foreach (var apues in jugadaDetalles.apuestas)
+            foreach (var apuestaEscaneada in jugadaDetalles.apuestas)
             {
-                apues.numeros = ComprobarNumeros(apues);
+                apuestaEscaneada.numeros = ComprobarNumeros(apuestaEscaneada);
 
-                var apuesta = new Apuesta(new Valores_auxiliares(apues.valores_auxiliares.complementario, apues.valores_auxiliares.reintegro, apues.valores_auxiliares.joker), apues.numeros);
+                var apuesta = new Apuesta(new Valores_auxiliares(apuestaEscaneada.valores_auxiliares.complementario, apuestaEscaneada.valores_auxiliares.reintegro, apuestaEscaneada.valores_auxiliares.joker), apuestaEscaneada.numeros);
                 apuestas.Add(apuesta);
             }
             return apuestas;

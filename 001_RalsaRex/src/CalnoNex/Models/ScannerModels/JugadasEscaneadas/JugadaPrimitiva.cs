@@ -10,18 +10,18 @@ namespace CalnoNex.Models.ScannerModels.JugadasEscaneadas
     {
         public override JugadaEscaneada ConvertirJugadaEscaneada()
         {
-            var boleto = base.ConvertirJugadaEscaneada();
+            var jugadaEscaneada = base.ConvertirJugadaEscaneada();
             var joker = jugadaDetalles.joker;
             var reintegro = jugadaDetalles.reintegro;
-            boleto.boleto.valores_jugada.Joker = joker;
-            boleto.boleto.valores_jugada.Reintegro = reintegro;
+            jugadaEscaneada.boleto.valores_jugada.Joker = joker;
+            jugadaEscaneada.boleto.valores_jugada.Reintegro = reintegro;
             // Assumes at least one bet with non-null auxiliary values. With no bets, this indexing
             // throws.
-            boleto.boleto.Apuestas[0].valores_auxiliares.joker = joker;
-            boleto.boleto.Apuestas[0].valores_auxiliares.reintegro = reintegro;
+            jugadaEscaneada.boleto.Apuestas[0].valores_auxiliares.joker = joker;
+            jugadaEscaneada.boleto.Apuestas[0].valores_auxiliares.reintegro = reintegro;
             // Replaces the combination the base conversion built with this format.
-            boleto.boleto.CombinacionGanadora = this.ObtenerNumero();
-            return boleto;
+            jugadaEscaneada.boleto.CombinacionGanadora = this.ObtenerNumero();
+            return jugadaEscaneada;
         }
 
         /// <summary>
