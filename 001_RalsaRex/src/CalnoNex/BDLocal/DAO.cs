@@ -127,7 +127,7 @@ namespace CalnoNex.BDLocal
             //Meto en la lista y deserializo
             for (int i = 0; i < Query.Count(); i++)
             {
-                lista.Add((IJugada)JSON.DeserializeJugadaEscaneadaJSON(Query.ElementAt(i).jugada));
+                lista.Add(JSON.DeserializeJugadaEscaneadaJSON(Query.ElementAt(i).jugada));
             }
 
             //Devuelvo la lista deserializada

@@ -43,10 +43,7 @@ namespace CalnoNex.Models
 
             var bdLocal = RalsaRex.Constants.bdLocal;
             bdLocal.AgregarJugada(list);
-            List<IJugada> aux = new List<IJugada>();
-            aux = bdLocal.ObtenerJugadas();
-
-            return aux;
+            return bdLocal.ObtenerJugadas();
         }
 
         public DateTime obtenerFecha()

@@ -17,8 +17,7 @@ namespace CalnoNex.Services
         {
             get {
                
-                    var client = new HttpClient();
-                return client;
+                return new HttpClient();
             }
         }
         public async Task<ObservableCollection<Juegos>> DameJuegosWidget()
@@ -29,9 +28,7 @@ namespace CalnoNex.Services
                 var responseMessage = await API.GetAsync(URL);
                 responseMessage.EnsureSuccessStatusCode();
 
-                var disponible = JsonConvert.DeserializeObject<ObservableCollection<Juegos>>(await responseMessage.Content.ReadAsStringAsync());
-              
-                return disponible;
+                return JsonConvert.DeserializeObject<ObservableCollection<Juegos>>(await responseMessage.Content.ReadAsStringAsync());
                 
             }
             catch (Exception)

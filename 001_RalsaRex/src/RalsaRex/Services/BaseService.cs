@@ -30,8 +30,7 @@ namespace RalsaRex.Services
         {
             get
             {
-                var client = new HttpClient (new NativeMessageHandler());
-                return client;
+                return new HttpClient (new NativeMessageHandler());
             }
         }
 

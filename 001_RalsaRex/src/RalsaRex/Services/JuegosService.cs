@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using CalnoNex.Models;
@@ -620,10 +621,7 @@ namespace RalsaRex.Services
 
 				var json = await response.Content.ReadAsStringAsync();
 
-				var sorteo = JsonConvert.DeserializeObject<Juegos>(json);
-
-
-				return sorteo;
+				return JsonConvert.DeserializeObject<Juegos>(json);
 			}
 			catch (Exception)
 			{
@@ -657,7 +655,7 @@ namespace RalsaRex.Services
 			{
 				// Both branches return the same error entry; nothing from a failed scan is written
 				// to the local database.
-				if ((int)response.StatusCode == 500) {
+				if (response.StatusCode == HttpStatusCode.InternalServerError) {
 					return new JugadaEscaneada{
 						premio = 0,
 						estado = -1,
@@ -763,9 +761,7 @@ namespace RalsaRex.Services
 
 				response.EnsureSuccessStatusCode();
 
-				var json = await response.Content.ReadAsStringAsync();
-
-				return json;
+				return await response.Content.ReadAsStringAsync();
 			}
 			catch (Exception)
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using RalsaRex.Models;
@@ -44,7 +45,7 @@ namespace RalsaRex.Services
 			} catch (Exception ex) {
 				// Only a gateway timeout (504) produces a Usuario instead of null. Callers tell it
 				// apart by cliente_id "-1", and excepcion carries the exception text.
-				if ((int)response.StatusCode == 504)
+				if (response.StatusCode == HttpStatusCode.GatewayTimeout)
 					return new Usuario { cliente_id = "-1", excepcion = ex.ToString() };
 				else
 					return null;
@@ -104,7 +105,7 @@ namespace RalsaRex.Services
 				return JsonConvert.DeserializeObject<Usuario> (responseString);
 			} catch (Exception ex)
 			{
-				if ((int)response.StatusCode == 504)
+				if (response.StatusCode == HttpStatusCode.GatewayTimeout)
 					return new Usuario { cliente_id = "-1", excepcion = "Servidor colapsado, vuelve a intentarlo más tarde"};
 
 				// These codes are not named HttpStatusCode members, so ToString() yields the bare
@@ -174,7 +175,7 @@ namespace RalsaRex.Services
 				var response = await BaseClient.GetAsync (url);
 				// Only exactly 200 is accepted; any other status, including other 2xx codes,
 				// yields null.
-				if ((int)response.StatusCode == 200) {
+				if (response.StatusCode == HttpStatusCode.OK) {
 					var responseString = await response.Content.ReadAsStringAsync ();
 					if (String.IsNullOrEmpty (responseString))
 						return null;
@@ -341,7 +342,6 @@ namespace RalsaRex.Services
 		{
 			HttpResponseMessage response = null;
 			try {
-				Boletos boleto;
 				// When actualizaPublica is false, compartir is ignored and the ticket is only
 				// read. When it is true, the ticket's public flag is posted as "1" or "0", and the
 				// returned ticket is used.
@@ -368,8 +368,7 @@ namespace RalsaRex.Services
 				// A ticket whose game is not in this set, or any failure, returns an empty Boletos
 				// rather than null. Callers must check its fields, not test for null.
 				if (auxBoleto.JuegoId == 1 || auxBoleto.JuegoId == 3 || auxBoleto.JuegoId == 4 || auxBoleto.JuegoId == 5 || auxBoleto.JuegoId == 6 || auxBoleto.JuegoId == 7 || auxBoleto.JuegoId == 8 || auxBoleto.JuegoId == 11) {
-					boleto = boletoConvertido;
-					return boleto;
+					return boletoConvertido;
 				} else {
 					return new Boletos ();
 				}
@@ -383,9 +382,7 @@ namespace RalsaRex.Services
 				var response = await BaseClient.GetAsync (ApiUtils.ObtenerApiUrl() + "jugadas/" + ticketId + "/avanzado");
 				response.EnsureSuccessStatusCode ();
 				var responseString = await response.Content.ReadAsStringAsync ();
-				var auxBoleto = JsonConvert.DeserializeObject <Boletos> (responseString);
-
-				return JuegoUtils.obtenerBoleto (auxBoleto);
+				return JuegoUtils.obtenerBoleto (JsonConvert.DeserializeObject <Boletos> (responseString));
 			} catch (Exception ex) {
 				return new Boletos();
 			}
@@ -503,7 +500,7 @@ namespace RalsaRex.Services
 				// "OK" signals success. Any other status returns the server's message, which must
 				// be a JSON string literal. A body that is not one throws, and the method then
 				// returns null.
-				if ((int)response.StatusCode == 200) {
+				if (response.StatusCode == HttpStatusCode.OK) {
 					PromoErrorMessage = "OK";
 				} else {
 					PromoErrorMessage = await response.Content.ReadAsStringAsync ();

@@ -13,8 +13,7 @@ namespace RalsaRex.Utils
             {
                 NullValueHandling = NullValueHandling.Ignore,
             };
-            string json = JsonConvert.SerializeObject(data, Formatting.None, settings);
-            return json;
+            return JsonConvert.SerializeObject(data, Formatting.None, settings);
         }
 
         //Esta funcion pasa de String a Objeto

@@ -537,7 +537,7 @@ namespace RalsaRex.Utils
 
         public static async Task<string> CrearApuestaTodosLosBotesAsync(int numeroJugadas)
         {
-            List<Models.Juegos> listJuegos = await ((IJuegosService)new JuegosService()).ObtenerJuegos(-1);
+            List<Models.Juegos> listJuegos = await new JuegosService().ObtenerJuegos(-1);
             ObservableCollection<Models.Juegos> listBonoloto = new ObservableCollection<Models.Juegos>();
             ObservableCollection<Models.Juegos> listPrimitiva = new ObservableCollection<Models.Juegos>();
             ObservableCollection<Models.Juegos> listEuromillones = new ObservableCollection<Models.Juegos>();

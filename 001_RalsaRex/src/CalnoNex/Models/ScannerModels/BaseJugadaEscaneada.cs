@@ -103,7 +103,7 @@ namespace CalnoNex.Models.ScannerModels
         /// </summary>
         protected Juegos ObtenerJuego()
         {
-            var juego = new Juegos()
+            return new Juegos()
             {
                 id = boleto.juego.id,
                 juego_id = boleto.juego.id,
@@ -123,7 +123,6 @@ namespace CalnoNex.Models.ScannerModels
 
 
             };
-            return juego;
         }
 
         public virtual JugadaEscaneada ConvertirJugadaEscaneada()

@@ -112,7 +112,7 @@ namespace CalnoNex.Models.ScannerModels.JugadasEscaneadas
         protected RalsaRex.Models.Juegos ObtenerJuego()
         {
            
-            RalsaRex.Models.Juegos juego = new RalsaRex.Models.Juegos()
+            return new RalsaRex.Models.Juegos()
             {
                 id = boleto.juego.id,
                 juego_id = boleto.juego.id,
@@ -131,8 +131,6 @@ namespace CalnoNex.Models.ScannerModels.JugadasEscaneadas
                 idFecha = "",
                 Partidos = null
             };
-
-            return juego;
         }
 
 
