@@ -34,10 +34,10 @@ namespace SelviRel
             await ObtenerBoteAsync();
             // Updates every instance of this provider at once, not only the ids passed in.
             var widget = new ComponentName(context, Java.Lang.Class.FromType(typeof(AppWidget)).Name);
-            appWidgetManager.UpdateAppWidget(widget, BuildRemoteViewsAsync(context, appWidgetIds));
+            appWidgetManager.UpdateAppWidget(widget, BuildRemoteViews(context, appWidgetIds));
         }
 
-        private RemoteViews BuildRemoteViewsAsync(Context context, int[] appWidgetIds)
+        private RemoteViews BuildRemoteViews(Context context, int[] appWidgetIds)
         {
             var widgetView = new RemoteViews(context.PackageName, Resource.Layout.widget_layout);
             _widgetView = widgetView;

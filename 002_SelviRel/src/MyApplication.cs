@@ -45,7 +45,7 @@ namespace SelviRel
         /// Runtime constructor taking a native handle and its ownership, required for an
         /// Android-created Application subclass.
         /// </summary>
-        public MyApplication(IntPtr a, Android.Runtime.JniHandleOwnership b) : base(a, b)
+        public MyApplication(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
         {
 
         }

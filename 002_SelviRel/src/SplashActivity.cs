@@ -121,18 +121,18 @@ namespace SelviRel
                 Usuario user = UserCredentials.GetUserLogin(this);
                 if (user != null)
                 {
-                    double numero;
+                    double version_instalada;
                     // Dots become commas before parsing, so "2.5" reads as 2.5 only under a
                     // comma-decimal culture; a failed parse leaves 0.
-                    double.TryParse(Constants.VersionInstalada.Replace('.', ','), out numero);
+                    double.TryParse(Constants.VersionInstalada.Replace('.', ','), out version_instalada);
                     double ultima_version;
                     // With no remote version, the installed version is compared with itself, so no
                     // update is ever forced.
-                    var version_installed = (Constants.UltimaVersionAndroid == null)? Constants.VersionInstalada.Replace('.', ',') : Constants.UltimaVersionAndroid.Replace('.', ',');
-                    double.TryParse(version_installed, out ultima_version);
+                    var ultima_version_texto = (Constants.UltimaVersionAndroid == null)? Constants.VersionInstalada.Replace('.', ',') : Constants.UltimaVersionAndroid.Replace('.', ',');
+                    double.TryParse(ultima_version_texto, out ultima_version);
                     // Example: installed "2.4" and remote "2.5" give 2.4 < 2.5 and open the update
                     // screen; Lite builds never do.
-                    if (Constants.UltimaVersionAndroid != null && numero < ultima_version && Constants.VersionApp != TipoVersion.Lite)
+                    if (Constants.UltimaVersionAndroid != null && version_instalada < ultima_version && Constants.VersionApp != TipoVersion.Lite)
                     {
                         Constants.user = user;
                         var intent = new Intent();

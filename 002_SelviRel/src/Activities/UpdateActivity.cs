@@ -36,9 +36,9 @@ namespace SelviRel.Activities
         private ProgressDialog dialog;
         private string getname;
         private string gettype;
-        private static string[] PERMISSIONS_CONTACT = {Manifest.Permission.WriteExternalStorage, Manifest.Permission.ReadExternalStorage};
+        private static string[] PERMISSIONS_STORAGE = {Manifest.Permission.WriteExternalStorage, Manifest.Permission.ReadExternalStorage};
         private static IUsuarioService _userService;
-        private UpdateUtils utilsAux;
+        private UpdateUtils updateUtils;
         private bool permissionsGranted;
 
         protected override async void OnCreate(Bundle savedInstanceState)
@@ -139,12 +139,12 @@ namespace SelviRel.Activities
                 progressDialog.SetCancelable(false);
                 progressDialog.Show();
 
-                if (utilsAux == null)
+                if (updateUtils == null)
                 {
-                    utilsAux = new UpdateUtils(this);
+                    updateUtils = new UpdateUtils(this);
                 }
 
-                await utilsAux.DownloadFiel3Async();
+                await updateUtils.DownloadApkAsync();
 
                 progressDialog.Dismiss();
             }
@@ -174,17 +174,17 @@ namespace SelviRel.Activities
             Cliente cliente = await _userService.GetClientData();
             Constants.cliente = cliente;
 
-            Intent repeticion;
+            Intent intent;
             if (RalsaRex.Constants.cliente != null)
             {
-                repeticion = new Intent(this, typeof(MainActivity));
-                StartActivity(repeticion);
+                intent = new Intent(this, typeof(MainActivity));
+                StartActivity(intent);
                 Finish();
             }
             else
             {
-                repeticion = new Intent(Android.App.Application.Context, typeof(Home));
-                StartActivity(repeticion);
+                intent = new Intent(Android.App.Application.Context, typeof(Home));
+                StartActivity(intent);
                 Finish();
             }
         }

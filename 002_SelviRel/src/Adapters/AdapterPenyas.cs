@@ -63,12 +63,12 @@ namespace SelviRel.Adapters
             List<PenyaPublica> items,
             Activity context,
         ListView list,
-        JugarConPenyaActivity tmp)
+        JugarConPenyaActivity activity)
         {
             _items = items;
             _context = context;
             _listView = list;
-            _activity = tmp;
+            _activity = activity;
         }
         public override PenyaPublica this[int position]
         {
@@ -129,12 +129,12 @@ namespace SelviRel.Adapters
 
 
             TextView textFinishDate = view.FindViewById<TextView>(Resource.Id.textFinishDate);
-            var LinearLayout = view.FindViewById<RelativeLayout>(Resource.Id.textFinishDateContent);
+            var layoutFechaLimite = view.FindViewById<RelativeLayout>(Resource.Id.textFinishDateContent);
             var btnIncrement = (ImageView)view.FindViewById(Resource.Id.incrementPlusBtn);
             var btnDecrement = (ImageView)view.FindViewById(Resource.Id.incrementMinusBtn);
             var numJugadas = (TextView)view.FindViewById(Resource.Id.textJugadas);
 
-            ((Android.Views.View)LinearLayout).Visibility = ViewStates.Gone;
+            ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
 
             TextView warningText = (TextView)view.FindViewById(Resource.Id.warningtxt);
 
@@ -164,13 +164,13 @@ namespace SelviRel.Adapters
 
             textFinishDate.Click += delegate
             {
-                if (((Android.Views.View)LinearLayout).Visibility == ViewStates.Visible)
+                if (((Android.Views.View)layoutFechaLimite).Visibility == ViewStates.Visible)
                 {
-                    ((Android.Views.View)LinearLayout).Visibility = ViewStates.Gone;
+                    ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
                 }
                 else
                 {
-                    ((Android.Views.View)LinearLayout).Visibility = ViewStates.Visible;
+                    ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Visible;
                 }
 
                 UpdateNotSelectedRow(view);
@@ -188,22 +188,22 @@ namespace SelviRel.Adapters
 
             txtMoneyPot.Click += delegate
             {
-                OcultarView(view, LinearLayout);
+                OcultarView(view, layoutFechaLimite);
             };
 
             textTitle.Click += delegate
             {
-                OcultarView(view, LinearLayout);
+                OcultarView(view, layoutFechaLimite);
             };
 
             imgShare.Click += delegate
             {
-                OcultarView(view, LinearLayout);
+                OcultarView(view, layoutFechaLimite);
             };
 
             btnAmount.Click += delegate
             {
-                OcultarView(view, LinearLayout);
+                OcultarView(view, layoutFechaLimite);
 
             };
 
@@ -266,17 +266,17 @@ namespace SelviRel.Adapters
             }
         }
 
-        private void OcultarView(View view, RelativeLayout LinearLayout)
+        private void OcultarView(View view, RelativeLayout layoutFechaLimite)
         {
             currentJugadas = 0;
-            if (((Android.Views.View)LinearLayout).Visibility == ViewStates.Visible)
+            if (((Android.Views.View)layoutFechaLimite).Visibility == ViewStates.Visible)
             {
-                ((Android.Views.View)LinearLayout).Visibility = ViewStates.Gone;
+                ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
                 UpdateSelectedRow(view);
             }
             else
             {
-                ((Android.Views.View)LinearLayout).Visibility = ViewStates.Visible;
+                ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Visible;
                 UpdateNotSelectedRow(view);
             }
         }
@@ -284,8 +284,8 @@ namespace SelviRel.Adapters
         private void UpdateSelectedRow(View v)
         {
 
-            var LinearLayout = (RelativeLayout)v.FindViewById(Resource.Id.textFinishDateContent);
-            ((Android.Views.View)LinearLayout).Visibility = ViewStates.Gone;
+            var layoutFechaLimite = (RelativeLayout)v.FindViewById(Resource.Id.textFinishDateContent);
+            ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
             var numJugadas = (TextView)v.FindViewById(Resource.Id.textJugadas);
             numJugadas.Text = "0";
             var btnAmount = (Button)v.FindViewById(Resource.Id.btnAmount);
@@ -300,8 +300,8 @@ namespace SelviRel.Adapters
                 var v = _listView.GetChildAt(i);
                 if (!v.Equals(view))
                 {
-                    var LinearLayout = (RelativeLayout)v.FindViewById(Resource.Id.textFinishDateContent);
-                    ((Android.Views.View)LinearLayout).Visibility = ViewStates.Gone;
+                    var layoutFechaLimite = (RelativeLayout)v.FindViewById(Resource.Id.textFinishDateContent);
+                    ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
                     var numJugadas = (TextView)v.FindViewById(Resource.Id.textJugadas);
                     numJugadas.Text = "0";
                     var btnAmount = (Button)v.FindViewById(Resource.Id.btnAmount);

@@ -140,10 +140,10 @@ namespace SelviRel.Adapters
                 // example Thursday gives 3, so Thursday, Friday and Saturday get picked.
                 if (position == 0 && item.juego_id == 1)
                 {
-                    DayOfWeek fecha_especial = RalsaRex.Utils.CalendarioUtils.ObtenerFechaDatetime(item.fecha).DayOfWeek;
+                    DayOfWeek dia_semana = RalsaRex.Utils.CalendarioUtils.ObtenerFechaDatetime(item.fecha).DayOfWeek;
 
 
-                    switch (fecha_especial)
+                    switch (dia_semana)
                     {
                         case DayOfWeek.Saturday:
 
@@ -171,10 +171,10 @@ namespace SelviRel.Adapters
                 }
                 else if (position == 0 && item.juego_id == 4)
                 {
-                    DayOfWeek fecha_especial = RalsaRex.Utils.CalendarioUtils.ObtenerFechaDatetime(item.fecha).DayOfWeek;
+                    DayOfWeek dia_semana = RalsaRex.Utils.CalendarioUtils.ObtenerFechaDatetime(item.fecha).DayOfWeek;
 
 
-                    switch (fecha_especial)
+                    switch (dia_semana)
                     {
                         case DayOfWeek.Saturday:
 
@@ -202,10 +202,10 @@ namespace SelviRel.Adapters
                 }
                 else if (position == 0 && item.juego_id == 3)
                 {
-                    DayOfWeek fecha_especial = RalsaRex.Utils.CalendarioUtils.ObtenerFechaDatetime(item.fecha).DayOfWeek;
+                    DayOfWeek dia_semana = RalsaRex.Utils.CalendarioUtils.ObtenerFechaDatetime(item.fecha).DayOfWeek;
 
 
-                    switch (fecha_especial)
+                    switch (dia_semana)
                     {
                         case DayOfWeek.Saturday:
 
@@ -325,11 +325,11 @@ namespace SelviRel.Adapters
                     fechas.Clear();
                     for(int i=0;i<holderList.Count;i++)
                     {
-                        var novaHolder = holderList[i] as CalendarViewHolder;
-                        novaHolder.DiaSemana.SetTextColor(Android.Graphics.Color.ParseColor("#3d3c3c"));
-                        novaHolder.Dia.SetTextColor(Android.Graphics.Color.ParseColor("#3d3c3c"));
-                        novaHolder.Dia.SetTypeface(null, Android.Graphics.TypefaceStyle.Normal);
-                        novaHolder.DiaSemana.SetTypeface(null, Android.Graphics.TypefaceStyle.Normal);
+                        var otroHolder = holderList[i] as CalendarViewHolder;
+                        otroHolder.DiaSemana.SetTextColor(Android.Graphics.Color.ParseColor("#3d3c3c"));
+                        otroHolder.Dia.SetTextColor(Android.Graphics.Color.ParseColor("#3d3c3c"));
+                        otroHolder.Dia.SetTypeface(null, Android.Graphics.TypefaceStyle.Normal);
+                        otroHolder.DiaSemana.SetTypeface(null, Android.Graphics.TypefaceStyle.Normal);
                     }
                     // Every item's flag is reset, so only the clicked date stays selected.
                     foreach (var otro in items)

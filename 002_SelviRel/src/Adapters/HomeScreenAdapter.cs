@@ -391,15 +391,15 @@ namespace SelviRel.Adapters {
 
             // Only tickets with stock above 0 are eligible. When none are left, a toast is shown
             // instead of opening checkout.
-            var listResultadosOrdenados = listResultados.Where(x => x.cantidad > 0).ToList();
-            if (listResultadosOrdenados.Count > 0) {
+            var listResultadosDisponibles = listResultados.Where(x => x.cantidad > 0).ToList();
+            if (listResultadosDisponibles.Count > 0) {
                 // Next(0, Count) excludes the upper bound, so the index is always within the
                 // filtered list.
-                var random = _rnd.Next(0, listResultadosOrdenados.Count);
+                var random = _rnd.Next(0, listResultadosDisponibles.Count);
                 // The ticket number is quoted as a string, and the price comes from the draw item
                 // itself. envio_id=1 is appended outside the JSON as a separate query parameter.
                 var url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[{\"juego_id\":" + item.juego_id + " ,\"sorteos\":[\"" + item.fecha + "\"],\"precio\":" + item.precio.ToString(CultureInfo.InvariantCulture) +
-                    ",\"abono\":false,\"apuestas\":[{\"numeros\":[\"" + listResultadosOrdenados[random].numero + "\"]}]}]&envio_id=" + 1;
+                    ",\"abono\":false,\"apuestas\":[{\"numeros\":[\"" + listResultadosDisponibles[random].numero + "\"]}]}]&envio_id=" + 1;
 
                 ClickJugadaRapida(url, item.precio, item.juego_id);
             } else {

@@ -99,11 +99,11 @@ namespace SelviRel.Adapters
             }
             else
             {
-                JugadaPenya jugadaEscaneada = (JugadaPenya)items[position];
+                JugadaPenya jugadaPenya = (JugadaPenya)items[position];
 
                 view = convertView;
 
-                view = GenerateJugadaPenya(view, jugadaEscaneada);
+                view = GenerateJugadaPenya(view, jugadaPenya);
 
                 return view;
             }

@@ -141,7 +141,7 @@ namespace SelviRel.Adapters
         private void DetailButton_Click(RalsaRex.Models.Boletos item)
         {
             Intent i = new Intent();
-            bool YES = true;
+            bool encontrado = true;
             switch (item.JuegoId)
             {
                 case 1:
@@ -169,10 +169,10 @@ namespace SelviRel.Adapters
                     i = new Intent(context, typeof(MultiDetail));
                     break;
                 default:
-                    YES = false;
+                    encontrado = false;
                     break;
             }
-            if (YES)
+            if (encontrado)
             {
                 i.PutExtra("sorteoID", item.Id.ToString());
                 i.PutExtra("jugada", RalsaRex.Utils.JSON.SerializeJSON(item));

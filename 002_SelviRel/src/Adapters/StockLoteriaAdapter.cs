@@ -290,10 +290,8 @@ namespace SelviRel.Adapters
                     {
                         resultData.Clear();
 
-                        var asd = GetStock(constraint.ToString().PadLeft(5, '0'), _sorteo.fecha);
-
                         // Blocks the filter thread until the server answers.
-                        var infoList = asd.Result;
+                        var infoList = GetStock(constraint.ToString().PadLeft(5, '0'), _sorteo.fecha).Result;
 
                         if (infoList != null)
                         {
@@ -339,7 +337,7 @@ namespace SelviRel.Adapters
                     relativeLayout.Visibility = ViewStates.Visible;
                 });
 
-                var aux = await StockLoteriaAdapter._service.CheckStock(constraint, date);
+                var stock = await StockLoteriaAdapter._service.CheckStock(constraint, date);
 
                 currentContext.RunOnUiThread(() =>
                 {
@@ -347,7 +345,7 @@ namespace SelviRel.Adapters
                     relativeLayout.Visibility = ViewStates.Gone;
                 });
 
-                return aux;
+                return stock;
 
             }
 

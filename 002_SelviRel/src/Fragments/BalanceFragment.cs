@@ -33,7 +33,7 @@ namespace SelviRel.Fragments
         private TextView textBalanceMiSaldo;
         private TextView textBalanceSaldoPremios;
         private TextView textBalanceSaldoTarjeta;
-        private ImageView imageSinMovimienos;
+        private ImageView imageSinMovimientos;
         private MovementsScreenAdapter movementsScreenAdapter;
 
         private Animation animation_up_down;
@@ -84,7 +84,7 @@ namespace SelviRel.Fragments
                 textBalanceMiSaldo = rootView.FindViewById<TextView>(Resource.Id.textViewBalanceMiSaldo);
                 textBalanceSaldoPremios = rootView.FindViewById<TextView>(Resource.Id.textViewBalanceSaldoPremios);
                 textBalanceSaldoTarjeta = rootView.FindViewById<TextView>(Resource.Id.textViewBalanceSaldoTarjeta);
-                imageSinMovimienos = rootView.FindViewById<ImageView>(Resource.Id.imageMovimientosSinMovimientos);
+                imageSinMovimientos = rootView.FindViewById<ImageView>(Resource.Id.imageMovimientosSinMovimientos);
                 btnInfoSaldo = rootView.FindViewById<Button>(Resource.Id.buttonBalanceInfoSaldo);
                 upper_view = rootView.FindViewById<LinearLayout>(Resource.Id.upperview);
                 balance_layout = rootView.FindViewById<LinearLayout>(Resource.Id.balance_layout);
@@ -131,9 +131,9 @@ namespace SelviRel.Fragments
             {
                 if (movimientosList.Count == 0)
                 {
-                    imageSinMovimienos.SetImageResource(Resource.Drawable.sinUltimosMovimientos);
+                    imageSinMovimientos.SetImageResource(Resource.Drawable.sinUltimosMovimientos);
                     listViewMovimientos.Visibility = ViewStates.Gone;
-                    imageSinMovimienos.Visibility = ViewStates.Visible;
+                    imageSinMovimientos.Visibility = ViewStates.Visible;
 
                 }
                 else
@@ -145,14 +145,14 @@ namespace SelviRel.Fragments
                     listViewMovimientos.Adapter = movementsScreenAdapter;
 
                     listViewMovimientos.Visibility = ViewStates.Visible;
-                    imageSinMovimienos.Visibility = ViewStates.Gone;
+                    imageSinMovimientos.Visibility = ViewStates.Gone;
                 }
             }
             else
             {
-                imageSinMovimienos.SetImageResource(Resource.Drawable.movimientos);
+                imageSinMovimientos.SetImageResource(Resource.Drawable.movimientos);
                 listViewMovimientos.Visibility = ViewStates.Gone;
-                imageSinMovimienos.Visibility = ViewStates.Visible;
+                imageSinMovimientos.Visibility = ViewStates.Visible;
             }
 
             if (RalsaRex.Constants.cliente != null && RalsaRex.Constants.cliente.saldoAvanzado != null)

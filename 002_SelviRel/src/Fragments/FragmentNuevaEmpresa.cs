@@ -162,9 +162,9 @@ namespace SelviRel.Fragments
         {
             // Each slide is a factory that inflates its view when the pager needs it, with the
             // image captured per slide.
-            imageFragmentPagerAdapter.addFragmentView((arg1, arg2, arg3) =>
+            imageFragmentPagerAdapter.addFragmentView((inflater, container, savedInstanceState) =>
             {
-                var inflatedView = arg1.Inflate(Resource.Layout.item_pager, arg2, false);
+                var inflatedView = inflater.Inflate(Resource.Layout.item_pager, container, false);
                 var picture = inflatedView.FindViewById<ImageView>(Resource.Id.img_item_pager);
 
                 picture.SetImageResource(image);

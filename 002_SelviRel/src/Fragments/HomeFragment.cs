@@ -221,11 +221,11 @@ namespace SelviRel.Fragments
                 if (Constants.cliente.saldoAvanzado.saldo_total < preciototal)
                 {
                     AlertDialog.Builder alert = new AlertDialog.Builder(Context);
-                    var builder = alert.Create();
-                    builder.SetTitle("Saldo insuficiente");
-                    builder.SetIcon(Resource.Drawable.menu_historico);
-                    builder.SetMessage("No tienes saldo suficiente para realizar la jugada. ¿Qué quieres hacer?");
-                    builder.SetButton("Ingresar saldo", async (c, ev) =>
+                    var dialog = alert.Create();
+                    dialog.SetTitle("Saldo insuficiente");
+                    dialog.SetIcon(Resource.Drawable.menu_historico);
+                    dialog.SetMessage("No tienes saldo suficiente para realizar la jugada. ¿Qué quieres hacer?");
+                    dialog.SetButton("Ingresar saldo", async (c, ev) =>
                     {
                         Intent ingresarActivity = new Intent(Context, typeof(Ingresar));
 
@@ -241,10 +241,10 @@ namespace SelviRel.Fragments
 
                     });
 
-                    builder.SetButton2("Nada", (senderAlert, args) =>
+                    dialog.SetButton2("Nada", (senderAlert, args) =>
                         {
                         });
-                    builder.Show();
+                    dialog.Show();
                     return;
                 }
                 else

@@ -341,7 +341,7 @@ namespace SelviRel.Fragments
                 listaJugadas.RemoveAll(item => item == null);
                 // Newest first. For example, bets dated the 10th, 3rd and 7th are shown as 10th,
                 // 7th, 3rd.
-                listaJugadas = listaJugadas.OrderByDescending(points => points.obtenerFecha()).ToList();
+                listaJugadas = listaJugadas.OrderByDescending(jugada => jugada.obtenerFecha()).ToList();
 
                 if (listaJugadas.Count == 0)
                 {
@@ -446,11 +446,11 @@ namespace SelviRel.Fragments
         {
             if (RalsaRex.Constants.VersionApp != TipoVersion.Lite)
             {
-                AlertDialog.Builder dialogMoreResults = new AlertDialog.Builder(Activity);
-                dialogMoreResults.SetTitle("¿Quieres jugar cada semana esta jugada?");
-                dialogMoreResults.SetMessage("Cada lunes se renovará automáticamente para toda la semana");
+                AlertDialog.Builder alert = new AlertDialog.Builder(Activity);
+                alert.SetTitle("¿Quieres jugar cada semana esta jugada?");
+                alert.SetMessage("Cada lunes se renovará automáticamente para toda la semana");
 
-                dialogMoreResults.SetPositiveButton("Aceptar", async delegate (object senderAlert, DialogClickEventArgs args) {
+                alert.SetPositiveButton("Aceptar", async delegate (object senderAlert, DialogClickEventArgs args) {
 
                     // Each confirm creates a new service and stores it in the static field, which
                     // all instances share.
@@ -476,11 +476,11 @@ namespace SelviRel.Fragments
                     pr.Dismiss();
                      });
 
-                dialogMoreResults.SetNegativeButton("Cancelar", delegate (object senderAlert, DialogClickEventArgs args) {
+                alert.SetNegativeButton("Cancelar", delegate (object senderAlert, DialogClickEventArgs args) {
                 });
 
 
-                Dialog dialog = dialogMoreResults.Create();
+                Dialog dialog = alert.Create();
                 dialog.Show();
             }
             else
@@ -497,11 +497,11 @@ namespace SelviRel.Fragments
         {
             if (RalsaRex.Constants.VersionApp != TipoVersion.Lite)
             {
-                AlertDialog.Builder dialogMoreResults = new AlertDialog.Builder(Activity);
-                dialogMoreResults.SetTitle("¿Quieres eliminar el abono?");
-                dialogMoreResults.SetMessage("Dejarás de renovar automáticamente la jugada para todos los sorteos");
+                AlertDialog.Builder alert = new AlertDialog.Builder(Activity);
+                alert.SetTitle("¿Quieres eliminar el abono?");
+                alert.SetMessage("Dejarás de renovar automáticamente la jugada para todos los sorteos");
 
-                dialogMoreResults.SetPositiveButton("Aceptar", async delegate (object senderAlert, DialogClickEventArgs args) {
+                alert.SetPositiveButton("Aceptar", async delegate (object senderAlert, DialogClickEventArgs args) {
 
                     _service = new UsuarioService();
                     ProgressDialog pr = new ProgressDialog(Activity);
@@ -509,9 +509,9 @@ namespace SelviRel.Fragments
                     pr.SetCancelable(false);
                     pr.Show();
 
-                    bool abonarse = await _service.DesabonarseJugada(e.Abono.Id);
+                    bool desabonado = await _service.DesabonarseJugada(e.Abono.Id);
 
-                    if (abonarse)
+                    if (desabonado)
                     {
                         Toast.MakeText(Activity, "¡Hecho!, Has eliminado correctamente el abono. ¡Recuerda que puedes volver a abonarte cuando quieras!", ToastLength.Short).Show();
                         ObtenerJugadasCompradas();
@@ -523,10 +523,10 @@ namespace SelviRel.Fragments
                     pr.Dismiss();
                 });
 
-                dialogMoreResults.SetNegativeButton("Cancelar", delegate (object senderAlert, DialogClickEventArgs args) {
+                alert.SetNegativeButton("Cancelar", delegate (object senderAlert, DialogClickEventArgs args) {
                 });
 
-                Dialog dialog = dialogMoreResults.Create();
+                Dialog dialog = alert.Create();
                 dialog.Show();
             }
             else
@@ -542,11 +542,11 @@ namespace SelviRel.Fragments
         {
             if (RalsaRex.Constants.VersionApp != TipoVersion.Lite)
             {
-                AlertDialog.Builder dialogMoreResults = new AlertDialog.Builder(Activity);
-                dialogMoreResults.SetTitle("Abandonar jugada");
-                dialogMoreResults.SetMessage("Si abandonas la jugada compartida no participarás en los premios que se obtengan.");
+                AlertDialog.Builder alert = new AlertDialog.Builder(Activity);
+                alert.SetTitle("Abandonar jugada");
+                alert.SetMessage("Si abandonas la jugada compartida no participarás en los premios que se obtengan.");
 
-                dialogMoreResults.SetPositiveButton("Aceptar", async delegate (object senderAlert, DialogClickEventArgs args) {
+                alert.SetPositiveButton("Aceptar", async delegate (object senderAlert, DialogClickEventArgs args) {
 
                     _service = new UsuarioService();
                     ProgressDialog pr = new ProgressDialog(Activity);
@@ -581,11 +581,11 @@ namespace SelviRel.Fragments
                     pr.Dismiss();
                 });
 
-                dialogMoreResults.SetNegativeButton("Cancelar", delegate (object senderAlert, DialogClickEventArgs args) {
+                alert.SetNegativeButton("Cancelar", delegate (object senderAlert, DialogClickEventArgs args) {
                 });
 
 
-                Dialog dialog = dialogMoreResults.Create();
+                Dialog dialog = alert.Create();
                 dialog.Show();
             }
             else
@@ -604,23 +604,23 @@ namespace SelviRel.Fragments
 
             Intent detailActivity = new Intent();
 
-            IJugada itemTemp = myTicketsAdapter[e.Position];
+            IJugada jugada = myTicketsAdapter[e.Position];
 
             // The check uses the exact type, so a subclass of Boleto or JugadaEscaneada falls to
             // the last branch and is cast to JugadaPenya.
-            if (itemTemp.GetType() == typeof(Boleto))
+            if (jugada.GetType() == typeof(Boleto))
             {
-                MostrarDetalles(ref encontrado, ref detailActivity, itemTemp);
+                MostrarDetalles(ref encontrado, ref detailActivity, jugada);
             }
-            else if(itemTemp.GetType() == typeof(JugadaEscaneada))
+            else if(jugada.GetType() == typeof(JugadaEscaneada))
             {
-                JugadaEscaneada escaneada = (JugadaEscaneada)itemTemp;
+                JugadaEscaneada escaneada = (JugadaEscaneada)jugada;
                 // A scanned bet opens the detail of the Boleto it carries.
                 MostrarDetalles(ref encontrado, ref detailActivity, escaneada.boleto);
             }
             else
             {
-                JugadaPenya participada = (JugadaPenya)itemTemp;
+                JugadaPenya participada = (JugadaPenya)jugada;
                 detailActivity = new Intent(Activity, typeof(MultiDetail));
                 detailActivity.PutExtra("jugada", JSON.SerializeJSON(participada));
                 detailActivity.PutExtra("sorteoID", participada.id.ToString());
@@ -639,10 +639,10 @@ namespace SelviRel.Fragments
         /// Only JuegoId 1, 3, 4, 5, 6, 7, 8 and 11 open MultiDetail. Any other id sets encontrado
         /// to false and nothing opens.
         /// </summary>
-        private void MostrarDetalles(ref bool encontrado, ref Intent detailActivity, IJugada itemTemp)
+        private void MostrarDetalles(ref bool encontrado, ref Intent detailActivity, IJugada jugada)
         {
-            Boleto temp = (Boleto)itemTemp;
-            switch (temp.JuegoId)
+            Boleto boleto = (Boleto)jugada;
+            switch (boleto.JuegoId)
             {
                 case 1:
                     detailActivity = new Intent(Activity, typeof(Activities.Detail.MultiDetail));
@@ -675,9 +675,9 @@ namespace SelviRel.Fragments
 
             if (encontrado)
             {
-                detailActivity.PutExtra("sorteoID", temp.Id.ToString());
-                detailActivity.PutExtra("jugada", JSON.SerializeJSON(temp));
-                detailActivity.PutExtra("juegoID", temp.JuegoId);
+                detailActivity.PutExtra("sorteoID", boleto.Id.ToString());
+                detailActivity.PutExtra("jugada", JSON.SerializeJSON(boleto));
+                detailActivity.PutExtra("juegoID", boleto.JuegoId);
                 StartActivityForResult(detailActivity, 4);
             }
         }
@@ -926,7 +926,7 @@ namespace SelviRel.Fragments
                 listaJugadasGenerales = listaJugadas; 
             }
             // The list is sorted again because the game filter appends one game at a time.
-            listaJugadasGenerales = listaJugadasGenerales.OrderByDescending(points => points.obtenerFecha()).ToList();
+            listaJugadasGenerales = listaJugadasGenerales.OrderByDescending(jugada => jugada.obtenerFecha()).ToList();
             myTicketsAdapter = new MyTicketsScreenAdapter(this.Activity, listaJugadasGenerales);
             listViewBoletos.Adapter = myTicketsAdapter;
 

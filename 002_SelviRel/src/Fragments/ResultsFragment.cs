@@ -23,7 +23,7 @@ namespace SelviRel.Fragments
         // Our constants
         private const string ARG_SECTION_NUMBER = "section_number";
         private static IJuegosService _service;
-        private SwipeRefreshLayout resutlsSwipeRefreshLayout;
+        private SwipeRefreshLayout resultsSwipeRefreshLayout;
         private List<Resultados> resultadosList;
         private ListView listViewResultados;
         private ResultsScreenAdapter resultsScreenAdapter;
@@ -54,7 +54,7 @@ namespace SelviRel.Fragments
             if (rootView == null)
             {
                 rootView = inflater.Inflate(Resource.Layout.screen_results, container, false);
-                resutlsSwipeRefreshLayout = rootView.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefreshLayoutResults);
+                resultsSwipeRefreshLayout = rootView.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefreshLayoutResults);
 
                 imageSinResultados = rootView.FindViewById<ImageView>(Resource.Id.imageResultadosSinResultados);
                 listViewResultados = rootView.FindViewById<ListView>(Resource.Id.listViewResults);
@@ -102,7 +102,7 @@ namespace SelviRel.Fragments
                         StartActivityForResult(intent, 6);
                     }
                 };
-                resutlsSwipeRefreshLayout.Refresh += (a, b) =>
+                resultsSwipeRefreshLayout.Refresh += (a, b) =>
                 {
                     ObtenerResultados();
                 };
@@ -122,7 +122,7 @@ namespace SelviRel.Fragments
 
             if (Activity == null)
             {
-                resutlsSwipeRefreshLayout.Refreshing = false;
+                resultsSwipeRefreshLayout.Refreshing = false;
                 return;
             }
 
@@ -155,7 +155,7 @@ namespace SelviRel.Fragments
                 imageSinResultados.Visibility = ViewStates.Visible;
                 listViewResultados.Visibility = ViewStates.Gone;
             }
-            resutlsSwipeRefreshLayout.Refreshing = false;
+            resultsSwipeRefreshLayout.Refreshing = false;
         }
 
         public void RecuperarResultadosBD()

@@ -20,8 +20,8 @@ namespace SelviRel.utils
         public static void MostrarDescargaLite(Activity _activity, string mensaje = "Para poder jugar")
         {
 
-            LayoutInflater _in = LayoutInflater.From(_activity);
-            View layout = _in.Inflate(Resource.Layout.custom_download_lite_dialog, null);
+            LayoutInflater inflater = LayoutInflater.From(_activity);
+            View layout = inflater.Inflate(Resource.Layout.custom_download_lite_dialog, null);
 
             AlertDialog.Builder builder = new AlertDialog.Builder(_activity);
             builder.SetView(layout);

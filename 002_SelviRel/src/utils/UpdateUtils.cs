@@ -19,7 +19,7 @@ namespace SelviRel.utils
         private static int REQUEST_WRITE_EXTERNAL_STORAGE = 0;
         private static string FILEPATH = Android.OS.Environment.ExternalStorageDirectory + "/download/loteriacalnonex.apk";
         private static int REQUEST_READ_EXTERNAL_STORAGE = 1;
-        private static string[] PERMISSIONS_CONTACT = {Manifest.Permission.WriteExternalStorage, Manifest.Permission.ReadExternalStorage};
+        private static string[] PERMISSIONS_STORAGE = {Manifest.Permission.WriteExternalStorage, Manifest.Permission.ReadExternalStorage};
 
         private string getname, gettype;
         Activity _activity;
@@ -77,11 +77,11 @@ namespace SelviRel.utils
 
 
         private Android.Net.Uri appUri;
-        public async System.Threading.Tasks.Task DownloadFiel3Async(){
+        public async System.Threading.Tasks.Task DownloadApkAsync(){
             
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(GetApkURL());
 
-            WebClient wC = new WebClient();
+            WebClient webClient = new WebClient();
             AlertDialog alert = null;
 
             try
@@ -95,7 +95,7 @@ namespace SelviRel.utils
                             await System.Threading.Tasks.Task.Run(() =>
                             {
                                 System.IO.File.Delete(Android.OS.Environment.ExternalStorageDirectory.ToString() + "/download/loteriacalnonex.apk");
-                                wC.DownloadFile(GetApkURL(), Android.OS.Environment.ExternalStorageDirectory.ToString() + "/download/loteriacalnonex.apk");
+                                webClient.DownloadFile(GetApkURL(), Android.OS.Environment.ExternalStorageDirectory.ToString() + "/download/loteriacalnonex.apk");
 
                                 if ((int)Build.VERSION.SdkInt >= 24)
                                 {
