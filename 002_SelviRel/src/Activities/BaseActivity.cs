@@ -43,9 +43,7 @@ namespace SelviRel.Activities
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
             int id = item.ItemId;
-            // 16908332 is the value of Android.Resource.Id.Home, the up button, treated the same
-            // as back.
-            if (id == 16908332){
+            if (id == Android.Resource.Id.Home){
                 OnBackPressed();
                 return true;
             }

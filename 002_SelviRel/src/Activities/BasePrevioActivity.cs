@@ -144,9 +144,8 @@ namespace SelviRel.Activities
             // The dates fill in as the calendar's rows are bound, so the price waits for its layout.
             _recyclerView.Post(GetPrice);
             // obtenemos el saldo del usuario
-            var saldo = await ClienteUtilsAndroid.saldoCliente();
+            _saldo.Text = await ClienteUtilsAndroid.saldoCliente();
 
-            _saldo.Text = saldo; 
             // Registered after the first GetPrice, so the price is recalculated whenever the
             // chosen draws change.
             _calendarAdapter.FechaHandler += (a, b) => GetPrice(); // cuando se seleccione un sorteo recalcula el precio

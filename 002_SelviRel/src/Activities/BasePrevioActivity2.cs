@@ -280,41 +280,41 @@ namespace SelviRel.Activities
         /// </summary>
         public void GetPrice()
         {
-            int seleccion = _calendarAdapter.fechas.Count;
+            int fechasCount = _calendarAdapter.fechas.Count;
             _numeroApuestasTextView.Text = _numeroApuestas.ToString();
             // Example in automatic mode: a price of 1 with 3 bets, joker 0 and 2 dates gives
             // (1×3+0)×2 = 6€.
             if (_automatico)
-                _precio.Text = ((PreciosUtil.GetPriceByGame(_tipoJuego) * _numeroApuestas) + _joker) * seleccion + "€";
+                _precio.Text = ((PreciosUtil.GetPriceByGame(_tipoJuego) * _numeroApuestas) + _joker) * fechasCount + "€";
             else
             {
-                double primitiva_precio = 0;
-                double play_precio = 0;
-                double primitiva_precio_pareja = 0;
-                double play_precio_pareja = 0;
-                double reintegro_precio = 0;
-                double desquite_precio = 0;
-                double desquite_precio_pareja = 0;
-                double chance_precio = 0;
+                double priceTablero3 = 0;
+                double priceTablero2 = 0;
+                double priceTablero5 = 0;
+                double priceTablero4 = 0;
+                double priceTablero6 = 0;
+                double priceTablero7 = 0;
+                double priceTablero8 = 0;
+                double priceTablero1 = 0;
 
-                play_precio = GetIndividualPriceByGame(tablero2List, tablero2ListStars, false);
-                primitiva_precio = GetIndividualPriceByGame(tablero3List, tablero3ListStars, false);
-                play_precio_pareja = GetIndividualPriceByGame(tablero4List, tablero4ListStars, false);
-                primitiva_precio_pareja = GetIndividualPriceByGame(tablero5List, tablero5ListStars, false);
-                reintegro_precio = GetIndividualPriceByGame(tablero6List, new List<string>(), false);
-                desquite_precio = GetIndividualPriceByGame(tablero7List, new List<string>(), false);
-                desquite_precio_pareja = GetIndividualPriceByGame(tablero8List, new List<string>(), false);
+                priceTablero2 = GetIndividualPriceByGame(tablero2List, tablero2ListStars, false);
+                priceTablero3 = GetIndividualPriceByGame(tablero3List, tablero3ListStars, false);
+                priceTablero4 = GetIndividualPriceByGame(tablero4List, tablero4ListStars, false);
+                priceTablero5 = GetIndividualPriceByGame(tablero5List, tablero5ListStars, false);
+                priceTablero6 = GetIndividualPriceByGame(tablero6List, new List<string>(), false);
+                priceTablero7 = GetIndividualPriceByGame(tablero7List, new List<string>(), false);
+                priceTablero8 = GetIndividualPriceByGame(tablero8List, new List<string>(), false);
 
-                double precioTableros = play_precio + primitiva_precio + play_precio_pareja + primitiva_precio_pareja + reintegro_precio+ 
-                    desquite_precio + desquite_precio_pareja;
+                double precioTableros = priceTablero2 + priceTablero3 + priceTablero4 + priceTablero5 + priceTablero6+ 
+                    priceTablero7 + priceTablero8;
 
                 // Board 1 is priced with the multiple flag only when every other board is empty.
                 if (precioTableros > 0)
-                    chance_precio = GetIndividualPriceByGame(tablero1List, tablero1ListStars, false);
+                    priceTablero1 = GetIndividualPriceByGame(tablero1List, tablero1ListStars, false);
                 else
-                    chance_precio = GetIndividualPriceByGame(tablero1List, tablero1ListStars, true);
+                    priceTablero1 = GetIndividualPriceByGame(tablero1List, tablero1ListStars, true);
 
-                precioTableros += chance_precio;
+                precioTableros += priceTablero1;
                 switch (_tipoJuego)
                 {
                     case TipoJuego.Bonoloto:
@@ -334,7 +334,7 @@ namespace SelviRel.Activities
                         break;
                 }
                 // The joker is added once per date, after the boards are summed.
-                _precio.Text = (precioTableros + _joker) * seleccion + "€";
+                _precio.Text = (precioTableros + _joker) * fechasCount + "€";
                 _numeroApuestasTextView.Text = _numeroApuestas.ToString();
             }
         }

@@ -105,34 +105,34 @@ namespace SelviRel.Activities
                 // Present values are packed to the front, so the stored lists follow the order of
                 // the extras that exist. With only tablero1star and tablero3star set, the second
                 // fills board 2.
-                var saveLastPosition2 = new List<string>();
+                var estrellasPresentes = new List<string>();
 
                 for (int i = 0; i < estrella.Count; i++)
                 {
                     if (estrella[i] != "Error")
                     {
-                        saveLastPosition2.Add(estrella[i]);
+                        estrellasPresentes.Add(estrella[i]);
                     }
                 }
 
-                for (int i = 0; i < saveLastPosition2.Count; i++)
+                for (int i = 0; i < estrellasPresentes.Count; i++)
                 {
                     switch (i)
                     {
                         case 0:
-                            _tablero1ListStars = new List<string>(saveLastPosition2[i].Split(','));
+                            _tablero1ListStars = new List<string>(estrellasPresentes[i].Split(','));
                             break;
                         case 1:
-                            _tablero2ListStars = new List<string>(saveLastPosition2[i].Split(','));
+                            _tablero2ListStars = new List<string>(estrellasPresentes[i].Split(','));
                             break;
                         case 2:
-                            _tablero3ListStars = new List<string>(saveLastPosition2[i].Split(','));
+                            _tablero3ListStars = new List<string>(estrellasPresentes[i].Split(','));
                             break;
                         case 3:
-                            _tablero4ListStars = new List<string>(saveLastPosition2[i].Split(','));
+                            _tablero4ListStars = new List<string>(estrellasPresentes[i].Split(','));
                             break;
                         case 4:
-                            _tablero5ListStars = new List<string>(saveLastPosition2[i].Split(','));
+                            _tablero5ListStars = new List<string>(estrellasPresentes[i].Split(','));
                             break;
                     }
                 }
@@ -146,44 +146,44 @@ namespace SelviRel.Activities
                  tablero1,tablero2,tablero3,tablero4,tablero5,tablero6,tablero7,tablero8
             };
 
-            var saveLastPosition = new List<string>();
+            var tablerosPresentes = new List<string>();
 
             for (int i = 0; i < positions.Count; i++)
             {
                 if (positions[i] != "Error")
                 {
-                    saveLastPosition.Add(positions[i]);
+                    tablerosPresentes.Add(positions[i]);
                 }
             }
 
-            for (int i = 0; i < saveLastPosition.Count; i++)
+            for (int i = 0; i < tablerosPresentes.Count; i++)
             {
                 switch (i)
                 {
                     case 0:
                         // Each value is a comma-separated list of numbers, such as "3,17,22".
-                        _tablero1List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero1List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 1:
-                        _tablero2List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero2List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 2:
-                        _tablero3List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero3List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 3:
-                        _tablero4List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero4List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 4:
-                        _tablero5List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero5List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 5:
-                        _tablero6List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero6List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 6:
-                        _tablero7List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero7List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                     case 7:
-                        _tablero8List = new List<string>(saveLastPosition[i].Split(','));
+                        _tablero8List = new List<string>(tablerosPresentes[i].Split(','));
                         break;
                 }
             }

@@ -85,12 +85,12 @@ namespace SelviRel.Activities
         public bool CheckPermissionReadContacts()
         {
             // Runtime permissions exist only from API 23 on; older devices grant them at install.
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return true;
             }
 
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadContacts) != (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadContacts) != Permission.Granted)
             {
                 ActivityCompat.RequestPermissions(this, new String[] { Android.Manifest.Permission.ReadContacts }, REQUEST_READ_CONTACTS);
                 return false;
@@ -99,12 +99,12 @@ namespace SelviRel.Activities
         }
         public bool CheckPermissionWriteContacts()
         {
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return true;
             }
 
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteContacts) != (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteContacts) != Permission.Granted)
             {
                 // Code 0 matches REQUEST_READ_CONTACTS, so a results handler cannot tell the two
                 // requests apart.

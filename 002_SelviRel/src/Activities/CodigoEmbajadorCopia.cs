@@ -115,12 +115,12 @@ namespace SelviRel.Activities
         public bool CheckPermissionReadContacts()
         {
             // Before API 23 permissions are granted at install, so no runtime check is needed.
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return true;
             }
 
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadContacts) != (int)Android.Content.PM.Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReadContacts) != Android.Content.PM.Permission.Granted)
             {
                 ActivityCompat.RequestPermissions(this, new String[] { Android.Manifest.Permission.ReadContacts }, REQUEST_READ_CONTACTS);
                 return false;
@@ -129,12 +129,12 @@ namespace SelviRel.Activities
         }
         public bool CheckPermissionWriteContacts()
         {
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return true;
             }
 
-            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteContacts) != (int)Android.Content.PM.Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.WriteContacts) != Android.Content.PM.Permission.Granted)
             {
                 // This request uses code 0, the same as the read request, so both results arrive
                 // with one request code.

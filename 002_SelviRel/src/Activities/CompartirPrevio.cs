@@ -128,8 +128,7 @@ namespace SelviRel.Activities
             // send the stored value back.
             publica.CheckedChange += async delegate
             {
-                var _jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), publica.Checked, true);
-                jugada = _jugada;
+                jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), publica.Checked, true);
             };
 
 
@@ -162,19 +161,16 @@ namespace SelviRel.Activities
 
             if (jugada.Compartida == null)
             {
-                var _jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), true, true);
-                jugada = _jugada;
+                jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), true, true);
 
             }
             else if (post)
             {
-                var _jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), true, true);
-                jugada = _jugada;
+                jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), true, true);
             }
             else
             {
-                var _jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), true, false);
-                jugada = _jugada;
+                jugada = await _UserService.ObtenerBoletoPorID(jugada.Id.ToString(), true, false);
             }
 
 

@@ -27,25 +27,25 @@ namespace SelviRel.Activities
         [Export("button_tour")]
         public void button_tour(View v)
         {
-            Intent repeticion = new Intent();
-            repeticion = new Intent(this, typeof(TourCoordinator));
-            StartActivity(repeticion);
+            Intent intent = new Intent();
+            intent = new Intent(this, typeof(TourCoordinator));
+            StartActivity(intent);
         }
 
         [Export("button_login_screen")]
         public void button_login_screen(View v)
         {
-            Intent repeticion = new Intent();
-            repeticion = new Intent(this, typeof(Login));
-            StartActivity(repeticion);
+            Intent intent = new Intent();
+            intent = new Intent(this, typeof(Login));
+            StartActivity(intent);
         }
 
         [Export("button_registro_screen")]
         public void button_registro_screen(View v)
         {
-            Intent repeticion = new Intent();
-            repeticion = new Intent(this, typeof(Registro));
-            StartActivity(repeticion);
+            Intent intent = new Intent();
+            intent = new Intent(this, typeof(Registro));
+            StartActivity(intent);
         }
 
         

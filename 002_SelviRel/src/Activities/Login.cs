@@ -78,11 +78,11 @@ namespace SelviRel.Activities
 
             if (requestCode == Constants.REQUEST_CODE_GOOGLE)
             {
-                GoogleSignInAccount x = GoogleSignIn.GetLastSignedInAccount(this);
+                GoogleSignInAccount signInAccount = GoogleSignIn.GetLastSignedInAccount(this);
 
-                if (x != null)
+                if (signInAccount != null)
                 {
-                    LoginGoogle(x.ServerAuthCode);
+                    LoginGoogle(signInAccount.ServerAuthCode);
                 }
             }
 

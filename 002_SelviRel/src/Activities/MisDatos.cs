@@ -457,10 +457,10 @@ namespace SelviRel.Activities
         /// </summary>
         private void DeleteAccount(object sender, EventArgs e)
         {
-            var dialog = new Android.Support.V7.App.AlertDialog.Builder(this);
-            dialog.SetTitle("Borrar cuenta");
-            dialog.SetMessage("¿Seguro que deseas borrar la cuenta de Fenranex?");
-            dialog.SetPositiveButton("Sí", async (senderAlert, args) => {
+            var builder = new Android.Support.V7.App.AlertDialog.Builder(this);
+            builder.SetTitle("Borrar cuenta");
+            builder.SetMessage("¿Seguro que deseas borrar la cuenta de Fenranex?");
+            builder.SetPositiveButton("Sí", async (senderAlert, args) => {
 
                 ProgressDialog pr = new ProgressDialog(this);
                 pr.SetMessage("Borrando cuenta...");
@@ -504,11 +504,11 @@ namespace SelviRel.Activities
                 }
 
             });
-            dialog.SetNegativeButton("No", (senderAlert, args) => {
+            builder.SetNegativeButton("No", (senderAlert, args) => {
             });
 
-            Dialog dialog1 = dialog.Create();
-            dialog1.Show();
+            Dialog dialog = builder.Create();
+            dialog.Show();
         }
     }
 }

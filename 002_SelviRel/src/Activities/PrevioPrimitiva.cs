@@ -250,11 +250,11 @@ namespace SelviRel.Activities
             }
             else
             {
-                GenerateManualAutomatic();
+                GenerateManualPrimitiva();
             }
         }
 
-        private void GenerateManualAutomatic()
+        private void GenerateManualPrimitiva()
         {
             List<string> apuestasList = new List<string>();
 
@@ -314,11 +314,11 @@ namespace SelviRel.Activities
             string apuestas = string.Join(",", apuestasList.ToArray());
 
             // The displayed price is turned into a decimal for the JSON, so "1,50€" becomes 1.50.
-            string pintarPrecio = _precio.Text.Replace("€", string.Empty);
+            string precio = _precio.Text.Replace("€", string.Empty);
 
             // The JSON is added to the query string without escaping. The joker value is sent as
             // it stands, which may be -1, 0 or 1.
-            url = (RalsaRex.Utils.ApiUtils.ObtenerApiUrl() + "preview" + "?jugadas=[{\"juego_id\":4,\"sorteos\":[" + fechas + "],\"precio\":" + pintarPrecio.Replace(',', '.') + ",\"abono\":false,\"joker\":"+ _joker + ",\"apuestas\":[" + apuestas + "]}]");
+            url = (RalsaRex.Utils.ApiUtils.ObtenerApiUrl() + "preview" + "?jugadas=[{\"juego_id\":4,\"sorteos\":[" + fechas + "],\"precio\":" + precio.Replace(',', '.') + ",\"abono\":false,\"joker\":"+ _joker + ",\"apuestas\":[" + apuestas + "]}]");
         }
 
         private void GenerateAutomaticPrimitiva()
@@ -329,10 +329,10 @@ namespace SelviRel.Activities
             // A do-while always produces at least one random bet, even when _numeroApuestas is 0.
             do
             {
-                List<int> numAux = TableroUtils.BonolotoPrimitivaAleatorio(6);
+                List<int> numerosAleatorios = TableroUtils.BonolotoPrimitivaAleatorio(6);
                 for (int j = 0; j < 6; j++)
                 {
-                    numeros.Add(numAux[j]);
+                    numeros.Add(numerosAleatorios[j]);
                 }
                 numeros.Sort();
                 apuestasList.Add("{\"numeros\":[" + string.Join(",", numeros.ToArray()) + "]}");

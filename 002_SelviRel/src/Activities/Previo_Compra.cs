@@ -29,12 +29,11 @@ namespace SelviRel.Activities
             webView.SetWebViewClient(new IngresarWebClient(dofinish));
             Dictionary<String, string> dict = new Dictionary<string, string>();
             dict.Add("token", RalsaRex.Constants.user.token);
-            Dictionary<String, String> dictParams = dict;
 
             webView.Settings.JavaScriptEnabled = true;
             webView.Settings.DomStorageEnabled = true;
             webView.Settings.AllowFileAccessFromFileURLs = true;
-            webView.LoadUrl(url, dictParams);
+            webView.LoadUrl(url, dict);
             webView.Settings.AllowUniversalAccessFromFileURLs = true;
         }
 

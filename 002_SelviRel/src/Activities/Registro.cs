@@ -128,10 +128,10 @@ namespace SelviRel.Activities
         [Export("button_terminos")]
         public void button_terminos(View v)
         {
-            Intent repeticion = new Intent(this, typeof(WebViewGenerica));
-            repeticion.PutExtra("url", Constants.TERMINOS_URL);
-            repeticion.PutExtra("titulo", "Términos y condiciones");
-            StartActivity(repeticion);
+            Intent intent = new Intent(this, typeof(WebViewGenerica));
+            intent.PutExtra("url", Constants.TERMINOS_URL);
+            intent.PutExtra("titulo", "Términos y condiciones");
+            StartActivity(intent);
         }
 
         [Export("button_registro")]

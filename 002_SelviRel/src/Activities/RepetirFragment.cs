@@ -144,7 +144,7 @@ namespace SelviRel.Activities
             GASConnect.GetGASInstance().Track_App_Page("Repetir jugada ");
             DateTime thisDay = DateTime.Today;
 
-            int aux = 0;
+            int sorteosRestantes = 0;
             int boletos = 0;
             ProximoSorteo = false;
             _semanal = true;
@@ -168,11 +168,11 @@ namespace SelviRel.Activities
 
 
             // This list is indexed from 0 as the upcoming draws in date order. The loops below
-            // take the first aux entries.
+            // take the first sorteosRestantes entries.
             var juegos = await _GameService.ObtenerJuegos(jugada.JuegoId);
 
 
-            // aux is how many upcoming draws remain this week. ProximoSorteo marks that only the
+            // sorteosRestantes is how many upcoming draws remain this week. ProximoSorteo marks that only the
             // next draw is offered, so "whole week" is no different from "next draw". At 20:00 or
             // later, the current day's draw is treated as closed.
             if (jugada.JuegoId == (int)JuegoUtils.Juegos.Primitiva) //Fecha busco por dia y sin hora
@@ -180,25 +180,25 @@ namespace SelviRel.Activities
                 switch (thisDay.DayOfWeek)//Lunes = 1 OK
                 {
                     case DayOfWeek.Thursday://Jueves = 4
-                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { aux = 1; }
-                        else { aux = 2; }
+                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { sorteosRestantes = 1; }
+                        else { sorteosRestantes = 2; }
                         break;
                     case DayOfWeek.Saturday: //Sabado = 6
-                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { aux = 2; }
-                        else { aux = 1; }
+                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { sorteosRestantes = 2; }
+                        else { sorteosRestantes = 1; }
                         ProximoSorteo = true;
                         break;
                     case DayOfWeek.Friday://Viernes = 5
-                        aux = 1;
+                        sorteosRestantes = 1;
                         ProximoSorteo = true;
                         break;
                     default:
-                        aux = 2;
+                        sorteosRestantes = 2;
                         break;
                 }
                 // PrecioTotal adds the ticket price once per included draw. For example, 2 draws
                 // at 1.5 give 3.
-                for (int i = 0; i < juegos.Count && i < aux; i++)
+                for (int i = 0; i < juegos.Count && i < sorteosRestantes; i++)
                 {
 
                     listaAuxFechas.Add("\"" + juegos[i].fecha + "\"");
@@ -219,13 +219,13 @@ namespace SelviRel.Activities
 
                     // The random alternative keeps each bet's size, and it is sorted so it reads
                     // in the same ascending order as a played bet.
-                    var listaAux3 = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[boletos].numeros.Count);
+                    var numerosAleatorios = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[boletos].numeros.Count);
                     for (var j = 0; j < jugada.Apuestas[boletos].numeros.Count; j++)
-                    { listaAuxApuestasINT.Add(listaAux3[j]); }
+                    { listaAuxApuestasINT.Add(numerosAleatorios[j]); }
                     listaAuxApuestasINT.Sort();
                     listaAuxApuestasAleatorio.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
-                    listaAux3.Clear();
+                    numerosAleatorios.Clear();
                     boletos++;
                     // This yields to the UI thread between bets.
                     await Task.Delay(1);
@@ -233,9 +233,9 @@ namespace SelviRel.Activities
             }
             else if (jugada.JuegoId == (int)JuegoUtils.Juegos.Gordo) //Fecha busco por dia y sin hora
             {
-                aux = 1;
+                sorteosRestantes = 1;
                 ProximoSorteo = true;
-                for (int i = 0; i < juegos.Count && i < aux; i++)
+                for (int i = 0; i < juegos.Count && i < sorteosRestantes; i++)
                 {
 
                     listaAuxFechas.Add("\"" + juegos[i].fecha + "\"");
@@ -253,9 +253,9 @@ namespace SelviRel.Activities
                     _Clave = jugada.valores_jugada.Clave;
                     listaAuxApuestasINT.Clear();
 
-                    var listaAux3 = TableroUtils.ElGordoAleatorio(jugada.Apuestas[boletos].numeros.Count);
+                    var numerosAleatorios = TableroUtils.ElGordoAleatorio(jugada.Apuestas[boletos].numeros.Count);
                     for (var j = 0; j < jugada.Apuestas[boletos].numeros.Count; j++)
-                    { listaAuxApuestasINT.Add(listaAux3[j]); }
+                    { listaAuxApuestasINT.Add(numerosAleatorios[j]); }
                     listaAuxApuestasINT.Sort();
                     listaAuxApuestasAleatorio.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
@@ -269,35 +269,35 @@ namespace SelviRel.Activities
                 switch (thisDay.DayOfWeek)//Lunes = 1 OK
                 {
                     case DayOfWeek.Monday://Lunes 1
-                        aux = 2;
+                        sorteosRestantes = 2;
                         break;
                     case DayOfWeek.Tuesday://Martes 2
-                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { aux = 1; }
-                        else { aux = 2; }
+                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { sorteosRestantes = 1; }
+                        else { sorteosRestantes = 2; }
                         break;
                     case DayOfWeek.Wednesday://Miercoles = 3
-                        aux = 1;
+                        sorteosRestantes = 1;
                         ProximoSorteo = true;
                         break;
                     case DayOfWeek.Thursday:    //Jueves = 4
-                        aux = 1;
+                        sorteosRestantes = 1;
                         ProximoSorteo = true;
                         break;
                     case DayOfWeek.Friday://Viernes = 5
-                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { aux = 2; }
-                        else { aux = 1; }
+                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { sorteosRestantes = 2; }
+                        else { sorteosRestantes = 1; }
                         ProximoSorteo = true;
                         break;
                     case DayOfWeek.Saturday://Sabado 6
-                        aux = 2;
+                        sorteosRestantes = 2;
                         break;
                     default:
-                        aux = 2;
+                        sorteosRestantes = 2;
                         break;
                 }
                 // This collects the same data as the other games. Each bet also carries an
                 // "estrellas" array, and the stars are randomised separately from the numbers.
-                for (int i = 0; i < juegos.Count && i < aux; i++)
+                for (int i = 0; i < juegos.Count && i < sorteosRestantes; i++)
                 {
                     listaAuxFechas.Add("\"" + juegos[i].fecha + "\"");
                     PrecioTotal = PrecioTotal + jugada.Precio;
@@ -316,12 +316,12 @@ namespace SelviRel.Activities
                     listaAuxApuestas.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "],\"estrellas\":[" + String.Join(",", listaAuxApuestasEstrellasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
                     listaAuxApuestasEstrellasINT.Clear();
-                    var listaAux3 = TableroUtils.EuromillonesAleatorio(jugada.Apuestas[boletos].numeros.Count);
-                    var listaAux4 = TableroUtils.EuromillonesEstrellasAleatorio(jugada.Apuestas[boletos].valores_auxiliares.estrellas.Count);
+                    var numerosAleatorios = TableroUtils.EuromillonesAleatorio(jugada.Apuestas[boletos].numeros.Count);
+                    var estrellasAleatorias = TableroUtils.EuromillonesEstrellasAleatorio(jugada.Apuestas[boletos].valores_auxiliares.estrellas.Count);
                     for (var j = 0; j < jugada.Apuestas[boletos].numeros.Count; j++)
-                    { listaAuxApuestasINT.Add(listaAux3[j]); }
+                    { listaAuxApuestasINT.Add(numerosAleatorios[j]); }
                     for (var j = 0; j < jugada.Apuestas[boletos].valores_auxiliares.estrellas.Count; j++)
-                    { listaAuxApuestasEstrellasINT.Add(listaAux4[j]); }
+                    { listaAuxApuestasEstrellasINT.Add(estrellasAleatorias[j]); }
                     listaAuxApuestasINT.Sort();
                     listaAuxApuestasEstrellasINT.Sort();
                     listaAuxApuestasAleatorio.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "],\"estrellas\":[" + String.Join(",", listaAuxApuestasEstrellasINT.ToArray()) + "]}");
@@ -339,37 +339,37 @@ namespace SelviRel.Activities
                 switch (thisDay.DayOfWeek)//Lunes = 1 OK
                 {
                     case DayOfWeek.Monday://Lunes = 1
-                        aux = 6;
+                        sorteosRestantes = 6;
                         break;
                     case DayOfWeek.Tuesday://Martes = 2
-                        aux = 5;
+                        sorteosRestantes = 5;
                         break;
                     case DayOfWeek.Wednesday://Miercoles = 3
-                        aux = 4;
+                        sorteosRestantes = 4;
                         break;
                     case DayOfWeek.Thursday://Jueves = 4
-                        aux = 3;
+                        sorteosRestantes = 3;
                         break;
                     case DayOfWeek.Friday://Viernes = 5
                         // On Friday at 20:00 or later, only Saturday's draw remains, so only the
                         // next draw is offered.
                         ProximoSorteo |= int.Parse(DateTime.Now.ToString("HH")) >= 20;
-                        aux = 2;
+                        sorteosRestantes = 2;
                         break;
                     case DayOfWeek.Saturday://Sabado = 6 
                         // On Saturday at 20:00 or later, the count moves to the coming week. The
                         // general subtraction below turns 7 into 6.
-                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { aux = 7; ProximoSorteo = false; }
-                        else { aux = 1; ProximoSorteo = true; }
+                        if (int.Parse(DateTime.Now.ToString("HH")) >= 20) { sorteosRestantes = 7; ProximoSorteo = false; }
+                        else { sorteosRestantes = 1; ProximoSorteo = true; }
                         break;
                     default:
-                        aux = 6;    //Sale el dia siguiente
+                        sorteosRestantes = 6;    //Sale el dia siguiente
                         break;
                 }
                 // Sunday is excluded because its value already counts from the next day. For
                 // example, Wednesday at 21:00 gives 4 − 1 = 3 draws.
-                if (int.Parse(DateTime.Now.ToString("HH")) >= 20 && thisDay.DayOfWeek != DayOfWeek.Sunday) { aux = aux - 1; }
-                for (int i = 0; i < juegos.Count && i < aux; i++)
+                if (int.Parse(DateTime.Now.ToString("HH")) >= 20 && thisDay.DayOfWeek != DayOfWeek.Sunday) { sorteosRestantes = sorteosRestantes - 1; }
+                for (int i = 0; i < juegos.Count && i < sorteosRestantes; i++)
                 {
                     listaAuxFechas.Add("\"" + juegos[i].fecha + "\"");
                     PrecioTotal = PrecioTotal + jugada.Precio;
@@ -382,13 +382,13 @@ namespace SelviRel.Activities
                     listaAuxApuestas.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
 
-                    var listaAux3 = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[boletos].numeros.Count);
+                    var numerosAleatorios = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[boletos].numeros.Count);
                     for (var j = 0; j < jugada.Apuestas[boletos].numeros.Count; j++)
-                    { listaAuxApuestasINT.Add(listaAux3[j]); }
+                    { listaAuxApuestasINT.Add(numerosAleatorios[j]); }
                     listaAuxApuestasINT.Sort();
                     listaAuxApuestasAleatorio.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
-                    listaAux3.Clear();
+                    numerosAleatorios.Clear();
                     boletos++;
                 } while
                     (boletos < jugada.NumApuestas);
@@ -399,23 +399,23 @@ namespace SelviRel.Activities
                     BonolotoEspecial = true;
                     // When only one draw is left, the purchase is forced to single-draw.
                     _semanal &= !ProximoSorteo;
-                    var listaAux3 = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[0].numeros.Count);
+                    var numerosAleatorios = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[0].numeros.Count);
 
                     for (var j = 0; j < jugada.Apuestas[0].numeros.Count; j++)
-                    { listaAuxApuestasINT.Add(listaAux3[j]); }
+                    { listaAuxApuestasINT.Add(numerosAleatorios[j]); }
                     listaAuxApuestasINT.Sort();
                     listaAuxApuestasBonolotoEspecial.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
 
-                    var listaAux4 = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[0].numeros.Count);
+                    var numerosAleatorios2 = TableroUtils.BonolotoPrimitivaAleatorio(jugada.Apuestas[0].numeros.Count);
 
                     // Here exactly six numbers are copied, not the bet's own count.
                     for (var j = 0; j < 6; j++)
-                    { listaAuxApuestasINT.Add(listaAux4[j]); }
+                    { listaAuxApuestasINT.Add(numerosAleatorios2[j]); }
                     listaAuxApuestasINT.Sort();
                     listaAuxApuestasBonolotoEspecialAleatorio.Add("{\"numeros\":[" + String.Join(",", listaAuxApuestasINT.ToArray()) + "]}");
                     listaAuxApuestasINT.Clear();
-                    listaAux4.Clear();
+                    numerosAleatorios2.Clear();
                     // The extra bet costs 0.5. It is added to the total only when the total covers
                     // a single draw.
                     if (ProximoSorteo) { PrecioTotal += 0.5; }
@@ -430,7 +430,7 @@ namespace SelviRel.Activities
                 // Only the first number of the first bet is sent.
                 numLoteriaNacional = jugada.Apuestas[boletos].numeros[0];
                 string _textOther = "", _textOther2 = "";
-                aux = 2;
+                sorteosRestantes = 2;
                 if (thisDay.DayOfWeek.ToString() == "Monday" || thisDay.DayOfWeek.ToString() == "Tuesday" || thisDay.DayOfWeek.ToString() == "Wednesday" || thisDay.DayOfWeek.ToString() == "Thursday")
                 {
                     _textOther = "Jueves";
@@ -442,7 +442,7 @@ namespace SelviRel.Activities
                     _textOther = "Sábado";
 
                 }
-                for (int i = 0; i < juegos.Count && i < aux; i++)
+                for (int i = 0; i < juegos.Count && i < sorteosRestantes; i++)
                 {
                     listaAuxFechas.Add("\"" + juegos[i].fecha + "\"");
                     // The first draw's price replaces the ticket price, and the second draw's

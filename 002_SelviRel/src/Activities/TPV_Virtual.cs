@@ -45,7 +45,7 @@ namespace SelviRel.Activities
             webView.SetWebViewClient(new IngresarWebClient(new OnLinkSelectedHandler((url) => dofinish(url))));
             // The session token is passed as an extra request header on the first load, not as a
             // form body.
-            Dictionary<string, string> postData = new Dictionary<string, string>()
+            Dictionary<string, string> headers = new Dictionary<string, string>()
             {
                 {"token", Constants.user.token}
             };
@@ -56,7 +56,7 @@ namespace SelviRel.Activities
             // payment page.
             webView.Settings.AllowFileAccessFromFileURLs = false;
             webView.Settings.AllowUniversalAccessFromFileURLs = false;
-            webView.LoadUrl(direccion, postData);
+            webView.LoadUrl(direccion, headers);
 
         }
 

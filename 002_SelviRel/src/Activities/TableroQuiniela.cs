@@ -253,21 +253,21 @@ namespace SelviRel.Activities
                     // becomes one quoted string run, e.g. ["1","X",...,"2"], and the two plenos
                     // become the pleno_15 array. Any quote in a board value or in the date would
                     // end up unescaped in the text.
-                    var url1 = "{\"juego_id\":11 ," +
+                    var jugadaJSON = "{\"juego_id\":11 ," +
                         "\"sorteos\":[\"" + quiniela.fecha + "\"]," +
                         "\"precio\":" + precio + ",\"abono\":false, " +
                         "\"pleno_15\":[\"" + pleno1 + "\",\"" + pleno2 + "\"]," +
                         "\"apuestas\":[";
                     for (int i = 0; i < listaTab.Count; i++)
                     {
-                        url1 = url1 + "{\"numeros\":[\"" + listaTab[i] + "\"]}";
+                        jugadaJSON = jugadaJSON + "{\"numeros\":[\"" + listaTab[i] + "\"]}";
                         if ((listaTab.Count - 1) != i)
                         {
-                            url1 += ",";
+                            jugadaJSON += ",";
                         }
                     }
-                    url1 += "]}";
-                    url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[" + url1 + "]";
+                    jugadaJSON += "]}";
+                    url = ApiUtils.ObtenerApiUrl() + "preview?jugadas=[" + jugadaJSON + "]";
                     // A client with no birth date recorded is sent to fill it in first. In that
                     // case the balance is not checked and no purchase screen opens on this tap.
                     if (Constants.cliente.fecha_nacimiento == "" || Constants.cliente.fecha_nacimiento == null)
@@ -377,19 +377,17 @@ namespace SelviRel.Activities
                 // The board's number buttons are taken to sit three to a row in order, so row i
                 // owns indexes 3i to 3i+2. For example, row 4 picks from 12, 13 or 14, and the
                 // upper bound of Next is excluded.
-                var inInt = i * 3;
-                var outInt = inInt + 3;
-                Android.Views.View vista = fragment.botonesNumeros.ElementAt(rnd.Next(inInt, outInt));
+                var inicio = i * 3;
+                var fin = inicio + 3;
+                Android.Views.View vista = fragment.botonesNumeros.ElementAt(rnd.Next(inicio, fin));
                 click_casilla(vista, i);
             }
             // The pleno row only exists on the first board. Its buttons 0 to 3 belong to the first
             // team and 4 to 7 to the second, matching the two pleno click handlers.
             if (mViewPager.CurrentItem == 0)
             {
-                var ab = fragment.botonesPleno.ElementAt(rnd.Next(0, 4));
-                click_casilla_pleno_1(ab);
-                var ab1 = fragment.botonesPleno.ElementAt(rnd.Next(4, 8));
-                click_casilla_pleno_2(ab1);
+                click_casilla_pleno_1(fragment.botonesPleno.ElementAt(rnd.Next(0, 4)));
+                click_casilla_pleno_2(fragment.botonesPleno.ElementAt(rnd.Next(4, 8)));
             }
         }
 
@@ -695,7 +693,7 @@ namespace SelviRel.Activities
             base.OnActivityResult(requestCode, resultCode, data);
 
             // check if the request code is same as what is passed  here it is 2
-            if (requestCode == 2 && (int)resultCode == (int)Result.Ok)
+            if (requestCode == 2 && resultCode == Result.Ok)
             {
                 Toast.MakeText(this, "¡Compra realizada! ¡Te deseamos mucha suerte!", ToastLength.Long).Show();
                 Intent intent = new Intent();

@@ -585,7 +585,7 @@ namespace SelviRel.Activities
     {
         private static IActualizacionService _service;
         private Android.App.ProgressDialog dialog;
-        private string getname, gettype;
+        private string nombreFichero, extensionFichero;
         private Android.Webkit.WebView webView;
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -610,8 +610,8 @@ namespace SelviRel.Activities
         [Java.Interop.Export("descargar_update")]
         public async void descargar_update(Android.Views.View v)
         {
-            getname = "loteriacalnonex";
-            gettype = "apk";
+            nombreFichero = "loteriacalnonex";
+            extensionFichero = "apk";
 
             WebClient webClient = new WebClient();
 
@@ -659,7 +659,7 @@ namespace SelviRel.Activities
                 string myDownloadFolder = Android.OS.Environment.ExternalStorageDirectory + "/Download";
 
                 //Mejor con Path.Combine ya que windows usa "\" y ubuntu o mac "/"
-                string localFilename = getname + "." + gettype;
+                string localFilename = nombreFichero + "." + extensionFichero;
 
                 //Path.Combine va perfecto y te crea la ruta completa!
                 string localPath = System.IO.Path.Combine(myDownloadFolder, localFilename);

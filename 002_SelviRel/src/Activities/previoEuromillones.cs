@@ -81,7 +81,7 @@ namespace SelviRel.Activities
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            if (requestCode == 1 && (int)resultCode == -1)
+            if (requestCode == 1 && resultCode == Result.Ok)
             {
                 // Each board comes back as comma-separated numbers; a missing key resets that
                 // board to empty.
@@ -194,7 +194,7 @@ namespace SelviRel.Activities
                 GetPrice();
 
             }
-            else if(requestCode == 2 && (int)resultCode == -1)
+            else if(requestCode == 2 && resultCode == Result.Ok)
             {
                 Android.Widget.Toast.MakeText(this, "¡Compra realizada! En cuanto validemos tu jugada te enviaremos el número del millón. ¡Mucha suerte!", Android.Widget.ToastLength.Short).Show();
                 Intent resultado = new Intent();
@@ -283,13 +283,13 @@ namespace SelviRel.Activities
                         "],\"estrellas\":[" + String.Join(",", tablero5ListStars.ToArray()) + "]}");
             }
 
-            List<string> combinedbooks = new List<string>();
+            List<string> fechasEntrecomilladas = new List<string>();
             // Every date in the calendar adapter becomes a quoted entry in the sorteos array.
             for (int i = 0; i < _calendarAdapter.fechas.Count; i++)
             {
-                combinedbooks.Add("\"" + _calendarAdapter.fechas[i] + "\"");
+                fechasEntrecomilladas.Add("\"" + _calendarAdapter.fechas[i] + "\"");
             }
-            string join_fechas = String.Join(",", combinedbooks.ToArray());
+            string join_fechas = String.Join(",", fechasEntrecomilladas.ToArray());
             string join_apuestas = String.Join(",", apuestas.ToArray());
 
 
@@ -336,12 +336,12 @@ namespace SelviRel.Activities
             } while (nApuestas < (_numeroApuestas));
 
             string join_apuestas = String.Join(",", apuestas.ToArray());
-            List<string> combinedbooks = new List<string>();
+            List<string> fechasEntrecomilladas = new List<string>();
             for (int i = 0; i < _calendarAdapter.fechas.Count; i++)
             {
-                combinedbooks.Add("\"" + _calendarAdapter.fechas[i] + "\"");
+                fechasEntrecomilladas.Add("\"" + _calendarAdapter.fechas[i] + "\"");
             }
-            string join_fechas = String.Join(",", combinedbooks.ToArray());
+            string join_fechas = String.Join(",", fechasEntrecomilladas.ToArray());
 
             string precio = _precio.Text.Replace("€", string.Empty);
             // Without a birth date the prompt is shown and url is left unchanged; the manual path

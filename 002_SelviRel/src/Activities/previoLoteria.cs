@@ -283,9 +283,9 @@ namespace SelviRel.Activities
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            // -1 is Result.Ok; only a confirmed summary closes this screen and reports the game
+            // Only a confirmed summary closes this screen and reports the game
             // and "compra" to the caller.
-            if (requestCode == 2 && (int)resultCode == -1)
+            if (requestCode == 2 && resultCode == Result.Ok)
             {
                 Toast.MakeText(this, "¡Compra realizada! En cuanto validemos tus décimos te enviaremos la serie y fracción. ¡Mucha suerte!", ToastLength.Short).Show();
                 Intent resultado = new Intent();
@@ -319,7 +319,7 @@ namespace SelviRel.Activities
 
             // The call is registered with the service before dialing; the returned value is not
             // used.
-            string accessToken = await _userService.RegisterCall(number);
+            await _userService.RegisterCall(number);
 
             var uri = "tel:" + System.Uri.EscapeDataString(number);
             var intent = new Intent(Intent.ActionCall, Android.Net.Uri.Parse(uri));

@@ -87,8 +87,7 @@ namespace SelviRel.Activities.Detail
             }
             else
             {
-                var batch = await _UsuarioService.ObtenerBoletos();
-                var jugadas = batch;
+                var jugadas = await _UsuarioService.ObtenerBoletos();
                 // Sorting oldest first by Creado_el and then reversing puts the newest ticket
                 // first. FirstOrDefault therefore picks the most recent ticket of this game, or
                 // null if no ticket has this JuegoId.
@@ -117,9 +116,8 @@ namespace SelviRel.Activities.Detail
 
 
             // Obtenemos el Sorteo asociado al Apuesta
-            var batchSorteo = await _GameService.ObtenerSorteo(move.simulaciones.SorteoId.ToString());
             // This stays null while the draw is still open. LoadPrizeChecker depends on that.
-            result = batchSorteo;
+            result = await _GameService.ObtenerSorteo(move.simulaciones.SorteoId.ToString());
 
             // Iniciar página
             linear_segmented = FindViewById<LinearLayout>(Resource.Id.linear_multidetail_segmentedControl);

@@ -76,8 +76,8 @@ namespace SelviRel.Activities.Games
             // The preview request carries the group id and share count as a JSON object in the
             // query string, built by concatenation.
             var url = RalsaRex.Utils.ApiUtils.ObtenerApiUrl() + "preview?participacion={\"grupo_id\":" + penyaSeleccionada.id.ToString() + ", \"unidades\":" + _participaciones.ToString() + "}";
-            var importe = RalsaRex.Constants.cliente.saldoAvanzado.saldo_total;
-            if (importe < _importe)
+            var saldo = RalsaRex.Constants.cliente.saldoAvanzado.saldo_total;
+            if (saldo < _importe)
             {
                 var alerta = new AlertDialog.Builder(this);
                 var dialog = alerta.Create();
@@ -135,14 +135,14 @@ namespace SelviRel.Activities.Games
         /// <summary>
         /// Called by the list adapter when the customer picks a group and a share count.
         /// </summary>
-        public void Actualizar(PenyaPublica idPenya, int participaciones)
+        public void Actualizar(PenyaPublica penya, int participaciones)
         {
             _ImportePrevioUsuario.Text = "0.00€";
             _participaciones = participaciones;
-            this.elegida = idPenya;
+            this.elegida = penya;
             // The share price comes from the server as text with a dot decimal, hence the
             // invariant culture; for example "2.50" with 4 shares gives 10.
-            _importe = double.Parse(idPenya.precio_participacion, CultureInfo.InvariantCulture) * participaciones;
+            _importe = double.Parse(penya.precio_participacion, CultureInfo.InvariantCulture) * participaciones;
             if(_importe > 0)
                 _ImportePrevioUsuario.Text = _importe.ToString()+"€";
         }

@@ -67,8 +67,7 @@ namespace SelviRel.Activities.Settings
 
             if (existingCliente != null)
             {
-                var existingClienteData = (Cliente) existingCliente;
-                Constants.cliente = existingClienteData;
+                Constants.cliente = existingCliente;
                     
                     
                     

@@ -658,7 +658,7 @@ namespace SelviRel.Activities.Detail.Fragments
 
                 Resultados res = this.results;
 
-                if (res.juego_id == (long)jugada.JuegoId)
+                if (res.juego_id == jugada.JuegoId)
                 {
 
                     string text = "";
@@ -725,9 +725,9 @@ namespace SelviRel.Activities.Detail.Fragments
                     pr.SetMessage("Procesando petición");
                     pr.SetCancelable(false);
                     pr.Show();
-                    var item = await _UserService.AceptarInvitacionJugada(invitacionJSON, true);
+                    var aceptada = await _UserService.AceptarInvitacionJugada(invitacionJSON, true);
                     pr.Dismiss();
-                    if (item)
+                    if (aceptada)
                     {
                         Toast.MakeText(Activity, "Invitación aceptada", ToastLength.Short).Show();
                     }
@@ -739,7 +739,7 @@ namespace SelviRel.Activities.Detail.Fragments
                 // Rejecting sends false and then closes the activity, whatever the call returns.
                 alert.SetNegativeButton("Rechazar", async (senderAlert, args) =>
                 {
-                    var item = await _UserService.AceptarInvitacionJugada(invitacionJSON, false);
+                    await _UserService.AceptarInvitacionJugada(invitacionJSON, false);
                     Activity.Finish();
                 });
 

@@ -203,11 +203,9 @@ namespace SelviRel.Activities.Detail.Fragments
                     pr.SetCancelable(false);
                     pr.Show();
 
-                    bool response;
                     // The ProgressDialog is not cancelable, so the user waits for this call.
                     // Dismiss comes after the toast and is skipped if the await throws.
-                    var aaa = await _service.AbonarseJugada(e.Id);
-                    response = aaa;
+                    bool response = await _service.AbonarseJugada(e.Id);
                     if (response)
                     {
                         Toast.MakeText(this.Activity, "¡Enhorabuena!, Te has abonado correctamente a la jugada. ¡Mucha suerte!", ToastLength.Long).Show();
@@ -237,11 +235,9 @@ namespace SelviRel.Activities.Detail.Fragments
                     pr.SetCancelable(false);
                     pr.Show();
 
-                    bool response;
                     // Uses the subscription's own Id, not the ticket Id. The cancel option is
                     // wired only when Abono is set, active and owned by this user.
-                    var aaa = await _service.DesabonarseJugada(e.Abono.Id);
-                    response = aaa;
+                    bool response = await _service.DesabonarseJugada(e.Abono.Id);
                     if (response)
                     {
                         Toast.MakeText(this.Activity, "¡Hecho!, Has eliminado correctamente el abono. ¡Recuerda que puedes volver a abonarte cuando quieras!", ToastLength.Long).Show();
@@ -284,9 +280,7 @@ namespace SelviRel.Activities.Detail.Fragments
                         }
                     }
 
-                    bool response;
-                    var aaa = await _service.EliminarInvitacionJugada(invitacionID);
-                    response = aaa;
+                    bool response = await _service.EliminarInvitacionJugada(invitacionID);
                     if (response)
                     {
                         Toast.MakeText(this.Activity, "Has abandonado la jugada correctamente." +
@@ -417,28 +411,28 @@ namespace SelviRel.Activities.Detail.Fragments
                 pr.Show();
 
                 // The list is fetched off the UI thread and waited for. With zero items
-                // the loop does not run, position stays 0, and apuestas[0] throws.
+                // the loop does not run, position stays 0, and boletos[0] throws.
                 ObtenerListaBoletos();
-                var apuestas = listBoletos;
+                var boletos = listBoletos;
                 // Sentinel older than any real creation date, so the first ticket always replaces
                 // it. For tickets created 2019-03-01 10:00:00 and 2019-03-04 09:00:00, position
                 // ends on the second. On equal dates the earlier index stays, because the
                 // comparison is strict.
                 var currentBetDate = DateTime.ParseExact("1700-01-01", "yyyy-MM-dd", CultureInfo.InvariantCulture);
                 var position = 0;
-                for (var apuesta = 0; apuesta < apuestas.Count; apuesta++)
+                for (var i = 0; i < boletos.Count; i++)
                 {
-                    var bundle = apuestas[apuesta];
+                    var boletoActual = boletos[i];
                     // Creado_el must match "yyyy-MM-dd HH:mm:ss" exactly; any other shape throws
                     // FormatException and stops the whole view.
-                    var bundleDate = DateTime.ParseExact(bundle.Creado_el, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-                    if (bundleDate > currentBetDate)
+                    var fechaCreacion = DateTime.ParseExact(boletoActual.Creado_el, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                    if (fechaCreacion > currentBetDate)
                     {
-                        currentBetDate = bundleDate;
-                        position = apuesta;
+                        currentBetDate = fechaCreacion;
+                        position = i;
                     }
                 }
-                jugada = apuestas[position];
+                jugada = boletos[position];
                 pr.Dismiss();
                 if (jugada.simulaciones.Premio > 0)
                 {
@@ -676,9 +670,7 @@ namespace SelviRel.Activities.Detail.Fragments
                     pr.SetCancelable(false);
                     pr.Show();
 
-                    bool response;
-                    var aaa = await _UserService.AceptarInvitacionJugada(invitacionJSON, true);
-                    response = aaa;
+                    bool response = await _UserService.AceptarInvitacionJugada(invitacionJSON, true);
                     pr.Dismiss();
                     if (response)
                     {
@@ -693,7 +685,7 @@ namespace SelviRel.Activities.Detail.Fragments
                 // answers.
                 alertDialog.SetNegativeButton("Rechazar", async delegate (object senderAlert, DialogClickEventArgs args)
                 {
-                    var aaa = await _UserService.AceptarInvitacionJugada(invitacionJSON, false);
+                    await _UserService.AceptarInvitacionJugada(invitacionJSON, false);
                     this.Activity.Finish();
                 });
                 Dialog dialog = alertDialog.Create();

@@ -352,14 +352,14 @@ namespace SelviRel.Activities.Detail.Fragments
                     ll.LayoutParameters = paramsSorteos;
                     ll.SetGravity(GravityFlags.Center);
 
-                    TextView tvReintegroTitle = new TextView(Activity);
-                    tvReintegroTitle.Text = "JOKER: ";
+                    TextView tvJokerTitle = new TextView(Activity);
+                    tvJokerTitle.Text = "JOKER: ";
                     LinearLayout.LayoutParams parms1 = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
-                    tvReintegroTitle.LayoutParameters = parms1;
-                    tvReintegroTitle.SetTextSize(Android.Util.ComplexUnitType.Sp, 15);
-                    tvReintegroTitle.Gravity = GravityFlags.Center;
-                    tvReintegroTitle.SetTextColor(Color.Black);
-                    ll.AddView(tvReintegroTitle);
+                    tvJokerTitle.LayoutParameters = parms1;
+                    tvJokerTitle.SetTextSize(Android.Util.ComplexUnitType.Sp, 15);
+                    tvJokerTitle.Gravity = GravityFlags.Center;
+                    tvJokerTitle.SetTextColor(Color.Black);
+                    ll.AddView(tvJokerTitle);
 
                     ll.AddView(DrawJokerNumbers());
 
@@ -380,14 +380,14 @@ namespace SelviRel.Activities.Detail.Fragments
                     ll.LayoutParameters = paramsSorteos;
                     ll.SetGravity(GravityFlags.Center);
 
-                    TextView tvReintegroTitle = new TextView(Activity);
-                    tvReintegroTitle.Text = "Pleno al 15: ";
+                    TextView tvPlenoTitle = new TextView(Activity);
+                    tvPlenoTitle.Text = "Pleno al 15: ";
                     LinearLayout.LayoutParams parms1 = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
-                    tvReintegroTitle.LayoutParameters = parms1;
-                    tvReintegroTitle.SetTextSize(Android.Util.ComplexUnitType.Sp, 15);
-                    tvReintegroTitle.Gravity = GravityFlags.Center;
-                    tvReintegroTitle.SetTextColor(Color.Black);
-                    ll.AddView(tvReintegroTitle);
+                    tvPlenoTitle.LayoutParameters = parms1;
+                    tvPlenoTitle.SetTextSize(Android.Util.ComplexUnitType.Sp, 15);
+                    tvPlenoTitle.Gravity = GravityFlags.Center;
+                    tvPlenoTitle.SetTextColor(Color.Black);
+                    ll.AddView(tvPlenoTitle);
 
                     // The checker's Pleno al 15 list is expected to hold two entries, index 0 for
                     // "uno" and index 1 for "dos". Each played side is compared with its first
@@ -1046,8 +1046,8 @@ namespace SelviRel.Activities.Detail.Fragments
 
             alert.SetNegativeButton("Cancelar", (senderAlert, args) => { });
 
-            Dialog dialogg = alert.Create();
-            dialogg.Show();
+            Dialog alertDialog = alert.Create();
+            alertDialog.Show();
         }
 
         /// <summary>
@@ -1084,8 +1084,8 @@ namespace SelviRel.Activities.Detail.Fragments
 
             alert.SetNegativeButton("Cancelar", (senderAlert, args) => { });
 
-            Dialog dialogg = alert.Create();
-            dialogg.Show();
+            Dialog alertDialog = alert.Create();
+            alertDialog.Show();
         }
 
         /// <summary>
@@ -1135,8 +1135,8 @@ namespace SelviRel.Activities.Detail.Fragments
 
             alert.SetNegativeButton("Cancelar", (senderAlert, args) => { });
 
-            Dialog dialogg = alert.Create();
-            dialogg.Show();
+            Dialog alertDialog = alert.Create();
+            alertDialog.Show();
         }
 
         /// <summary>
