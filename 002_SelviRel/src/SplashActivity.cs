@@ -201,8 +201,7 @@ namespace SelviRel
            string miloto = "Miloto.db3";
            try
            {
-               string _dbPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), miloto);
-               return _dbPath;
+               return System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), miloto);
            }
            catch (Exception)
            {
@@ -241,8 +240,7 @@ namespace SelviRel
 
         int ConvertPixelsToDp(float pixelValue)
         {
-            var dp = (int)((pixelValue) / Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)((pixelValue) / Resources.DisplayMetrics.Density);
         }
         private void HandleNotificationOpened(OSNotificationOpenedResult result)
         {

@@ -134,7 +134,7 @@ namespace SelviRel.Adapters
             var btnDecrement = (ImageView)view.FindViewById(Resource.Id.incrementMinusBtn);
             var numJugadas = (TextView)view.FindViewById(Resource.Id.textJugadas);
 
-            ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
+            layoutFechaLimite.Visibility = ViewStates.Gone;
 
             TextView warningText = (TextView)view.FindViewById(Resource.Id.warningtxt);
 
@@ -164,13 +164,13 @@ namespace SelviRel.Adapters
 
             textFinishDate.Click += delegate
             {
-                if (((Android.Views.View)layoutFechaLimite).Visibility == ViewStates.Visible)
+                if (layoutFechaLimite.Visibility == ViewStates.Visible)
                 {
-                    ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
+                    layoutFechaLimite.Visibility = ViewStates.Gone;
                 }
                 else
                 {
-                    ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Visible;
+                    layoutFechaLimite.Visibility = ViewStates.Visible;
                 }
 
                 UpdateNotSelectedRow(view);
@@ -269,14 +269,14 @@ namespace SelviRel.Adapters
         private void OcultarView(View view, RelativeLayout layoutFechaLimite)
         {
             currentJugadas = 0;
-            if (((Android.Views.View)layoutFechaLimite).Visibility == ViewStates.Visible)
+            if (layoutFechaLimite.Visibility == ViewStates.Visible)
             {
-                ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
+                layoutFechaLimite.Visibility = ViewStates.Gone;
                 UpdateSelectedRow(view);
             }
             else
             {
-                ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Visible;
+                layoutFechaLimite.Visibility = ViewStates.Visible;
                 UpdateNotSelectedRow(view);
             }
         }
@@ -285,11 +285,11 @@ namespace SelviRel.Adapters
         {
 
             var layoutFechaLimite = (RelativeLayout)v.FindViewById(Resource.Id.textFinishDateContent);
-            ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
+            layoutFechaLimite.Visibility = ViewStates.Gone;
             var numJugadas = (TextView)v.FindViewById(Resource.Id.textJugadas);
             numJugadas.Text = "0";
             var btnAmount = (Button)v.FindViewById(Resource.Id.btnAmount);
-            ((Android.Views.View)btnAmount).SetBackgroundResource(Resource.Drawable.roundedpurple);
+            btnAmount.SetBackgroundResource(Resource.Drawable.roundedpurple);
 
         }
 
@@ -301,16 +301,16 @@ namespace SelviRel.Adapters
                 if (!v.Equals(view))
                 {
                     var layoutFechaLimite = (RelativeLayout)v.FindViewById(Resource.Id.textFinishDateContent);
-                    ((Android.Views.View)layoutFechaLimite).Visibility = ViewStates.Gone;
+                    layoutFechaLimite.Visibility = ViewStates.Gone;
                     var numJugadas = (TextView)v.FindViewById(Resource.Id.textJugadas);
                     numJugadas.Text = "0";
                     var btnAmount = (Button)v.FindViewById(Resource.Id.btnAmount);
-                    ((Android.Views.View)btnAmount).SetBackgroundResource(Resource.Drawable.roundedpurple);
+                    btnAmount.SetBackgroundResource(Resource.Drawable.roundedpurple);
                 }
                 else
                 {
                     var btnAmount = (Button)v.FindViewById(Resource.Id.btnAmount);
-                    ((Android.Views.View)btnAmount).SetBackgroundResource(Resource.Drawable.roundedpink);
+                    btnAmount.SetBackgroundResource(Resource.Drawable.roundedpink);
                 }
             }
         }

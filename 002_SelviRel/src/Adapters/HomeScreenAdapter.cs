@@ -72,7 +72,7 @@ namespace SelviRel.Adapters {
             // When there is no jackpot the note is hidden here, and further down it is also greyed
             // and shrunk. Those style changes only show if something makes the view visible again.
             if (item.TieneBote) {
-                view.FindViewById<TextView>(Resource.Id.txtAcumulado).Text = ((Juegos)item).mensaje;
+                view.FindViewById<TextView>(Resource.Id.txtAcumulado).Text = item.mensaje;
             } else {
                 view.FindViewById<TextView>(Resource.Id.txtAcumulado).Visibility = ViewStates.Gone;
             }
@@ -384,10 +384,9 @@ namespace SelviRel.Adapters {
             pr.SetCancelable(false);
             pr.Show();
 
-            var promiseLoteria = await _juegoService.ObtenerLoteriaNacional(item.fecha);
+            var listResultados = await _juegoService.ObtenerLoteriaNacional(item.fecha);
 
             pr.Dismiss();
-            var listResultados = promiseLoteria;
 
             // Only tickets with stock above 0 are eligible. When none are left, a toast is shown
             // instead of opening checkout.

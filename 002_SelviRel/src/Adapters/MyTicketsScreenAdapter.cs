@@ -146,7 +146,7 @@ namespace SelviRel.Adapters
                 view.FindViewById<TextView>(Resource.Id.TxtFechaSorteo).SetTextColor(Color.Black);
                 view.FindViewById<TextView>(Resource.Id.TxtNumbers).SetTextColor(Color.Black);
                 view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).Text = "¡En juego!";
-                view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).SetTextColor(Color.Rgb(0, 177, 89));
+                view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).SetTextColor(ColorUtilsAndroid.GetColorGreen());
             }
             else
             {
@@ -289,7 +289,7 @@ namespace SelviRel.Adapters
                 view.FindViewById<TextView>(Resource.Id.TxtFechaSorteo).SetTextColor(Color.Black);
                 view.FindViewById<TextView>(Resource.Id.TxtNumbers).SetTextColor(Color.Black);
                 view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).Text = "¡En juego!";
-                view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).SetTextColor(Color.Rgb(0, 177, 89));
+                view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).SetTextColor(ColorUtilsAndroid.GetColorGreen());
             }
             else
             {
@@ -467,7 +467,7 @@ namespace SelviRel.Adapters
                 view.FindViewById<TextView>(Resource.Id.TxtFechaSorteo).SetTextColor(Color.Black);
                 view.FindViewById<TextView>(Resource.Id.TxtNumbers).SetTextColor(Color.Black);
                 view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).Text = "¡En juego!";
-                view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).SetTextColor(Color.Rgb(0, 177, 89));
+                view.FindViewById<TextView>(Resource.Id.TextAprobadoPendiente).SetTextColor(ColorUtilsAndroid.GetColorGreen());
             }
             else
             {

@@ -257,13 +257,13 @@ namespace SelviRel.Adapters
                 if (!string.IsNullOrEmpty(constraint))
                 {
                     string strSearch = "";
-                    for (int i = constraint.ToString().Length - 1; i >= 0; i--)
+                    for (int i = constraint.Length - 1; i >= 0; i--)
                     {
                         encontrado = false;
 
                         if (i >= 0)
                         {
-                            strSearch = constraint.ToString()[i].ToString() + strSearch;
+                            strSearch = constraint[i].ToString() + strSearch;
 
                             resultData.Clear();
                             resultData.AddRange(_adapter._originalItems.Where(item => item.numero.EndsWith(strSearch)).ToArray());
@@ -286,12 +286,12 @@ namespace SelviRel.Adapters
 
                     // A full five-digit number discards the local result and asks the server
                     // instead. The PadLeft does nothing at this length.
-                    if (constraint.ToString().Length == 5)
+                    if (constraint.Length == 5)
                     {
                         resultData.Clear();
 
                         // Blocks the filter thread until the server answers.
-                        var infoList = GetStock(constraint.ToString().PadLeft(5, '0'), _sorteo.fecha).Result;
+                        var infoList = GetStock(constraint.PadLeft(5, '0'), _sorteo.fecha).Result;
 
                         if (infoList != null)
                         {

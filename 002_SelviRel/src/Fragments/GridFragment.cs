@@ -48,9 +48,7 @@ namespace SelviRel.Fragments
         {
             // attachToRoot is false because the pager adds the returned view to its container
             // itself.
-            View view = inflater.Inflate(Resource.Layout.fragment_pager_list, container, false);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.fragment_pager_list, container, false);
         }
     }
 }

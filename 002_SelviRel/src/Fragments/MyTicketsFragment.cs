@@ -107,9 +107,9 @@ namespace SelviRel.Fragments
                     // unselected look.
                     InitializeFilterValues();
                     btnCompradas.SetBackgroundResource(Resource.Color.custom_fondo_completo_selected);
-                    btnCompradas.SetTextColor(ColorStateList.ValueOf(Color.Rgb(255, 255, 255)));
+                    btnCompradas.SetTextColor(ColorStateList.ValueOf(Color.White));
                     btnEscaneadas.SetBackgroundResource(Resource.Drawable.custom_fondo_completo);
-                    btnEscaneadas.SetTextColor(ColorStateList.ValueOf(Color.Rgb(2, 105, 226)));
+                    btnEscaneadas.SetTextColor(ColorStateList.ValueOf(ColorUtilsAndroid.GetColorBluePrimary()));
                     // MostrarCompradas runs synchronously and does not hit the network, so the
                     // dialog is dismissed as soon as the list is redrawn.
                     ProgressDialog loading = new ProgressDialog(Context);
@@ -128,9 +128,9 @@ namespace SelviRel.Fragments
                     // database.
                     InitializeFilterValues();
                     btnEscaneadas.SetBackgroundResource(Resource.Color.custom_fondo_completo_selected);
-                    btnEscaneadas.SetTextColor(ColorStateList.ValueOf(Color.Rgb(255, 255, 255)));
+                    btnEscaneadas.SetTextColor(ColorStateList.ValueOf(Color.White));
                     btnCompradas.SetBackgroundResource(Resource.Drawable.custom_fondo_completo);
-                    btnCompradas.SetTextColor(ColorStateList.ValueOf(Color.Rgb(2, 105, 226)));
+                    btnCompradas.SetTextColor(ColorStateList.ValueOf(ColorUtilsAndroid.GetColorBluePrimary()));
                     _visionEscaneadas = true;
                     ObtenerJugadasEscaneadasAsync();
                     

@@ -52,8 +52,7 @@ namespace SelviRel.utils
             try
             {
                 retrievedSorteoList_JSON = preferences.GetString("BD_JUEGOS_LIST", null);
-                List<Juegos> listaRetrieved = JSON.DeserializeSorteosJSON(retrievedSorteoList_JSON);
-                return listaRetrieved;
+                return JSON.DeserializeSorteosJSON(retrievedSorteoList_JSON);
 
             }
             catch (System.Exception ex)
@@ -103,8 +102,7 @@ namespace SelviRel.utils
             try
             {
                 retrievedMovimientosList_JSON = preferences.GetString("BD_MOVIMIENTOS_LIST", null);
-                List<Movimientos> listaMovimientosRetrieved = JSON.DeserializeMovimientosSON(retrievedMovimientosList_JSON);
-                return listaMovimientosRetrieved;
+                return JSON.DeserializeMovimientosSON(retrievedMovimientosList_JSON);
 
             }
             catch (System.Exception ex)
@@ -146,8 +144,7 @@ namespace SelviRel.utils
             try
             {
                 retrievedResultadosList_JSON = preferences.GetString("BD_RESULTADOS_LIST", null);
-                List<Resultados> listaResultadosRetrieved = JSON.DeserializeResultadosSON(retrievedResultadosList_JSON);
-                return listaResultadosRetrieved;
+                return JSON.DeserializeResultadosSON(retrievedResultadosList_JSON);
 
             }
             catch (System.Exception ex)
@@ -201,8 +198,7 @@ namespace SelviRel.utils
             try
             {
                 retrievedJugadasList_JSON = preferences.GetString("BD_JUGADAS_LIST", null);
-                List<IJugada> listaJugadasRetrieved = JSON.DeserializeJugadasSON(retrievedJugadasList_JSON);
-                return listaJugadasRetrieved;
+                return JSON.DeserializeJugadasSON(retrievedJugadasList_JSON);
 
             }
             catch (System.Exception ex)

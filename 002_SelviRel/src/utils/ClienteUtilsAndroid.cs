@@ -121,11 +121,9 @@ namespace SelviRel.utils
                 DatePickerFragment frag = DatePickerFragment.NewInstance(async delegate (DateTime time)
                 {
                     _fecha = CalendarioUtils.ObtenerFechaStringEspanya(time);
-                    String resultado;
 
                     // Only the birth date is sent; every other personal field is passed empty.
-                    String retorno = await _usuarioService.ModificarDatosPersonales("", "", "", "", _fecha, "", "", "", "", "", "", "", "");
-                    resultado = retorno;
+                    String resultado = await _usuarioService.ModificarDatosPersonales("", "", "", "", _fecha, "", "", "", "", "", "", "", "");
 
                     if (resultado == "OK")
                     {

@@ -45,8 +45,7 @@ namespace SelviRel.utils
                 return null;
             }
 
-            var jObject = new JavaHolder(value);
-            return jObject;
+            return new JavaHolder(value);
         }
     }
 }

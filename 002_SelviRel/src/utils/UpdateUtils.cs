@@ -34,7 +34,7 @@ namespace SelviRel.utils
             /**
              * Checking if the api version is equal or higher than 23
              */
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return true;
             }
@@ -57,7 +57,7 @@ namespace SelviRel.utils
             /**
              * Checking if the api version is equal or higher than 23
              */
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return true;
             }
@@ -97,7 +97,7 @@ namespace SelviRel.utils
                                 System.IO.File.Delete(Android.OS.Environment.ExternalStorageDirectory.ToString() + "/download/loteriacalnonex.apk");
                                 webClient.DownloadFile(GetApkURL(), Android.OS.Environment.ExternalStorageDirectory.ToString() + "/download/loteriacalnonex.apk");
 
-                                if ((int)Build.VERSION.SdkInt >= 24)
+                                if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                                 {
                                     appUri = FileProvider.GetUriForFile(_activity, _activity.ApplicationContext.PackageName + ".fileprovider", new Java.IO.File(FILEPATH));
                                 }
