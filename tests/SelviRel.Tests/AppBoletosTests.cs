@@ -118,6 +118,34 @@ namespace SelviRel.Tests
         }
 
         [Fact]
+        public async Task TheEuromillonesRepeatButtonNeitherSharesNorLeaves()
+        {
+            Arrancar();
+            var servicio = new UsuarioService();
+            Constants.user = await servicio.IniciarSesion("marta@example.com", "Marta12345");
+            Assert.True(await servicio.CompartirConAmigoPorID(5009, 1001));
+            var invitacion = (await servicio.ObtenerInvitaciones(5009, 10, 0)).Single(i => i.InvitadoId == 1001);
+            Constants.user = await servicio.IniciarSesion("ana@example.com", "Ana12345");
+            Assert.True(await servicio.AceptarInvitacionJugada(invitacion.Id.ToString(), true));
+            Constants.user = null;
+
+            // The owner's ticket shares from its own button only.
+            Entrar("marta@example.com", "Marta12345");
+            Enviar("tap #tab_mis_boletos");
+            AbrirBoleto("EUROMILLONES");
+            Assert.DoesNotContain("leaving the app", Enviar("tap #itemRepetirBoton"));
+            Assert.Contains("\"Repetir jugada\"", Pantalla());
+            Assert.Contains("android.intent.action.SEND", Enviar("back", "tap #ll_compartir"));
+            // The friend's ticket is left from its own button only.
+            Enviar("back", "menu menu_seguridad", "tap Cerrar sesión");
+            Entrar();
+            Enviar("item #listViewBoletos " + Fila(Enviar("tap #tab_mis_boletos", "screen"), "06 13 27 41 48").Indice, "dialog Entendido");
+            Assert.Contains("\"Repetir jugada\"", Enviar("tap #itemRepetirBoton", "screen"));
+            Assert.DoesNotContain("Abandonar jugada", Enviar("back", "screen"));
+            Assert.Contains("Abandonar jugada", Enviar("tap #ll_compartir", "screen"));
+        }
+
+        [Fact]
         public void TheDetailOpensTheDrawsResultsAndRepeats()
         {
             MisBoletos();

@@ -316,8 +316,8 @@ namespace SelviRel.Activities.Detail.Fragments
             // this instance. It is called once the ticket to display has been chosen.
             void IniciarBarraInferior(Boletos item)
             {
-                // Set up the repeat button first. The share button below may attach further click
-                // delegates to the same itemRepetirBoton view.
+                // Set up the repeat button first. The share and leave buttons below attach their
+                // click delegates to their own ll_compartir view.
                 RepetirJuego();
 
                 //Compartir
@@ -334,7 +334,7 @@ namespace SelviRel.Activities.Detail.Fragments
                             CompartirHandler.Invoke(this, item);
 
                         };
-                    fragmentView.FindViewById<LinearLayout>(Resource.Id.itemRepetirBoton).Click +=
+                    fragmentView.FindViewById<LinearLayout>(Resource.Id.ll_compartir).Click +=
                       delegate {
                           CompartirHandler.Invoke(this, item);
                       };
@@ -414,7 +414,7 @@ namespace SelviRel.Activities.Detail.Fragments
                         delegate {
                             CompartirAbandonarHandler.Invoke(this, item);
                         };
-                    fragmentView.FindViewById<LinearLayout>(Resource.Id.itemRepetirBoton).Click +=
+                    fragmentView.FindViewById<LinearLayout>(Resource.Id.ll_compartir).Click +=
                       delegate {
                           CompartirAbandonarHandler.Invoke(this, item);
                       };
