@@ -683,8 +683,8 @@ namespace SelviRel.Activities.Detail.Fragments
                         {
                             for (int i = 0; i < jugada.Comprobador.Apuestas.Length; i++)
                             {
-                                // Each category is listed once for every bet whose checker
-                                // category equals it.
+                                // Each category is listed once, at the first bet whose
+                                // checker category equals it, with the category's total.
                                 if (jugada.Comprobador.Apuestas[i].Categoria != null)
                                 {
                                     if (jugada.Comprobador.Apuestas[i].Categoria == c.Numero.ToString())
@@ -706,6 +706,7 @@ namespace SelviRel.Activities.Detail.Fragments
                                         ll.AddView(GetCategoryLine((c.Numero - 1),
                                             c.Total + " de categoría " + result.premios[c.Numero - 1].Premio1.Categoria + " (" + result.premios[c.Numero - 1].Premio1.Aciertos + ") ",
                                             c.Total * result.premios[c.Numero - 1].Importe));
+                                        break;
                                     }
                                 }
                             }
@@ -733,9 +734,10 @@ namespace SelviRel.Activities.Detail.Fragments
                 {
                     foreach (JugadasRelacionada c in jugada.Comprobador.JugadasRelacionadas)
                     {
-                        // Every related play gets an "El millón" line. Its amount must be a
-                        // parseable string.
-                        ll.AddView(GetCategoryLine(15, "El millón ", double.Parse(c.ImportePremio.Replace(".", ","), nfi)));
+                        // A related play with an amount gets an "El millón" line, as it counts
+                        // toward the total in GetTotalPrize.
+                        if (!string.IsNullOrEmpty(c.ImportePremio))
+                            ll.AddView(GetCategoryLine(15, "El millón ", double.Parse(c.ImportePremio.Replace(".", ","), nfi)));
                     }
                 }
 
