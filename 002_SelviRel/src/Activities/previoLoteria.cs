@@ -91,13 +91,13 @@ namespace SelviRel.Activities
             sublayoutManager.Orientation = LinearLayoutManager.Horizontal;
             recyclerView.SetLayoutManager(sublayoutManager);
 
-            // The adapter is built and attached on a worker thread; the rest of OnCreate waits for
-            // it because calendarAdapter.fechas is read just below.
+            // The adapter is built on a worker thread and attached on the UI thread; the rest of
+            // OnCreate waits for it because calendarAdapter.fechas is read just below.
             await Task.Run(() =>
             {
                 calendarAdapter = new CalendarAdapter(this, sorteos, fecha_elegidaJSON, false, TipoJuego.Desconocido);
-                recyclerView.SetAdapter(calendarAdapter);
             });
+            recyclerView.SetAdapter(calendarAdapter);
 
             // Balance and price start from the cached client; the price stays at 0€ until the
             // stock adapter reports a change.
@@ -300,11 +300,12 @@ namespace SelviRel.Activities
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
-            // Whatever the grant results, the call path is taken for this request code, using the
-            // number last tapped in the stock list.
+            // Once the call permission is granted, the number last tapped in the stock list is
+            // called.
             if (requestCode == Constants.PHONE_CALL_REQUEST_CODE)
             {
-                MakePhoneCall(stockAdapter.LastPhoneClicked);
+                if (grantResults.Length > 0 && grantResults[0] == Permission.Granted)
+                    MakePhoneCall(stockAdapter.LastPhoneClicked);
                 return;
             }
             else
