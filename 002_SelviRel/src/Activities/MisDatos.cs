@@ -63,9 +63,6 @@ namespace SelviRel.Activities
             SetContentView(Resource.Layout.MisDatos);
             Window.SetSoftInputMode(SoftInput.StateHidden);
             initToolBar();
-            // OnCreate returns to Android at this await, so the service, dialogs and view fields
-            // below are only assigned once the refresh finishes.
-            await ClienteUtilsAndroid.actualizarCliente();
             _service = new UsuarioService();
             context = this;
             // One shared, non-cancelable progress dialog is used by every save button, so the user
@@ -98,6 +95,9 @@ namespace SelviRel.Activities
             provincia = FindViewById<EditText>(Resource.Id.Provincia);
             codigo_postal = FindViewById<EditText>(Resource.Id.Codigo_Postal);
 
+            // OnCreate returns to Android at this await, so the service, dialogs and view fields
+            // above are assigned before any save button can be tapped.
+            await ClienteUtilsAndroid.actualizarCliente();
             PrintScreen();
 
             // Hooked to both Click and FocusChange, so the picker opens on a tap and also when

@@ -71,8 +71,8 @@ namespace SelviRel.Activities.Settings
             TextView tvTitulo = this.FindViewById<TextView>(Resource.Id.tvTitulo);
             tvTitulo.Text = titulo;
 
-            // This local hides the field of the same name; the field is only assigned after the
-            // shipping options have loaded.
+            // This local hides the field of the same name; the field is assigned below, before the
+            // ticket buttons that recalculate the amount into it.
             TextView importeTxt = this.FindViewById<TextView>(Resource.Id.tvPrecio);
             importeTxt.Text = precio.ToString() + "€";
 
@@ -105,6 +105,7 @@ namespace SelviRel.Activities.Settings
             }
 
 
+            this.importeTxt = this.FindViewById<TextView>(Resource.Id.importe);
             Button btnMenosDecimos = this.FindViewById<Button>(Resource.Id.btnMenosDecimos);
             Button btnMasDecimos = this.FindViewById<Button>(Resource.Id.btnMasDecimos);
 
@@ -161,7 +162,6 @@ namespace SelviRel.Activities.Settings
             this.spinnerEnvios = FindViewById<Spinner>(Resource.Id.spinner_envio);
             spinner_envio_img.Click += delegate { this.spinnerEnvios.PerformClick(); };
             await this.cargarEnvios();
-            this.importeTxt = this.FindViewById<TextView>(Resource.Id.importe);
         }
 
         public async Task cargarEnvios()
