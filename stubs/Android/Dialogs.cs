@@ -132,6 +132,7 @@ namespace Android.App
         public Fragment() { }
 
         public Activity Activity { get; internal set; }
+        public Bundle Arguments { get; set; }
 
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) { return null; }

@@ -15,6 +15,7 @@ using RalsaRex;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using CalnoNex.Models;
+using Newtonsoft.Json;
 
 namespace SelviRel.Activities
 {
@@ -123,6 +124,16 @@ namespace SelviRel.Activities
         public RepetirFragment(Boletos jugada)
         {
             this.jugada = jugada;
+            // The ticket is kept in Arguments too, so a dialog that Android recreates after a
+            // rotation or a process restore gets it back in OnCreate.
+            Arguments = new Bundle();
+            Arguments.PutString("jugada", JsonConvert.SerializeObject(jugada));
+            _UserService = new UsuarioService();
+            _GameService = new JuegosService();
+        }
+
+        public RepetirFragment()
+        {
             _UserService = new UsuarioService();
             _GameService = new JuegosService();
         }
@@ -135,12 +146,14 @@ namespace SelviRel.Activities
         }
         /// <summary>
         /// This is async void, so Android continues creating the view while the draws load.
-        /// listaAux stays null until this method finishes, and the click handlers index into it.
+        /// listaAux stays null until this method finishes, and the click handlers that read it
+        /// ignore taps until then.
         /// </summary>
         public async override void OnCreate(Bundle savedInstanceState)
         {
 
             base.OnCreate(savedInstanceState);
+            jugada = jugada ?? JsonConvert.DeserializeObject<Boletos>(Arguments.GetString("jugada"));
             GASConnect.GetGASInstance().Track_App_Page("Repetir jugada ");
             DateTime thisDay = DateTime.Today;
 
@@ -541,6 +554,7 @@ namespace SelviRel.Activities
 
             TodaSemana.Click += delegate
             {
+                if (listaAux == null) return;
                 ProximoJuego.SetBackgroundColor(Color.ParseColor("#dbdbdb"));
                 ProximoJuego.SetTextColor(Color.ParseColor("#000000"));
 
@@ -553,6 +567,7 @@ namespace SelviRel.Activities
 
             ProximoJuego.Click += delegate
             {
+                if (listaAux == null) return;
                 TodaSemana.SetBackgroundColor(Color.ParseColor("#dbdbdb"));
                 TodaSemana.SetTextColor(Color.ParseColor("#000000"));
 
@@ -574,6 +589,7 @@ namespace SelviRel.Activities
         /// </summary>
         public void RepetirJugada()
         {
+            if (listaAux == null) return;
             var _url = "";
             var _sorteos = "";
             var _precio = "";
