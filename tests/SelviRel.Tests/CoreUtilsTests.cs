@@ -131,6 +131,7 @@ namespace SelviRel.Tests
                 Assert.Equal("2024-1-3", CalendarioUtils.ObtenerFechaStringConGuiones(fecha));
                 Assert.Equal("Miércoles, 3 de Enero de 2024", CalendarioUtils.ObtenerFechaCompleta(fecha));
                 Assert.Equal("Hasta 5 de sep. a las 20:05h", CalendarioUtils.ObtenerFechaDatetimeHora("2024-09-05 20:05:00"));
+                Assert.Equal("Jueves 20:05", CalendarioUtils.ObtenerDiaHora("05/09/24 - 20:05"));
             });
         }
 

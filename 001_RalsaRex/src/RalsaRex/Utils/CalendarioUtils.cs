@@ -187,7 +187,7 @@ namespace RalsaRex.Utils
         public static string ObtenerDiaHora(string fecha)
         {
             DateTime fechatemp = DateTime.ParseExact(fecha, "dd/MM/y - HH:mm", CultureInfo.InvariantCulture);
-            return ObtenerDiaSemanaEntero(fechatemp.DayOfWeek) + " " + fechatemp.Hour + ":" + fechatemp.Minute;
+            return ObtenerDiaSemanaEntero(fechatemp.DayOfWeek) + " " + fechatemp.Hour + ":" + fechatemp.Minute.ToString("00");
         }
         public static string ObtenerFechaSimplificada(String fecha)
         {
