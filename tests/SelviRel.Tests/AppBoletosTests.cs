@@ -98,17 +98,23 @@ namespace SelviRel.Tests
             Assert.Matches(@"leaving the app: android\.intent\.action\.SEND .*compartir su jugada de La primitiva .*Puedes aceptar aquí: http://127\.0\.0\.1:\d+/compartida/04000050\d+", salida);
         }
 
+        /// <summary>Through the API, the owner shares the ticket with the friend, who accepts it.</summary>
+        static async Task Compartir(int jugada, string email, string password, int amigo, string emailAmigo, string passwordAmigo)
+        {
+            var servicio = new UsuarioService();
+            Constants.user = await servicio.IniciarSesion(email, password);
+            Assert.True(await servicio.CompartirConAmigoPorID(jugada, amigo));
+            var invitacion = (await servicio.ObtenerInvitaciones(jugada, 10, 0)).Single(i => i.InvitadoId == amigo);
+            Constants.user = await servicio.IniciarSesion(emailAmigo, passwordAmigo);
+            Assert.True(await servicio.AceptarInvitacionJugada(invitacion.Id.ToString(), true));
+            Constants.user = null;
+        }
+
         [Fact]
         public async Task AFriendLeavesATicketSharedWithHim()
         {
             Arrancar();
-            var servicio = new UsuarioService();
-            Constants.user = await servicio.IniciarSesion("ana@example.com", "Ana12345");
-            Assert.True(await servicio.CompartirConAmigoPorID(5002, 1002));
-            var invitacion = (await servicio.ObtenerInvitaciones(5002, 10, 0)).Single(i => i.InvitadoId == 1002);
-            Constants.user = await servicio.IniciarSesion("luis@example.com", "Luis12345");
-            Assert.True(await servicio.AceptarInvitacionJugada(invitacion.Id.ToString(), true));
-            Constants.user = null;
+            await Compartir(5002, "ana@example.com", "Ana12345", 1002, "luis@example.com", "Luis12345");
 
             Entrar("luis@example.com", "Luis12345");
             Enviar("tap #tab_mis_boletos");
@@ -121,13 +127,7 @@ namespace SelviRel.Tests
         public async Task TheEuromillonesRepeatButtonNeitherSharesNorLeaves()
         {
             Arrancar();
-            var servicio = new UsuarioService();
-            Constants.user = await servicio.IniciarSesion("marta@example.com", "Marta12345");
-            Assert.True(await servicio.CompartirConAmigoPorID(5009, 1001));
-            var invitacion = (await servicio.ObtenerInvitaciones(5009, 10, 0)).Single(i => i.InvitadoId == 1001);
-            Constants.user = await servicio.IniciarSesion("ana@example.com", "Ana12345");
-            Assert.True(await servicio.AceptarInvitacionJugada(invitacion.Id.ToString(), true));
-            Constants.user = null;
+            await Compartir(5009, "marta@example.com", "Marta12345", 1001, "ana@example.com", "Ana12345");
 
             // The owner's ticket shares from its own button only.
             Entrar("marta@example.com", "Marta12345");
