@@ -121,15 +121,13 @@ namespace SelviRel.Activities
         /// The ticket to repeat is passed in here. OnCreate reads its game, bets, price and flags
         /// from it.
         /// </summary>
-        public RepetirFragment(Boletos jugada)
+        public RepetirFragment(Boletos jugada) : this()
         {
             this.jugada = jugada;
             // The ticket is kept in Arguments too, so a dialog that Android recreates after a
             // rotation or a process restore gets it back in OnCreate.
             Arguments = new Bundle();
             Arguments.PutString("jugada", JsonConvert.SerializeObject(jugada));
-            _UserService = new UsuarioService();
-            _GameService = new JuegosService();
         }
 
         public RepetirFragment()
